@@ -1,0 +1,10 @@
+using NHibernate;
+using NHibernate.Criterion;
+using Spring.Expressions;
+using VelleLio.Infraestructure.Core;
+using VelleLio.Infraestructure.Core.BusinessInterfaces;
+
+
+namespace VelleLio.Infraestructure.Data
+{
+}

@@ -1,0 +1,12 @@
+using VelleLio.Infraestructure.Core;
+using VelleLio.Infraestructure.Core.BusinessInterfaces;
+using VelleLio.Infraestructure.Core.DataInterfaces;
+
+
+namespace VelleLio.Infraestructure.Services
+{
+	public class ServiciosEstado
+	{
+
+	}
+}
