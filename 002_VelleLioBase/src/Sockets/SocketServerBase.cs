@@ -25,6 +25,9 @@ namespace VelleLio.Base.Sockets
         private int _puerto;
         public int Puerto { get { return _puerto; } set { _puerto = value; } }
 
+        private IPAddress _direccion = IPAddress.Any;
+        public IPAddress Direccion { get { return _direccion; } set { _direccion = value; } }
+
         private enumStatusConnection _status;
 
         /// <summary>
@@ -63,7 +66,7 @@ namespace VelleLio.Base.Sockets
         {
             try
             {
-                _Listener = new TcpListener(IPAddress.Any, Puerto );
+                _Listener = new TcpListener(Direccion, Puerto );
                 _Listener.Start();
                 
                 // The loop keeps running while _Listener is non-null, and StopSocketServer ends it

@@ -18,7 +18,7 @@ using DataDynamics.ActiveReports.Export.Rtf;
 using DataDynamics.ActiveReports.Export.Pdf;
 using System.Management;
 using System.Timers;
-using VelleLio.Base.Encriptacion;
+using System.Xml.Schema;
 
 namespace VelleLio.Base.Utils
 {
@@ -140,7 +140,6 @@ namespace VelleLio.Base.Utils
                string cFD = oFD.OuterXml;
                 var context = new XmlParserContext(null, null, "",XmlSpace.None);
                 vReader = new XmlValidatingReader(cFD, XmlNodeType.Element, context);
-                vReader.XmlResolver = null;
 
 
                

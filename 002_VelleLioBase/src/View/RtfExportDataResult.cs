@@ -3,8 +3,6 @@ using System.Web;
 using System.Web.Mvc;
 using DataDynamics.ActiveReports.Export.Rtf;
 using DataDynamics.ActiveReports.Document;
-using VelleLio.Base.Manager;
-using VelleLio.Base.Entidades;
 
 namespace VelleLio.Base.View {
     public class RtfExportDataResult : ActionResult {

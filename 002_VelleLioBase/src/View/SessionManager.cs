@@ -1,6 +1,3 @@
-using VelleLio.Base.Manager;
-using VelleLio.Base.Util;
-using VelleLio.Base.Entidades;
 
 namespace VelleLio.Base.View
 {

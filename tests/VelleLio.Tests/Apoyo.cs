@@ -1,0 +1,56 @@
+using System;
+using System.Collections.Specialized;
+using System.IO;
+using System.Web;
+using System.Web.SessionState;
+
+namespace VelleLio.Tests
+{
+    /// <summary>Test helpers: an HTTP context with an in-process session, and a response that keeps what is written.</summary>
+    public static class Apoyo
+    {
+        public static string Datos(string archivo)
+        {
+            return Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Datos", archivo);
+        }
+
+        public static string CarpetaTemporal()
+        {
+            var ruta = Path.Combine(Path.GetTempPath(), "vellelio-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(ruta);
+            return ruta + Path.DirectorySeparatorChar;
+        }
+
+        public static HttpContext ContextoConSesion(string idSesion)
+        {
+            AppDomain.CurrentDomain.SetData(".appPath", AppDomain.CurrentDomain.BaseDirectory);
+            AppDomain.CurrentDomain.SetData(".appVPath", "/");
+            var contexto = new HttpContext(new HttpRequest("", "http://127.0.0.1/", ""), new HttpResponse(new StringWriter()));
+            var sesion = new HttpSessionStateContainer(idSesion, new SessionStateItemCollection(), new HttpStaticObjectsCollection(),
+                20, true, HttpCookieMode.UseCookies, SessionStateMode.InProc, false);
+            SessionStateUtility.AddHttpSessionStateToContext(contexto, sesion);
+            HttpContext.Current = contexto;
+            return contexto;
+        }
+    }
+
+    public class RespuestaPrueba : HttpResponseBase
+    {
+        private readonly NameValueCollection _encabezados = new NameValueCollection();
+        public MemoryStream Salida { get; } = new MemoryStream();
+        public StringWriter Texto { get; } = new StringWriter();
+        public override Stream OutputStream { get { return Salida; } }
+        public override string Charset { get; set; }
+        public override string ContentType { get; set; }
+        public override NameValueCollection Headers { get { return _encabezados; } }
+        public override void AddHeader(string name, string value) { _encabezados[name] = value; }
+        public override void Write(string s) { Texto.Write(s); }
+        public override void End() { }
+    }
+
+    public class ContextoPrueba : HttpContextBase
+    {
+        private readonly RespuestaPrueba _respuesta = new RespuestaPrueba();
+        public override HttpResponseBase Response { get { return _respuesta; } }
+    }
+}
