@@ -29,13 +29,13 @@ namespace VelleLio.CFDI.PAC_FD
                 // credentials go to production. The test pair must match exactly, case included.
                 if (cfdiTimbrado.Usuario == "pruebasWS" && cfdiTimbrado.Password == "pruebasWS")
                 {
-                    URLTimbrado = "https://dev.facturacfdi.mx:8081/WSTimbrado/WSForcogsaService?wsdl";
+                    URLTimbrado = ConfiguracionServicio.Direccion("PAC_FD.Timbrado", "https://dev.facturacfdi.mx:8081/WSTimbrado/WSForcogsaService?wsdl");
                 }
                 else
                 {
-                    URLTimbrado = "https://www.facturacfdi.mx/WSTimbrado/WSForcogsaService?wsdl";
+                    URLTimbrado = ConfiguracionServicio.Direccion("PAC_FD.Timbrado", "https://www.facturacfdi.mx/WSTimbrado/WSForcogsaService?wsdl");
                 }
-                System.ServiceModel.BasicHttpBinding EndPoint = obtenerBasicHttpBinding("TimbradoHttpEndpoint", BasicHttpSecurityMode.Transport);
+                System.ServiceModel.BasicHttpBinding EndPoint = obtenerBasicHttpBinding("TimbradoHttpEndpoint", ConfiguracionServicio.ModoSeguridad(URLTimbrado, BasicHttpSecurityMode.Transport));
                 PAC_FD.WSFD_TEST.WSForcogsaClient Servicio = new PAC_FD.WSFD_TEST.WSForcogsaClient(EndPoint, new System.ServiceModel.EndpointAddress(URLTimbrado));
                 PAC_FD.WSFD_TEST.wsAutenticarResponse Respuesta = Servicio.Autenticar(cfdiTimbrado.Usuario, cfdiTimbrado.Password);
 
@@ -159,13 +159,13 @@ namespace VelleLio.CFDI.PAC_FD
 
                 if (cfdiTimbradoCancelar.Usuario == "pruebasWS" && cfdiTimbradoCancelar.Password == "pruebasWS")
                 {
-                    URLCancelar = "https://dev.facturacfdi.mx:8081/WSTimbrado/CancelacionService?wsdl";
+                    URLCancelar = ConfiguracionServicio.Direccion("PAC_FD.Cancelacion", "https://dev.facturacfdi.mx:8081/WSTimbrado/CancelacionService?wsdl");
                 }
                 else
                 {
-                    URLCancelar = "https://www.facturacfdi.mx/WSTimbrado/CancelacionService?wsdl";
+                    URLCancelar = ConfiguracionServicio.Direccion("PAC_FD.Cancelacion", "https://www.facturacfdi.mx/WSTimbrado/CancelacionService?wsdl");
                 }
-                System.ServiceModel.BasicHttpBinding EndPoint = obtenerBasicHttpBinding("TimbradoHttpEndpoint", BasicHttpSecurityMode.Transport);
+                System.ServiceModel.BasicHttpBinding EndPoint = obtenerBasicHttpBinding("TimbradoHttpEndpoint", ConfiguracionServicio.ModoSeguridad(URLCancelar, BasicHttpSecurityMode.Transport));
                 PAC_FD.WSFD_Cancelacion.CancelacionClient
                     wsCancelacion = new PAC_FD.WSFD_Cancelacion.CancelacionClient(EndPoint, new System.ServiceModel.EndpointAddress(URLCancelar));
 
@@ -244,8 +244,9 @@ namespace VelleLio.CFDI.PAC_FD
                 }
                 else
                 {
-                    System.ServiceModel.BasicHttpBinding EndPoint = obtenerBasicHttpBinding("TimbradoHttpEndpoint", BasicHttpSecurityMode.Transport);
-                    PAC_FD.WS_CONSULTA.WSConsultaClient WSConsulta = new PAC_FD.WS_CONSULTA.WSConsultaClient(EndPoint, new System.ServiceModel.EndpointAddress("https://www.facturacfdi.mx/WSTimbrado/WSConsultaService?wsdl"));
+                    string URLConsulta = ConfiguracionServicio.Direccion("PAC_FD.Consulta", "https://www.facturacfdi.mx/WSTimbrado/WSConsultaService?wsdl");
+                    System.ServiceModel.BasicHttpBinding EndPoint = obtenerBasicHttpBinding("TimbradoHttpEndpoint", ConfiguracionServicio.ModoSeguridad(URLConsulta, BasicHttpSecurityMode.Transport));
+                    PAC_FD.WS_CONSULTA.WSConsultaClient WSConsulta = new PAC_FD.WS_CONSULTA.WSConsultaClient(EndPoint, new System.ServiceModel.EndpointAddress(URLConsulta));
                     PAC_FD.WS_CONSULTA.wsConsultaTransaccionesResponse consultaWS = WSConsulta.ConsultaTransacciones(new PAC_FD.WS_CONSULTA.accesos() { usuario = cfdiTimbradoDisponible.Usuario, password = cfdiTimbradoDisponible.Password });
 
                     // Totals are summed across every transaction summary the provider returns. A
@@ -281,8 +282,9 @@ namespace VelleLio.CFDI.PAC_FD
         {
             // The search always uses the production consultation endpoint, whatever credentials
             // are supplied.
-            System.ServiceModel.BasicHttpBinding EndPoint = obtenerBasicHttpBinding("TimbradoHttpEndpoint", BasicHttpSecurityMode.Transport);
-            PAC_FD.WS_CONSULTA.WSConsultaClient WSConsulta = new PAC_FD.WS_CONSULTA.WSConsultaClient(EndPoint, new System.ServiceModel.EndpointAddress("https://www.facturacfdi.mx/WSTimbrado/WSConsultaService?wsdl"));
+            string URLConsulta = ConfiguracionServicio.Direccion("PAC_FD.Consulta", "https://www.facturacfdi.mx/WSTimbrado/WSConsultaService?wsdl");
+            System.ServiceModel.BasicHttpBinding EndPoint = obtenerBasicHttpBinding("TimbradoHttpEndpoint", ConfiguracionServicio.ModoSeguridad(URLConsulta, BasicHttpSecurityMode.Transport));
+            PAC_FD.WS_CONSULTA.WSConsultaClient WSConsulta = new PAC_FD.WS_CONSULTA.WSConsultaClient(EndPoint, new System.ServiceModel.EndpointAddress(URLConsulta));
             #region Armado de parametros
             IList<PAC_FD.WS_CONSULTA.parametroBusqueda>
                    parametrosBusquedaCFDI = new List<PAC_FD.WS_CONSULTA.parametroBusqueda>();
@@ -478,7 +480,6 @@ namespace VelleLio.CFDI.PAC_FD
             // request.
             myHttpBinding.Security.Transport.ClientCredentialType = System.ServiceModel.HttpClientCredentialType.None;
             myHttpBinding.Security.Transport.ProxyCredentialType = System.ServiceModel.HttpProxyCredentialType.None;
-            myHttpBinding.Security.Message = new System.ServiceModel.BasicHttpMessageSecurity();
             myHttpBinding.Security.Message.ClientCredentialType = BasicHttpMessageCredentialType.UserName;
 
             return myHttpBinding;

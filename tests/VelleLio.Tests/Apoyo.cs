@@ -21,6 +21,29 @@ namespace VelleLio.Tests
             return ruta + Path.DirectorySeparatorChar;
         }
 
+        /// <summary>
+        /// Runs a test that needs HttpContext.Current in an application domain of its own: once System.Web has an
+        /// HTTP context, Mono reads all configuration as web configuration, which the other tests must not see.
+        /// Returns the failure's text, or null.
+        /// </summary>
+        public static string EnDominioWeb<T>() where T : PruebaAislada
+        {
+            var configuracion = new AppDomainSetup
+            {
+                ApplicationBase = AppDomain.CurrentDomain.BaseDirectory.TrimEnd('/') + "/",
+                ConfigurationFile = AppDomain.CurrentDomain.SetupInformation.ConfigurationFile
+            };
+            var dominio = AppDomain.CreateDomain("web", null, configuracion);
+            try
+            {
+                return ((PruebaAislada)dominio.CreateInstanceAndUnwrap(typeof(T).Assembly.FullName, typeof(T).FullName)).Ejecutar();
+            }
+            finally
+            {
+                AppDomain.Unload(dominio);
+            }
+        }
+
         public static HttpContext ContextoConSesion(string idSesion)
         {
             AppDomain.CurrentDomain.SetData(".appPath", AppDomain.CurrentDomain.BaseDirectory);
@@ -32,6 +55,17 @@ namespace VelleLio.Tests
             HttpContext.Current = contexto;
             return contexto;
         }
+    }
+
+    public abstract class PruebaAislada : MarshalByRefObject
+    {
+        public string Ejecutar()
+        {
+            try { Probar(); return null; }
+            catch (Exception ex) { return ex.ToString(); }
+        }
+
+        protected abstract void Probar();
     }
 
     public class RespuestaPrueba : HttpResponseBase

@@ -43,10 +43,11 @@ namespace VelleLio.CFDI.PAC_SF
                 if (cfdiTimbrado.Usuario == "testing@solucionfactible.com" &&
                    cfdiTimbrado.Password == "<TEST_PASSWORD>")
                 {
+                    string url = ConfiguracionServicio.Direccion("PAC_SF.Timbrado", "http://testing.solucionfactible.com/ws/services/Timbrado.TimbradoHttpEndpoint/");
                     BasicHttpBinding basicHttpBinding = obtenerBasicHttpBinding("TimbradoHttpEndpoint", BasicHttpSecurityMode.None);
 
-                    WSSFT_TEST.TimbradoPortTypeClient webServiceTest = new WSSFT_TEST.TimbradoPortTypeClient(basicHttpBinding, new EndpointAddress("http://testing.solucionfactible.com/ws/services/Timbrado.TimbradoHttpEndpoint/"));
-                    WSSFT_TEST.CFDICertificacion WSCfdiTimbradoResult = webServiceTest.timbrar(cfdiTimbrado.Usuario, cfdiTimbrado.Password, cfdiTimbrado.Cfdi, cfdiTimbrado.Zip);
+                    WSSFT_TEST.TimbradoPortTypeClient webServiceTest = new WSSFT_TEST.TimbradoPortTypeClient(basicHttpBinding, new EndpointAddress(url));
+                    WSSFT_UTILS_TEST.CFDICertificacion WSCfdiTimbradoResult = webServiceTest.timbrar(cfdiTimbrado.Usuario, cfdiTimbrado.Password, cfdiTimbrado.Cfdi, cfdiTimbrado.Zip);
                     // With no per-invoice results, resultado stays null and the outcome depends on
                     // ValidarTimbre.
                     if (WSCfdiTimbradoResult.resultados.Length > 0)
@@ -59,9 +60,10 @@ namespace VelleLio.CFDI.PAC_SF
                 }
                 else
                 {
-                    BasicHttpBinding basicHttpBinding = obtenerBasicHttpBinding("TimbradoHttpsEndpoint", BasicHttpSecurityMode.Transport);
+                    string url = ConfiguracionServicio.Direccion("PAC_SF.Timbrado", "https://solucionfactible.com/ws/services/Timbrado.TimbradoHttpsEndpoint/");
+                    BasicHttpBinding basicHttpBinding = obtenerBasicHttpBinding("TimbradoHttpsEndpoint", ConfiguracionServicio.ModoSeguridad(url, BasicHttpSecurityMode.Transport));
                     
-                    WSSFT.TimbradoPortTypeClient webServiceTest = new WSSFT.TimbradoPortTypeClient(basicHttpBinding, new EndpointAddress("https://solucionfactible.com/ws/services/Timbrado.TimbradoHttpsEndpoint/"));
+                    WSSFT.TimbradoPortTypeClient webServiceTest = new WSSFT.TimbradoPortTypeClient(basicHttpBinding, new EndpointAddress(url));
                     
                     WSSFT.CFDICertificacion WSCfdiTimbradoResult = webServiceTest.timbrar(cfdiTimbrado.Usuario, cfdiTimbrado.Password, cfdiTimbrado.Cfdi, cfdiTimbrado.Zip);
                     if (WSCfdiTimbradoResult.resultados.Length > 0)
@@ -153,17 +155,17 @@ namespace VelleLio.CFDI.PAC_SF
             try
             {
                 CFDIResultadoCancelacion resultado = new CFDIResultadoCancelacion();
-                String url = "https://solucionfactible.com/ws/services/Cancelacion?wsdl";
+                String url = ConfiguracionServicio.Direccion("PAC_SF.Cancelacion", "https://solucionfactible.com/ws/services/Cancelacion?wsdl");
                 Boolean modoPruebas = false;
                 if (cfdiTimbradoCancelar.Usuario == "testing@solucionfactible.com" &&
                    cfdiTimbradoCancelar.Password == "<TEST_PASSWORD>")
                 {
-                    url = "http://testing.solucionfactible.com/ws/services/Cancelacion?wsdl";
+                    url = ConfiguracionServicio.Direccion("PAC_SF.Cancelacion", "http://testing.solucionfactible.com/ws/services/Cancelacion?wsdl");
                     modoPruebas = true;
                 }
                 // Test mode is plain HTTP, so transport security must be off there. Production
                 // needs Transport mode for its https address.
-                BasicHttpBinding basicHttpBinding = obtenerBasicHttpBinding("TimbradoHttpEndpoint", modoPruebas ? BasicHttpSecurityMode.None : BasicHttpSecurityMode.Transport);
+                BasicHttpBinding basicHttpBinding = obtenerBasicHttpBinding("TimbradoHttpEndpoint", modoPruebas ? BasicHttpSecurityMode.None : ConfiguracionServicio.ModoSeguridad(url, BasicHttpSecurityMode.Transport));
 
                 WSSFCANCELA.CancelacionPortTypeClient cliente =
                         new WSSFCANCELA.CancelacionPortTypeClient(basicHttpBinding, new EndpointAddress(url));
@@ -238,8 +240,9 @@ namespace VelleLio.CFDI.PAC_SF
             {
                 // Set before the call, although any path that reaches the return overwrites it.
                 fechaServer = DateTime.Today;
-                BasicHttpBinding basicHttpBinding = obtenerBasicHttpBinding("TimbradoHttpEndpoint", BasicHttpSecurityMode.Transport);
-                var webServiceTest = new WSSFT_UTILS_TEST.UtileriasPortTypeClient(basicHttpBinding, new EndpointAddress("https://solucionfactible.com/ws/services/Utilerias?wsdl"));
+                string url = ConfiguracionServicio.Direccion("PAC_SF.Utilerias", "https://solucionfactible.com/ws/services/Utilerias?wsdl");
+                BasicHttpBinding basicHttpBinding = obtenerBasicHttpBinding("TimbradoHttpEndpoint", ConfiguracionServicio.ModoSeguridad(url, BasicHttpSecurityMode.Transport));
+                var webServiceTest = new WSSFT_UTILS_TEST.UtileriasPortTypeClient(basicHttpBinding, new EndpointAddress(url));
                 fechaServer = webServiceTest.getFecha();
                 // A missing server date falls back to the local machine's date rather than
                 // failing.
@@ -284,10 +287,11 @@ namespace VelleLio.CFDI.PAC_SF
                 }
                 else
                 {
-                    BasicHttpBinding basicHttpBinding = obtenerBasicHttpBinding("TimbradoHttpEndpoint", BasicHttpSecurityMode.Transport);
+                    string url = ConfiguracionServicio.Direccion("PAC_SF.Utilerias", "https://solucionfactible.com/ws/services/Utilerias?wsdl");
+                    BasicHttpBinding basicHttpBinding = obtenerBasicHttpBinding("TimbradoHttpEndpoint", ConfiguracionServicio.ModoSeguridad(url, BasicHttpSecurityMode.Transport));
 
                     WSSFT_UTILS_TEST.UtileriasPortTypeClient cliente =
-                           new WSSFT_UTILS_TEST.UtileriasPortTypeClient(basicHttpBinding, new EndpointAddress("https://solucionfactible.com/ws/services/Utilerias?wsdl"));
+                           new WSSFT_UTILS_TEST.UtileriasPortTypeClient(basicHttpBinding, new EndpointAddress(url));
                     
                     WSSFT_UTILS_TEST.ResponseTimbres disp = cliente.getTimbres(cfdiTimbradoDisponible.Usuario, cfdiTimbradoDisponible.Password, cfdiTimbradoDisponible.RfcEmisor);
                     resultados = ParseResultadoTimbres(disp);
@@ -331,9 +335,10 @@ namespace VelleLio.CFDI.PAC_SF
         }
         public CFDIResponseBuscar ObtenerCFDIsTimbrados(CFDIParametrosBuscar parametros)
         {
-            BasicHttpBinding basicHttpBinding = obtenerBasicHttpBinding("TimbradoHttpEndpoint", BasicHttpSecurityMode.Transport);
+            string url = ConfiguracionServicio.Direccion("PAC_SF.Utilerias", "https://solucionfactible.com/ws/services/Utilerias?wsdl");
+            BasicHttpBinding basicHttpBinding = obtenerBasicHttpBinding("TimbradoHttpEndpoint", ConfiguracionServicio.ModoSeguridad(url, BasicHttpSecurityMode.Transport));
 
-            var webServiceTest = new WSSFT_UTILS_TEST.UtileriasPortTypeClient(basicHttpBinding, new EndpointAddress("https://solucionfactible.com/ws/services/Utilerias?wsdl"));
+            var webServiceTest = new WSSFT_UTILS_TEST.UtileriasPortTypeClient(basicHttpBinding, new EndpointAddress(url));
 
             // The search runs under the fixed account written here, not under any credentials
             // carried by parametros.
@@ -578,7 +583,6 @@ namespace VelleLio.CFDI.PAC_SF
             basicHttpBinding.Security.Transport.ClientCredentialType = HttpClientCredentialType.None;
             basicHttpBinding.Security.Transport.ProxyCredentialType = HttpProxyCredentialType.None;
 
-            basicHttpBinding.Security.Message = new BasicHttpMessageSecurity();
             // Applies only in message-level security modes. The Transport and None modes used here
             // ignore it.
             basicHttpBinding.Security.Message.ClientCredentialType = BasicHttpMessageCredentialType.UserName;
