@@ -43,7 +43,7 @@ namespace QuasaRo.Utilerias.SelloDigital
                 try
                 {
                     X509Certificate x509 = new X509Certificate(cerFile);
-                    QuasaRo.Crypto.x509.X509Certificate bouncyCert = Org.BouncyCastle.Security.DotNetUtilities.FromX509Certificate(x509);
+                    Org.BouncyCastle.X509.X509Certificate bouncyCert = Org.BouncyCastle.Security.DotNetUtilities.FromX509Certificate(x509);
 
                     X509CertificateEntry[] chain = new X509CertificateEntry[1];
                     chain[0] = new X509CertificateEntry(bouncyCert);
@@ -228,7 +228,7 @@ namespace QuasaRo.Utilerias.SelloDigital
                 byte[] certBatte = Convert.FromBase64String(certBase64);
 
                 X509Certificate x509 = new X509Certificate(certBatte);
-                QuasaRo.Crypto.x509.X509Certificate bouncyCert = Org.BouncyCastle.Security.DotNetUtilities.FromX509Certificate(x509);
+                Org.BouncyCastle.X509.X509Certificate bouncyCert = Org.BouncyCastle.Security.DotNetUtilities.FromX509Certificate(x509);
 
                 ISigner sig = SignerUtilities.GetSigner("SHA1WithRSA");
                 sig.Init(false, bouncyCert.GetPublicKey());
@@ -281,7 +281,7 @@ namespace QuasaRo.Utilerias.SelloDigital
                     byte[] certBatte = Convert.FromBase64String(cert.CertificadoBase64);
 
                     X509Certificate x509 = new X509Certificate(certBatte);
-                    QuasaRo.Crypto.x509.X509Certificate bouncyCert = Org.BouncyCastle.Security.DotNetUtilities.FromX509Certificate(x509);
+                    Org.BouncyCastle.X509.X509Certificate bouncyCert = Org.BouncyCastle.Security.DotNetUtilities.FromX509Certificate(x509);
 
                     ISigner sig = SignerUtilities.GetSigner("SHA1WithRSA");
                     sig.Init(false, bouncyCert.GetPublicKey());

@@ -109,12 +109,14 @@ namespace QuasaRo.Utilerias.Validador
         }
 
         /// <summary>
-        /// Only messages mentioning the main invoice or stamp schemas count as failures; errors
-        /// from complement schemas are ignored, so a bad complement still passes.
+        /// Only errors of the invoice (its namespace or one of its elements) or of the stamp count
+        /// as failures; errors from complement schemas are ignored, so a bad complement still passes.
         /// </summary>
         void ValidationCallBack(object sender, ValidationEventArgs args)
         {
-            if (args.Message.Contains("cfdv32") || args.Message.Contains("TimbreFiscalDigital"))
+            XmlReader lector = sender as XmlReader;
+            if (args.Message.Contains("http://www.sat.gob.mx/cfd/3") || args.Message.Contains("TimbreFiscalDigital")
+                || (lector != null && lector.NamespaceURI == "http://www.sat.gob.mx/cfd/3"))
             {
                 _mSuccess = false;
                 _mensajeError.AppendLine("Error: " + args.Message);
