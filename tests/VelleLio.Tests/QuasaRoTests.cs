@@ -15,7 +15,7 @@ namespace VelleLio.Tests
         public const string Generador = "LANVIDORSOFTWARESADECV";
 
         /// <summary>An invoice built in the order 014's Fachada calls the generator: data, issuer, receiver, concepts, taxes.</summary>
-        public static GeneradorV32 Factura(DateTime fecha, string certificado = "pruebas")
+        public static GeneradorV32 Factura(DateTime fecha, string certificado = "pruebas", Action<GeneradorV32> complementos = null)
         {
             var g = new GeneradorV32();
             g.P01DatosGenerales("A", "101", fecha.ToString("yyyy-MM-ddTHH:mm:ss", CultureInfo.InvariantCulture), "", null, "250", "0", null,
@@ -28,6 +28,7 @@ namespace VelleLio.Tests
             g.P04ConceptoAgregar("2", "PIEZA", "A-1", "Tornillo <de> acero & más", "100", "200");
             g.P04ConceptoAgregar("1", "SERVICIO", null, "Instalación", "50", "50");
             g.P05ImpuestosTrasladoIva("16", "40");
+            if (complementos != null) complementos(g);
             Assert.True(g.P06_DatosGenerales(Apoyo.Datos("csd/" + certificado + ".cer")));
             Assert.True(g.P07GenerarCadenaOriginal(), g.MensajeError);
             Assert.True(g.P08GenerarSelloDigital(Apoyo.Datos("csd/" + certificado + ".key"), "12345678a"), g.MensajeError);

@@ -2395,7 +2395,10 @@ namespace QuasaRo.Fachadas
                 }
                 terceros.Impuestos.Traslados.Add(traslado);                
             }
-            concepto.Items = new object[] { terceros };
+            // Like the other concept complements, it goes inside ComplementoConcepto.
+            var complementoTerceros = new ComprobanteConceptoComplementoConcepto();
+            complementoTerceros.Any = new[] { new XmlDocument { InnerXml = terceros.Serialize() }.DocumentElement };
+            concepto.Items = new object[] { complementoTerceros };
             _lstConceptos.Add(concepto);
             Cfd.Conceptos = _lstConceptos.ToArray();
         }
