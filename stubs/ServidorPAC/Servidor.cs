@@ -19,6 +19,7 @@ namespace ServidorPAC
         private readonly HttpListener _escucha = new HttpListener();
         private readonly Dictionary<XName, Func<XElement, XElement>> _operaciones = new Dictionary<XName, Func<XElement, XElement>>();
         private readonly Dictionary<string, string> _cuentas = new Dictionary<string, string>();
+        private readonly HashSet<string> _rfcs = new HashSet<string>(StringComparer.OrdinalIgnoreCase);
         private int _peticiones;
 
         public Servidor(int puerto)
@@ -28,6 +29,7 @@ namespace ServidorPAC
             _escucha.Prefixes.Add("http://127.0.0.1:" + puerto + "/");
             new ProveedorFD(this).Registrar();
             new ProveedorSF(this).Registrar();
+            new ProveedorQuasaRo(this).Registrar();
         }
 
         public int Puerto { get; private set; }
@@ -38,6 +40,11 @@ namespace ServidorPAC
         public int Peticiones { get { return _peticiones; } }
 
         public void AgregarCuenta(string usuario, string password) { _cuentas[usuario] = password; }
+
+        /// <summary>An issuer the QuasaRo services stamp for (they take no credentials, only the RFC).</summary>
+        public void AgregarRfc(string rfc) { _rfcs.Add(rfc); }
+
+        public bool RfcRegistrado(string rfc) { return rfc != null && _rfcs.Contains(rfc); }
 
         public bool CuentaValida(string usuario, string password)
         {

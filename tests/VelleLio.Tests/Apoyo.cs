@@ -57,6 +57,24 @@ namespace VelleLio.Tests
         }
     }
 
+    internal static class Inicio
+    {
+        /// <summary>
+        /// Under the test host, the first use of System.Web (System.Web.Services' clients start it) switches Mono's
+        /// configuration to a web application's, which does not read these tests' App.config: the web runtime is
+        /// started once, before any test, and the client configuration put back.
+        /// </summary>
+        [System.Runtime.CompilerServices.ModuleInitializer]
+        internal static void Iniciar()
+        {
+            var sistema = typeof(System.Configuration.ConfigurationManager).GetField("configSystem",
+                System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static);
+            var cliente = sistema.GetValue(null);
+            var ruta = HttpRuntime.AppDomainAppPath;
+            sistema.SetValue(null, cliente);
+        }
+    }
+
     public abstract class PruebaAislada : MarshalByRefObject
     {
         public string Ejecutar()
@@ -87,4 +105,10 @@ namespace VelleLio.Tests
         private readonly RespuestaPrueba _respuesta = new RespuestaPrueba();
         public override HttpResponseBase Response { get { return _respuesta; } }
     }
+}
+
+namespace System.Runtime.CompilerServices
+{
+    [AttributeUsage(AttributeTargets.Method, Inherited = false)]
+    internal sealed class ModuleInitializerAttribute : Attribute { }
 }

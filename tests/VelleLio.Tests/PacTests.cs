@@ -23,6 +23,7 @@ namespace VelleLio.Tests
             Servidor.AgregarCuenta(Usuario, Password);
             Servidor.AgregarCuenta("testing@solucionfactible.com", "<TEST_PASSWORD>");
             Servidor.AgregarCuenta("usuario@cliente.example", "<PASSWORD>");
+            Servidor.AgregarRfc("AAA010101AAA");
             Servidor.Iniciar();
         }
 
