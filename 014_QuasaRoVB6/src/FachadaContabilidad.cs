@@ -17,7 +17,7 @@ namespace QuasaRoVB6
     [Guid("1AD2AD8F-6955-4863-B00A-4A908058386C")]
     public class FachadaContabilidad : IFachadaContabilidad
     {
-        private readonly Fachada _fachada;
+        private readonly QuasaRo.Contabilidad.Fachada _fachada;
 
         /// <summary>
         /// Handles returned to COM callers, each a new Guid string, so callers never hold the .NET
@@ -30,7 +30,7 @@ namespace QuasaRoVB6
 
         public FachadaContabilidad()
         {
-            _fachada = new Fachada();
+            _fachada = new QuasaRo.Contabilidad.Fachada();
         }
 
         [ComVisible(true)]

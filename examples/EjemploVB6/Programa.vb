@@ -38,6 +38,25 @@ Module Programa
 
         Dim utilerias As Object = CreateObject("QuasaRoVB6.FachadaUtilerias")
         Console.WriteLine("Timbres restantes: " & utilerias.GetTimbresRestantes("AAA010101AAA"))
+
+        ' Electronic accounting of the month: trial balance, chart of accounts and journal entries.
+        Dim contabilidad As Object = CreateObject("QuasaRoVB6.FachadaContabilidad")
+        contabilidad.BalanzaCrear("AAA010101AAA", Now.Month, Now.Year)
+        contabilidad.BalanzaAgregarCuenta("1160.00", "0", "1010", "1160.00", "0")
+        contabilidad.BalanzaAgregarCuenta("0", "1160.00", "4010", "-1160.00", "0")
+        contabilidad.BalanzaGuardar(carpetaSalida & "/balanza.xml")
+        contabilidad.CatalogoDeCuentasCrear("AAA010101AAA", Now.Month, Now.Year)
+        contabilidad.CatalogoDeCuentasAgregarCuenta("102.01", "Bancos nacionales", "D", 1, "1010", "")
+        contabilidad.CatalogoDeCuentasAgregarCuenta("401.01", "Ventas", "A", 1, "4010", "")
+        contabilidad.CatalogoDeCuentasGuardar(carpetaSalida & "/catalogo.xml")
+        contabilidad.PolizasCrear("AAA010101AAA", Now.Month, Now.Year)
+        Dim poliza As String = contabilidad.PolizasAgregarPoliza(1, "I-1", Format(Now, "yyyy-MM-dd"), "Cobro de la factura A-1")
+        Dim cargo As String = contabilidad.PolizasAgregarTransaccion("1010", "Depósito", "1160.00", "0", "", "0", poliza)
+        Dim abono As String = contabilidad.PolizasAgregarTransaccion("4010", "Venta", "0", "1160.00", "", "0", poliza)
+        contabilidad.PolizasTransaccionAgregarTransferencia("002", "012", "EMPRESA DE PRUEBAS SA DE CV", "111", "222", Format(Now, "yyyy-MM-dd"), "1160.00", "XAXX010101000", cargo)
+        contabilidad.PolizasTransaccionAgregarComprobante("1160.00", "XAXX010101000", fachada.TfdUuid, abono)
+        contabilidad.PolizasGuardar(carpetaSalida & "/polizas.xml")
+        Console.WriteLine("Contabilidad: " & carpetaSalida & "/balanza.xml, catalogo.xml, polizas.xml")
         Return 0
     End Function
 
