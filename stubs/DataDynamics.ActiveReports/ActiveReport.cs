@@ -1,18 +1,32 @@
-// Plain stand-in for DataDynamics ActiveReports (not served by any registry): it reads an .rpx layout's
-// sections and controls, fills the controls from the data it is given and places each one where the layout
-// says on pages of a Document. It is not a layout engine; only the members the project calls are here.
+// Plain stand-in for DataDynamics ActiveReports (not served by any registry): it reads an .rpx layout's sections and
+// controls, runs them over the data it is given (a list of objects, or an XMLDataSource whose RecordsetPattern gives
+// the records), raises the report's and the sections' events and places each visible control where the layout says
+// on pages of a Document. It is not a layout engine; only the members the project calls are here.
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.ComponentModel;
 using System.Drawing;
 using System.Globalization;
 using System.Xml;
 
 namespace DataDynamics.ActiveReports
 {
-    public class ActiveReport
+    public class ReportException : Exception
+    {
+        public ReportException(string message) : base(message) { }
+    }
+
+    public class ActiveReport : IDisposable, ISupportInitialize
     {
         public const float TwipsPorPulgada = 1440f;
+
+        public delegate void FetchEventHandler(object sender, FetchEventArgs eArgs);
+
+        public class FetchEventArgs : EventArgs
+        {
+            public bool EOF { get; set; }
+        }
 
         private readonly SectionCollection _sections = new SectionCollection();
         private readonly Dictionary<string, object> _namedItems = new Dictionary<string, object>();
@@ -20,30 +34,47 @@ namespace DataDynamics.ActiveReports
 
         public object DataSource { get; set; }
         public SectionCollection Sections { get { return _sections; } }
-        public Document.Document Document { get; private set; }
-        public float PageHeight { get; set; } = 11f;
+        public ParameterCollection Parameters { get; } = new ParameterCollection();
+        public Document.Document Document { get; private set; } = new Document.Document();
+        public PageSettings PageSettings { get; } = new PageSettings();
+        public float PrintWidth { get; set; } = 7.5f;
+        public bool MasterReport { get; set; } = true;
+        public List<DDCssLib.StyleSheetRule> StyleSheet { get; } = new List<DDCssLib.StyleSheetRule>();
 
         public event EventHandler DataInitialize;
+        public event EventHandler ReportStart;
+        public event EventHandler PageStart;
+        public event EventHandler ReportEnd;
+        public event FetchEventHandler FetchData;
 
         public void AddNamedItem(string name, object item) { _namedItems[name] = item; }
         public void AddScriptReference(string path) { _scriptReferences.Add(path); }
+
+        public void BeginInit() { }
+        public void EndInit() { }
+        public void Dispose() { Dispose(true); }
+        protected virtual void Dispose(bool disposing) { }
 
         /// <summary>Reads the sections and the controls of an .rpx layout (positions in twips).</summary>
         public void LoadLayout(XmlReader reader)
         {
             var doc = new XmlDocument();
-            doc.Load(reader);
-            reader.Close();
+            try { doc.Load(reader); }
+            catch (XmlException ex) { throw new ReportException("La plantilla no es válida: " + ex.Message); }
+            finally { reader.Close(); }
             _sections.Clear();
             foreach (XmlElement xs in doc.SelectNodes("//Sections/Section"))
             {
-                var section = new Section(xs.GetAttribute("Name"), xs.GetAttribute("Type"), Twips(xs, "Height"));
+                var section = Section.Crear(xs.GetAttribute("Type"));
+                section.Name = xs.GetAttribute("Name");
+                section.Height = Twips(xs, "Height");
                 foreach (XmlElement xc in xs.SelectNodes("Control"))
                 {
                     section.Controls.Add(ARControl.Crear(xc));
                 }
                 _sections.Add(section);
             }
+            if (_sections.Count == 0) throw new ReportException("La plantilla no tiene secciones.");
         }
 
         internal static float Twips(XmlElement e, string atributo)
@@ -52,13 +83,17 @@ namespace DataDynamics.ActiveReports
             return string.IsNullOrEmpty(valor) ? 0f : float.Parse(valor, CultureInfo.InvariantCulture) / TwipsPorPulgada;
         }
 
-        /// <summary>Renders the report: the sections before Detail once, Detail once per record, the rest once.</summary>
-        public void Run(bool syncDocument)
+        /// <summary>The records the Detail section runs over.</summary>
+        internal IList<object> Registros()
         {
-            DataInitialize?.Invoke(this, EventArgs.Empty);
-            Document = new Document.Document();
             var registros = new List<object>();
-            if (DataSource is IEnumerable lista && !(DataSource is string))
+            var xml = DataSource as DataSources.XMLDataSource;
+            if (xml != null)
+            {
+                if (xml.Document.DocumentElement != null && !string.IsNullOrEmpty(xml.RecordsetPattern))
+                    foreach (XmlNode nodo in xml.Document.SelectNodes(xml.RecordsetPattern)) registros.Add(nodo);
+            }
+            else if (DataSource is IEnumerable lista && !(DataSource is string))
             {
                 foreach (var r in lista) registros.Add(r);
             }
@@ -66,59 +101,92 @@ namespace DataDynamics.ActiveReports
             {
                 registros.Add(DataSource);
             }
-            var pagina = Document.Pages.NuevaPagina();
-            float y = 0f;
-            int detalle = _sections.IndexOfTipo("Detail");
+            return registros;
+        }
+
+        /// <summary>
+        /// Renders the report: the sections before Detail once, Detail once per record (FetchData is raised before
+        /// each record and once more with EOF), the sections after it once.
+        /// </summary>
+        public void Run(bool syncDocument)
+        {
+            DataInitialize?.Invoke(this, EventArgs.Empty);
+            ReportStart?.Invoke(this, EventArgs.Empty);
+            Document = new Document.Document();
+            var registros = Registros();
+            var lienzo = new Lienzo(this);
+            int detalle = _sections.FindIndex(s => s is Detail);
             for (int i = 0; i < _sections.Count; i++)
             {
-                var seccion = _sections[i];
                 if (i == detalle)
                 {
                     foreach (var registro in registros)
                     {
-                        Imprimir(seccion, registro, ref pagina, ref y);
+                        FetchData?.Invoke(this, new FetchEventArgs());
+                        lienzo.Imprimir(_sections[i], registro);
                     }
+                    FetchData?.Invoke(this, new FetchEventArgs { EOF = true });
                 }
                 else
                 {
-                    Imprimir(seccion, registros.Count > 0 ? registros[0] : null, ref pagina, ref y);
+                    lienzo.Imprimir(_sections[i], registros.Count > 0 ? registros[0] : null);
                 }
             }
+            ReportEnd?.Invoke(this, EventArgs.Empty);
         }
 
-        private void Imprimir(Section seccion, object registro, ref Document.Page pagina, ref float y)
+        /// <summary>Places the printed sections one under the other, starting a page when one is full.</summary>
+        internal class Lienzo
         {
-            foreach (var control in seccion.Controls)
+            private readonly ActiveReport _reporte;
+            private Document.Page _pagina;
+            private float _y;
+
+            public Lienzo(ActiveReport reporte) { _reporte = reporte; }
+
+            private float Margen { get { return _reporte.PageSettings.Margins.Top; } }
+
+            public void Imprimir(Section seccion, object registro)
             {
-                control.Llenar(registro);
+                foreach (var control in seccion.Controls) control.Llenar(registro);
+                seccion.OnFormat();
+                seccion.OnBeforePrint();
+                if (!seccion.Visible) return;
+                if (_pagina == null || (_y + seccion.Height > _pagina.Height - _reporte.PageSettings.Margins.Bottom && _y > Margen))
+                {
+                    _pagina = new Document.Page { Width = _reporte.PageSettings.PaperWidth, Height = _reporte.PageSettings.PaperHeight };
+                    _reporte.Document.Pages.Add(_pagina);
+                    _y = Margen;
+                    _reporte.PageStart?.Invoke(_reporte, EventArgs.Empty);
+                }
+                float alto = seccion.Height;
+                foreach (var control in seccion.Controls)
+                {
+                    if (control.Visible) alto = Math.Max(alto, control.Dibujar(_pagina, _reporte.PageSettings.Margins.Left, _y));
+                }
+                _y += alto;
             }
-            seccion.OnFormat();
-            seccion.OnBeforePrint();
-            if (!seccion.Visible) return;
-            if (y + seccion.Height > PageHeight && y > 0)
-            {
-                pagina = Document.Pages.NuevaPagina();
-                y = 0f;
-            }
-            foreach (var control in seccion.Controls)
-            {
-                if (control.Visible) control.Dibujar(pagina, y);
-            }
-            y += seccion.Height;
         }
+    }
+
+    public class PageSettings
+    {
+        public float PaperHeight { get; set; } = 11f;
+        public float PaperWidth { get; set; } = 8.5f;
+        public Margins Margins { get; } = new Margins();
+    }
+
+    public class Margins
+    {
+        public float Top { get; set; } = 0.5f;
+        public float Bottom { get; set; } = 0.5f;
+        public float Left { get; set; } = 0.5f;
+        public float Right { get; set; } = 0.5f;
     }
 
     public class Section
     {
-        public Section(string name, string type, float height)
-        {
-            Name = name;
-            Type = type;
-            Height = height;
-        }
-
         public string Name { get; set; }
-        public string Type { get; private set; }
         public float Height { get; set; }
         public bool Visible { get; set; } = true;
         public Color BackColor { get; set; } = Color.Transparent;
@@ -129,14 +197,39 @@ namespace DataDynamics.ActiveReports
 
         internal void OnFormat() { Format?.Invoke(this, EventArgs.Empty); }
         internal void OnBeforePrint() { BeforePrint?.Invoke(this, EventArgs.Empty); }
+
+        internal static Section Crear(string tipo)
+        {
+            switch (tipo)
+            {
+                case "Detail": return new Detail();
+                case "PageHeader": return new PageHeader();
+                case "PageFooter": return new PageFooter();
+                case "GroupHeader": return new GroupHeader();
+                case "GroupFooter": return new GroupFooter();
+                case "ReportHeader": return new ReportHeader();
+                case "ReportFooter": return new ReportFooter();
+                default: throw new ReportException("Tipo de sección desconocido: " + tipo);
+            }
+        }
+    }
+
+    public class PageHeader : Section { }
+    public class PageFooter : Section { }
+    public class GroupHeader : Section { }
+    public class GroupFooter : Section { }
+    public class ReportHeader : Section { }
+    public class ReportFooter : Section { }
+
+    public class Detail : Section
+    {
+        public float ColumnSpacing { get; set; }
     }
 
     public class SectionCollection : List<Section>
     {
         /// <summary>The section of that name, or null.</summary>
         public Section this[string name] { get { return Find(s => s.Name == name); } }
-
-        internal int IndexOfTipo(string tipo) { return FindIndex(s => s.Type == tipo); }
     }
 
     public class ControlCollection : List<ARControl>
@@ -145,83 +238,21 @@ namespace DataDynamics.ActiveReports
         public ARControl this[string name] { get { return Find(c => c.Name == name); } }
     }
 
-    /// <summary>A report control: the layout gives its name, position, data field and text.</summary>
-    public class ARControl
+    public class ParameterCollection : List<Parameter>
     {
-        public string Name { get; set; }
-        public bool Visible { get; set; } = true;
-        public string DataField { get; set; }
-        public float Left { get; set; }
-        public float Top { get; set; }
-        public float Width { get; set; }
-        public float Height { get; set; }
-        public Color BackColor { get; set; } = Color.Transparent;
-
-        internal static ARControl Crear(XmlElement xc)
-        {
-            ARControl control;
-            switch (xc.GetAttribute("Type"))
-            {
-                case "AR.Label": control = new Label(); break;
-                case "AR.Field": control = new TextBox(); break;
-                default: control = new ARControl(); break;
-            }
-            control.Name = xc.GetAttribute("Name");
-            control.DataField = xc.GetAttribute("DataField");
-            control.Left = ActiveReport.Twips(xc, "Left");
-            control.Top = ActiveReport.Twips(xc, "Top");
-            control.Width = ActiveReport.Twips(xc, "Width");
-            control.Height = ActiveReport.Twips(xc, "Height");
-            control.Visible = xc.GetAttribute("Visible") != "0";
-            if (control is TextoControl texto) texto.Text = xc.GetAttribute("Text");
-            return control;
-        }
-
-        internal virtual void Llenar(object registro) { }
-        internal virtual void Dibujar(Document.Page pagina, float y) { }
-
-        /// <summary>Reads a (dotted) property path or a dictionary key from a record.</summary>
-        internal static object LeerCampo(object registro, string campo)
-        {
-            object valor = registro;
-            foreach (var parte in campo.Split('.'))
-            {
-                if (valor == null) return null;
-                if (valor is IDictionary diccionario) { valor = diccionario[parte]; continue; }
-                var propiedad = valor.GetType().GetProperty(parte);
-                if (propiedad == null) return null;
-                valor = propiedad.GetValue(valor, null);
-            }
-            return valor;
-        }
+        /// <summary>The parameter of that key, or null.</summary>
+        public Parameter this[string key] { get { return Find(p => p.Key == key); } }
     }
-
-    /// <summary>A control that shows text.</summary>
-    public class TextoControl : ARControl
-    {
-        public string Text { get; set; }
-
-        internal override void Llenar(object registro)
-        {
-            if (!string.IsNullOrEmpty(DataField) && registro != null)
-            {
-                Text = Convert.ToString(LeerCampo(registro, DataField), CultureInfo.CurrentCulture);
-            }
-        }
-
-        internal override void Dibujar(Document.Page pagina, float y)
-        {
-            if (!string.IsNullOrEmpty(Text)) pagina.DrawText(Text, Left, y + Top, Width, Height);
-        }
-    }
-
-    public class TextBox : TextoControl { }
-
-    public class Label : TextoControl { }
 
     public class Parameter
     {
         public string Key { get; set; }
         public string Value { get; set; }
+        public bool PromptUser { get; set; }
     }
+
+    public enum TextAlignment { Left, Center, Right, Justify }
+    public enum VerticalTextAlignment { Top, Middle, Bottom }
+    public enum PictureAlignment { TopLeft, TopRight, Center, BottomLeft, BottomRight }
+    public enum SizeModes { Clip, Stretch, Zoom }
 }

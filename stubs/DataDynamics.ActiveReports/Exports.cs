@@ -1,5 +1,7 @@
 // Plain stand-in for DataDynamics ActiveReports (not served by any registry): its exports write the plainest
 // file each format allows, showing the text placed on the rendered pages.
+using System.Drawing;
+using System.Drawing.Imaging;
 using System.Globalization;
 using System.IO;
 using System.Linq;
@@ -8,7 +10,10 @@ using System.Text;
 
 namespace DataDynamics.ActiveReports.Export.Pdf
 {
-    /// <summary>Writes a PDF 1.4 file: one page per rendered page, its texts in Helvetica at their places.</summary>
+    /// <summary>
+    /// Writes a PDF 1.4 file: one page per rendered page, its texts in Helvetica (size and color as drawn) and its
+    /// images as JPEG, each where it was placed.
+    /// </summary>
     public class PdfExport
     {
         public void Export(Document.Document document, Stream stream)
@@ -16,35 +21,63 @@ namespace DataDynamics.ActiveReports.Export.Pdf
             var ansi = Encoding.GetEncoding(1252);
             var cuerpo = new MemoryStream();
             var posiciones = new System.Collections.Generic.List<long>();
-            int paginas = document.Pages.Count;
-            // Objects: 1 catalog, 2 page tree, 3 font, then a page and its content stream for each page.
             void Escribir(string s) { var b = ansi.GetBytes(s); cuerpo.Write(b, 0, b.Length); }
             void Objeto(string s) { posiciones.Add(cuerpo.Position); Escribir(s); }
+            // Objects: 1 catalog, 2 page tree, 3 font, then per page: the page, its content and its images.
+            int siguiente = 4;
+            var numeros = document.Pages.Select(p => { int n = siguiente; siguiente += 2 + p.Imagenes.Count; return n; }).ToList();
             Escribir("%PDF-1.4\n");
             Objeto("1 0 obj\n<< /Type /Catalog /Pages 2 0 R >>\nendobj\n");
-            var kids = string.Join(" ", Enumerable.Range(0, paginas).Select(i => (4 + 2 * i) + " 0 R"));
-            Objeto("2 0 obj\n<< /Type /Pages /Kids [" + kids + "] /Count " + paginas + " >>\nendobj\n");
+            Objeto("2 0 obj\n<< /Type /Pages /Kids [" + string.Join(" ", numeros.Select(n => n + " 0 R")) + "] /Count " + numeros.Count + " >>\nendobj\n");
             Objeto("3 0 obj\n<< /Type /Font /Subtype /Type1 /BaseFont /Helvetica /Encoding /WinAnsiEncoding >>\nendobj\n");
-            for (int i = 0; i < paginas; i++)
+            for (int i = 0; i < document.Pages.Count; i++)
             {
                 var pagina = document.Pages[i];
+                int n = numeros[i];
                 var contenido = new StringBuilder();
+                for (int k = 0; k < pagina.Imagenes.Count; k++)
+                {
+                    var imagen = pagina.Imagenes[k];
+                    contenido.AppendFormat(CultureInfo.InvariantCulture, "q {0:0.##} 0 0 {1:0.##} {2:0.##} {3:0.##} cm /Im{4} Do Q\n",
+                        imagen.Ancho * 72f, imagen.Alto * 72f, imagen.X * 72f, (pagina.Height - imagen.Y - imagen.Alto) * 72f, k);
+                }
                 foreach (var texto in pagina.Textos)
                 {
                     var lineas = texto.Texto.Replace("\r", "").Split('\n');
                     for (int l = 0; l < lineas.Length; l++)
                     {
-                        float x = texto.X * 72f, y = (pagina.Height - texto.Y) * 72f - 10f - 11f * l;
-                        contenido.AppendFormat(CultureInfo.InvariantCulture, "BT /F1 9 Tf {0:0.##} {1:0.##} Td ({2}) Tj ET\n", x, y, Escapar(lineas[l]));
+                        float x = texto.X * 72f, y = (pagina.Height - texto.Y) * 72f - texto.Tamano - texto.Tamano * 1.2f * l;
+                        contenido.AppendFormat(CultureInfo.InvariantCulture, "BT {0:0.###} {1:0.###} {2:0.###} rg /F1 {3:0.#} Tf {4:0.##} {5:0.##} Td ({6}) Tj ET\n",
+                            texto.Color.R / 255f, texto.Color.G / 255f, texto.Color.B / 255f, texto.Tamano, x, y, Escapar(lineas[l]));
                     }
                 }
                 var bytes = ansi.GetBytes(contenido.ToString());
+                var recursos = string.Concat(Enumerable.Range(0, pagina.Imagenes.Count).Select(k => " /Im" + k + " " + (n + 2 + k) + " 0 R"));
                 Objeto(string.Format(CultureInfo.InvariantCulture,
-                    "{0} 0 obj\n<< /Type /Page /Parent 2 0 R /MediaBox [0 0 {2:0.##} {3:0.##}] /Resources << /Font << /F1 3 0 R >> >> /Contents {1} 0 R >>\nendobj\n",
-                    4 + 2 * i, 5 + 2 * i, pagina.Width * 72f, pagina.Height * 72f));
-                Objeto((5 + 2 * i) + " 0 obj\n<< /Length " + bytes.Length + " >>\nstream\n");
+                    "{0} 0 obj\n<< /Type /Page /Parent 2 0 R /MediaBox [0 0 {2:0.##} {3:0.##}] /Resources << /Font << /F1 3 0 R >> /XObject <<{4} >> >> /Contents {1} 0 R >>\nendobj\n",
+                    n, n + 1, pagina.Width * 72f, pagina.Height * 72f, recursos));
+                Objeto((n + 1) + " 0 obj\n<< /Length " + bytes.Length + " >>\nstream\n");
                 cuerpo.Write(bytes, 0, bytes.Length);
                 Escribir("\nendstream\nendobj\n");
+                for (int k = 0; k < pagina.Imagenes.Count; k++)
+                {
+                    var imagen = pagina.Imagenes[k].Imagen;
+                    var jpeg = new MemoryStream();
+                    using (var opaca = new Bitmap(imagen.Width, imagen.Height))
+                    {
+                        using (var g = Graphics.FromImage(opaca))
+                        {
+                            g.Clear(Color.White);
+                            g.DrawImage(imagen, 0, 0, imagen.Width, imagen.Height);
+                        }
+                        opaca.Save(jpeg, ImageFormat.Jpeg);
+                    }
+                    Objeto(string.Format(CultureInfo.InvariantCulture,
+                        "{0} 0 obj\n<< /Type /XObject /Subtype /Image /Width {1} /Height {2} /ColorSpace /DeviceRGB /BitsPerComponent 8 /Filter /DCTDecode /Length {3} >>\nstream\n",
+                        n + 2 + k, imagen.Width, imagen.Height, jpeg.Length));
+                    jpeg.WriteTo(cuerpo);
+                    Escribir("\nendstream\nendobj\n");
+                }
             }
             long xref = cuerpo.Position;
             Escribir("xref\n0 " + (posiciones.Count + 1) + "\n0000000000 65535 f \n");

@@ -4,7 +4,6 @@ using System;
 using System.Collections.Generic;
 using System.Xml.Serialization;
 using VelleLio.CFD.Core.Addendas;
-using VelleLio.CFD.Core.TimbreFiscalDigital;
 using VelleLio.CFD.Documentos;
 
 #endregion

@@ -5,11 +5,8 @@ using log4net;
 using System.Resources;
 
 using VelleLio.CFD;
-using VelleLio.SysAdmin;
 
-using VelleLio.CFD.Core.Interfaces;
 
-using VelleLio.CFD.Core.Commands;
 
 namespace VelleLio.CFD.Core
 {

@@ -50,13 +50,13 @@ namespace VelleLio.CFD.Documentos
                 log.Error(ex);
                 // A CFDI error keeps its error number. Any other exception is rewrapped with
                 // number 0, and both are logged first.
-                throw new Core.CFDException(ex.Message, ex.NumeroError);
+                throw new CFDException(ex.Message, ex.NumeroError);
             }
             catch (Exception ex)
             {
                 ILog log = LogManager.GetLogger("VelleLio.CFD/PostGuardaDocumento");
                 log.Error(ex);
-                throw new Core.CFDException(ex.Message,0);
+                throw new CFDException(ex.Message,0);
             }
         }
 
@@ -132,17 +132,17 @@ namespace VelleLio.CFD.Documentos
                         bValidarCSD = Convert.ToBoolean(_oDatosExternos["ValidarCSD"].ToString());
 
                     if (!File.Exists(rutaLlavePrivada) ||  String.IsNullOrEmpty(rutaLlavePrivada))
-                        throw new Core.CFDException("No se pudo encontrar la llave privada de Certificado de Sello Digital.",0);
+                        throw new CFDException("No se pudo encontrar la llave privada de Certificado de Sello Digital.",0);
 
                     if (!File.Exists(rutaCertificado) || String.IsNullOrEmpty(rutaCertificado))
-                        throw new Core.CFDException("No se pudo encontrar la llave pública de Certificado de Sello Digital.",0);
+                        throw new CFDException("No se pudo encontrar la llave pública de Certificado de Sello Digital.",0);
 
                     if (bValidarCSD)
                     {
                         // Error number 1 marks a certificate that is not a CSD. Missing files are
                         // reported with number 0.
                         if (!EsCSD(LeerCertificado(rutaCertificado)))
-                            throw new Core.CFDException("El Certificado usado no corresponde a un Certificado de Sello Digital válido.",1);
+                            throw new CFDException("El Certificado usado no corresponde a un Certificado de Sello Digital válido.",1);
                     }
                 }
             }
@@ -202,7 +202,7 @@ namespace VelleLio.CFD.Documentos
             catch (Exception ex)
             {
                 // Any failure while reading key usage is reported as a CFDException with number 0.
-                throw new Core.CFDException("El CSD/FIEL no es válido, verifique. ERROR: " + ex.Message,0);
+                throw new CFDException("El CSD/FIEL no es válido, verifique. ERROR: " + ex.Message,0);
             }
 
             return fValida;

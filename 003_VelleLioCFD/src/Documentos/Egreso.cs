@@ -1,6 +1,5 @@
 using VelleLio.CFDI.Core;
 using VelleLio.CFD.Core;
-using VelleLio.SysAdmin;
 
 namespace VelleLio.CFD.Documentos
 {

@@ -7,15 +7,10 @@ using System.Xml;
 using System.IO;
 using System.Web;
 using MessagingToolkit.QRCode.Codec;
-using MessagingToolkit.QRCode.Codec.Data;
 using System.Security.Cryptography.X509Certificates;
 
 using VelleLio.CFD.Documentos;
 using VelleLio.CFD.Generadores;
-using BD=VelleLio.CFD.BaseDatos;
-using VelleLio.CFD.Utilerias;
-using VelleLio.CFD.Documentos.Diseno;
-using VelleLio.CFD.Rn;
 using VelleLio.CFD.Core;
 using System.Net;
 using HtmlAgilityPack;

@@ -5,37 +5,21 @@ using VelleLio.CFD;
 
 
 using VelleLio.CFD.Core;
-using VelleLio.SysAdmin;
 using System.Security.Cryptography.X509Certificates;
 
 using VelleLio.CFD.Generadores;
 
 
-using VelleLio.CFD.Core.Interfaces;
 
 //COmplementos
-using VelleLio.CFD.Core.Complementos.ValesDeDespensa;
-using VelleLio.CFD.Core.Complementos.ServiciosParcialesConstruccion;
-using VelleLio.CFD.Core.Complementos.AerolineasDigitales;
 using VelleLio.CFD.Core.Complementos.Detallista;
-using VelleLio.CFD.Core.Complementos.PagosEnEspecie;
-using VelleLio.CFD.Core.Complementos.LeyendasFiscales;
-using VelleLio.CFD.Core.Complementos.CalCuLa;
-using VelleLio.CFD.Core.Complementos.CalCuLa.Detalle;
-using VelleLio.CFD.Core.Complementos.EstadoDeCuentaCombustible;
 
 using VelleLio.CFD.Core.Addendas;
 using VelleLio.CFD.Core.Addendas.Pemex;
 using VelleLio.CFD.Core.Addendas.Coppel;
 using VelleLio.CFD.Core.Addendas.VelleLio;
-using VelleLio.CFD.Core.Addendas.CocaCola;
 using VelleLio.CFD.Core.Addendas.Pepsico;
-using VelleLio.CFD.Core.Addendas.SkiManagement;
-using VelleLio.CFD.Core.Addendas.SkindependientesWalMart;
-using VelleLio.CFD.Core.Addendas.GrupoComercialChedraui;
 using VelleLio.CFD.Core.Addendas.GrupoModelo;
-using VelleLio.CFD.Core.Addendas.ManufacturerSuppliersOnNet;
-using VelleLio.CFD.Core.Complementos.Donatarias;
 
 
 namespace VelleLio.CFD.Documentos

@@ -1,6 +1,5 @@
 using System.IO;
 using VelleLio.CFD.Core;
-using VelleLio.CFD.Reportes;
 using VelleLio.CFD.Documentos;
 
 namespace VelleLio.CFD.Generadores

@@ -205,9 +205,9 @@ namespace VelleLio.CFD.Generadores
                     strXmlTimbrado = System.Text.Encoding.UTF8.GetString(Tools.StringToByte(strXmlTimbrado)).TrimStart(new char[] { });
                 }
 
-                if (_datos.ObtenerValorCampo(EnumCamposEntidad.CadenaOriginal.ToString(), 0) != null)
+                if (_datos.ObtenerValorCampo("CadenaOriginal", 0) != null)
                 {
-                    decodeCadenaOriginal = _datos.ObtenerValorCampo(EnumCamposEntidad.CadenaOriginal.ToString(), 0).ToString();
+                    decodeCadenaOriginal = _datos.ObtenerValorCampo("CadenaOriginal", 0).ToString();
                 }
             }
 
@@ -2082,7 +2082,7 @@ namespace VelleLio.CFD.Generadores
                             {
                                 // The rate and amount of the last IVA transfer with a positive
                                 // rate are the ones kept.
-                                if (nodoTraslados.Attributes[@"impuesto"].Value.Equals(EnumTrasladoImpuesto.IVA.ToString()))
+                                if (nodoTraslados.Attributes[@"impuesto"].Value.Equals(TipoImpuestoTraslado.IVA.ToString()))
                                 {
                                     if (Convert.ToDecimal(nodoTraslados.Attributes[@"tasa"].Value) > 0)
                                     {
@@ -2169,7 +2169,7 @@ namespace VelleLio.CFD.Generadores
                             {
                                 if (cnTrasladosImpuestos.Attributes["impuesto"] != null)
                                 {
-                                    if (cnTrasladosImpuestos.Attributes["impuesto"].Value.Equals(EnumTipoImpuesto.IEPS.ToString()))
+                                    if (cnTrasladosImpuestos.Attributes["impuesto"].Value.Equals(TipoImpuestoTraslado.IEPS.ToString()))
                                     {
                                         // All IEPS transfers are summed. The xPath check above
                                         // only confirms that at least one exists.
@@ -2229,7 +2229,7 @@ namespace VelleLio.CFD.Generadores
                                         foreach (string[] arrImpuestoIeps in lImpuestosIeps)
                                         {
                                             string[] strImpuestoIEPS = arrImpuestoIeps;
-                                            if (strImpuestoIEPS[0].ToString() == EnumTrasladoImpuesto.IEPS.ToString())
+                                            if (strImpuestoIEPS[0].ToString() == TipoImpuestoTraslado.IEPS.ToString())
                                             {
                                                 bool existeImpuestoMapeo = false;
                                                 int iIndiceImpuestoMapeo = 0;
@@ -2258,7 +2258,7 @@ namespace VelleLio.CFD.Generadores
                                         foreach (string[] arrImpuestoIepsMapping in lImpuestosIepsMapeo)
                                         {
                                             string[] strImpuestoIEPS = arrImpuestoIepsMapping;
-                                            if (strImpuestoIEPS[0].ToString() == EnumTrasladoImpuesto.IEPS.ToString())
+                                            if (strImpuestoIEPS[0].ToString() == TipoImpuestoTraslado.IEPS.ToString())
                                             {
                                                 etiquetasImpuestos.Append(strImpuestoIEPS[3].ToString() + "\n");
                                                 etiquetasImpuestosPrecio.Append(Convert.ToDecimal(strImpuestoIEPS[1]).ToString("#,##0.00") + "\n");

@@ -114,7 +114,7 @@ namespace VelleLio.Infraestructure.Services
                     zip.Save(zipPath);
 
                     byte[] bytesFile = Tools.FileToByte(zipPath);
-                    DocumentoConfig documentoConfig = DocumentoConfig.ObtenerDocumento(DocumentoConfig.EnumDocumento.Xml);
+                    DocumentoConfig documentoConfig = DocumentoConfig.ObtenerDocumento("Externo");
                     DocumentoBase doc = documentoConfig.CrearInstancia();
 
                     DatosExternos datosExternos = new DatosExternos();
@@ -132,7 +132,7 @@ namespace VelleLio.Infraestructure.Services
                     {
                         if (res.Status == "OK")
                         {
-                            CambiarEstatus(comprobanteResult.Id, EstatusDoc.AceptadoSAT, "Comprobante valido, ha sido validado por SuperADMINISTRADOR.");
+                            CambiarEstatus(comprobanteResult.Id, EstatusDoc.Aprobado, "Comprobante valido, ha sido validado por SuperADMINISTRADOR.");
                         }
                         else {
                             int sinProblemas = 0;
@@ -144,9 +144,9 @@ namespace VelleLio.Infraestructure.Services
                             if (res.RfcEmisor.Length == 13 && sinProblemas==2)
                             {
                                 res.Status = "OK";
-                                CambiarEstatus(comprobanteResult.Id, EstatusDoc.AceptadoSAT, "Comprobante valido, ha sido validado por SuperADMINISTRADOR.");
+                                CambiarEstatus(comprobanteResult.Id, EstatusDoc.Aprobado, "Comprobante valido, ha sido validado por SuperADMINISTRADOR.");
                             }else {
-                                CambiarEstatus(comprobanteResult.Id, EstatusDoc.RechazadoSAT, "Comprobante invalido, ha sido validado por SuperADMINISTRADOR.");
+                                CambiarEstatus(comprobanteResult.Id, EstatusDoc.Rechazado, "Comprobante invalido, ha sido validado por SuperADMINISTRADOR.");
                             }
 
                         }
@@ -253,7 +253,7 @@ namespace VelleLio.Infraestructure.Services
                         xmlCFD.XmlResolver = null;
                         xmlCFD.LoadXml(strBodyCFD);
 
-                        DocumentoConfig documentoConfig = DocumentoConfig.ObtenerDocumento(DocumentoConfig.EnumDocumento.Cfd);
+                        DocumentoConfig documentoConfig = DocumentoConfig.ObtenerDocumento("Externo");
                         
                         string rfcEmisor = xmlCFD.SelectSingleNode("*[local-name()='Comprobante']/*[local-name()='Emisor']").Attributes["rfc"].Value;
                         string rfcReceptor = xmlCFD.SelectSingleNode("*[local-name()='Comprobante']/*[local-name()='Receptor']").Attributes["rfc"].Value;
@@ -265,7 +265,7 @@ namespace VelleLio.Infraestructure.Services
 
                         xmlCFD = null;
 
-                        IList<Comprobante> listCFD = ObtenerComprobantes(serie, folio, null, null, 0, "", 0, rfcEmisor, "", "", "", false, EstatusDoc.Ingresado, 0, 0, 0, Int32.Parse(noAprobacion), Int32.Parse(anoAprobacion),0, 0,false,0);
+                        IList<Comprobante> listCFD = ObtenerComprobantes(serie, folio, null, null, 0, "", 0, rfcEmisor, "", "", "", false, EstatusDoc.Recibido, 0, 0, 0, Int32.Parse(noAprobacion), Int32.Parse(anoAprobacion),0, 0,false,0);
 
                         long IdComprobante = 0;
                         if (listCFD.Count > 0 && listCFD.Count <= 1)

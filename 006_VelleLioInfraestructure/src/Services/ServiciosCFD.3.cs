@@ -161,7 +161,7 @@ namespace VelleLio.Infraestructure.Services
             if (esquema == (int) VelleLio.Infraestructure.Core.DataInterfaces.Esquemas.Electronico)
             {
                 todosLosComprobantes = ObtenerComprobantes("-1", "", fechaInicial, fechaFinal, default(VelleLio.CFD.Core.TipoComprobante), "", 0, rfc, "", "", "", true, EstatusDoc.Cancelado, 0, 0, 0, 0, 0, 0, TipoCFD.CFD, false, 60);
-                todosLosComprobantesPreimpresos = ObtenerComprobantes("-1", "", fechaInicial, fechaFinal, default(VelleLio.CFD.Core.TipoComprobante), "", 0, rfc, "", "", "", true, EstatusDoc.Activado, 0, 0, 0, 0, 0, 0, TipoCFD.CFD, false, 60);
+                todosLosComprobantesPreimpresos = ObtenerComprobantes("-1", "", fechaInicial, fechaFinal, default(VelleLio.CFD.Core.TipoComprobante), "", 0, rfc, "", "", "", true, EstatusDoc.Vigente, 0, 0, 0, 0, 0, 0, TipoCFD.CFD, false, 60);
             }
             else if (esquema == (int) VelleLio.Infraestructure.Core.DataInterfaces.Esquemas.Preimpreso)
             {
@@ -174,7 +174,7 @@ namespace VelleLio.Infraestructure.Services
             else if (esquema == (int) VelleLio.Infraestructure.Core.DataInterfaces.Esquemas.Ambos)
             {
                 todosLosComprobantes = ObtenerComprobantes("-1", "", fechaInicial, fechaFinal, default(VelleLio.CFD.Core.TipoComprobante), "", 0, rfc, "", "", "", true, EstatusDoc.Cancelado, 0, 0, 0, 0, 0, 0, TipoCFD.CFD, false, 60);
-                todosLosComprobantesPreimpresos = ObtenerComprobantes("-1", "", fechaInicial, fechaFinal, default(VelleLio.CFD.Core.TipoComprobante), "", 0, rfc, "", "", "", true, EstatusDoc.Activado, 0, 0, 0, 0, 0, 0, TipoCFD.CFD, false, 60);
+                todosLosComprobantesPreimpresos = ObtenerComprobantes("-1", "", fechaInicial, fechaFinal, default(VelleLio.CFD.Core.TipoComprobante), "", 0, rfc, "", "", "", true, EstatusDoc.Vigente, 0, 0, 0, 0, 0, 0, TipoCFD.CFD, false, 60);
 
                 todosLosComprobantes = todosLosComprobantes.Union(ObtenerComprobantesPreImpresos(emisorRFC: rfc, fechaInicio: fechaInicial, fechaFin: fechaFinal, estado: false)).Cast<Comprobante>().ToList<Comprobante>();
                 todosLosComprobantesPreimpresos = todosLosComprobantesPreimpresos.Union(ObtenerComprobantesPreImpresos(emisorRFC: rfc, fechaInicio: fechaInicial, fechaFin: fechaFinal, estado: true)).Cast<Comprobante>().ToList<Comprobante>();
@@ -199,7 +199,7 @@ namespace VelleLio.Infraestructure.Services
                     movCanc.Receptor.Rfc = "XAXX010101000    *";
                 }
 
-                if (movCanc.Estatus.Equals(EstatusDoc.Activado))
+                if (movCanc.Estatus.Equals(EstatusDoc.Vigente))
                 {
                     if (movCanc.NoAprobacion.Equals(0L))
                     {

@@ -585,7 +585,7 @@ namespace VelleLio.Infraestructure.Services
             //tipoCancelacion,numerointerior,mostrarPaginas,filtroEstatus,
             //id_inicial,id_final,noAprobacion,anoAprobacion,id_comprobante,tipocfd
             //debe ser listado sin paginas ni parametros para encontrar todos los reultados
-            var lista = ObtenerComprobantes("-1", "", null, null, TipoComprobante.NoSeSabe, "", 0, "", "", "", "",
+            var lista = ObtenerComprobantes("-1", "", null, null, TipoComprobante.Todos, "", 0, "", "", "", "",
                                              true, EstatusDoc.Cancelado, 0, 0, 0, 0, 0, idDocto, TipoCFD.CFD,false);
             HttpContext.Current.Session[tipoBusqueda] = lista;
             Comprobante com = null;
@@ -652,8 +652,8 @@ namespace VelleLio.Infraestructure.Services
         {
             // lista and con are computed, but nothing below reads them.
             var lista = ObtenerComprobantes(Convert.ToString(strSerie), Convert.ToString(strFolio), null, null,
-                                            TipoComprobante.NoSeSabe, "", 0, Convert.ToString(strEmiRfc), "", "", "",
-                                             true, EstatusDoc.Generado, 0, 0, 0, Convert.ToInt64(iNoAprobacion),
+                                            TipoComprobante.Todos, "", 0, Convert.ToString(strEmiRfc), "", "", "",
+                                             true, EstatusDoc.Vigente, 0, 0, 0, Convert.ToInt64(iNoAprobacion),
                                              Convert.ToInt32(iAnoAprobacion), 0, TipoCFD.CFD );
             var con = lista.Count;
             bool errores = false;
@@ -661,7 +661,7 @@ namespace VelleLio.Infraestructure.Services
             // VelleLioException. The finally block then renders only when no error occurred and
             // the voucher was found.
             Comprobante com = ConsultarCFD(strEmiRfc, strFolio, iNoAprobacion, strSerie, iAnoAprobacion,
-                                           EstatusDoc.Cancelado,TipoComprobante.NoSeSabe,0 );
+                                           EstatusDoc.Cancelado,TipoComprobante.Todos,0 );
             try
             {
                 if (!string.IsNullOrEmpty(strRutaRpx) && !File.Exists(strRutaRpx))
@@ -699,13 +699,13 @@ namespace VelleLio.Infraestructure.Services
                         int tipoCFD=0;
                         switch (com.TipoDeComprobante)
                         {
-                            case TipoComprobante.Egreso:
+                            case TipoComprobante.egreso:
                                 tipoCFD = 1; 
                                 break;
-                            case TipoComprobante.Ingreso:
+                            case TipoComprobante.ingreso:
                                 tipoCFD = 2;
                                 break;
-                            case TipoComprobante.Traslado:
+                            case TipoComprobante.traslado:
                                 tipoCFD = 3;
                                 break;
                         }
@@ -733,7 +733,7 @@ namespace VelleLio.Infraestructure.Services
                     var memoryStream = new MemoryStream();
                     // Estatus is set on the in-memory object for rendering only; no status is
                     // persisted here.
-                    com.Estatus = EstatusDoc.Generado;
+                    com.Estatus = EstatusDoc.Vigente;
                     // CFDI rendering passes the stored XML as the generator's string argument, and
                     // CFD rendering passes an empty string.
                     if (com.AnoAprobacion == 0 && com.NoAprobacion == 0)

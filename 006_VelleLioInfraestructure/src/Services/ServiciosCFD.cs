@@ -177,7 +177,7 @@ namespace VelleLio.Infraestructure.Services
             long iIdComp = iComp;
 
             //Buscamos el comprobante en la Base de Datos
-            comp = ConsultarCFD(strEmiRfc, strFolio, iNoAprobacion, strSerie, iAnoAprobacion, EstatusDoc.Emitido, TipoComprobante.Ingreso, iIdComp);
+            comp = ConsultarCFD(strEmiRfc, strFolio, iNoAprobacion, strSerie, iAnoAprobacion, EstatusDoc.Vigente, TipoComprobante.ingreso, iIdComp);
 
             Spring.Context.IApplicationContext ctx = ContextRegistry.GetContext();
 
@@ -631,7 +631,7 @@ namespace VelleLio.Infraestructure.Services
         {
             Int32 iNumComps;
             Int64 iIdDoc = iIdDocto;
-            EstatusDoc estatus = EstatusDoc.Emitido;
+            EstatusDoc estatus = EstatusDoc.Vigente;
 
             IList<Comprobante> coll =
                 this.ObtenerComprobantes("-1", "", null, null, 0, "", 0, "", "", "", "", true, estatus,

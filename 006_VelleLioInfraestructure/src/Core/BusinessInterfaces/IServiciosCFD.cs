@@ -67,7 +67,7 @@ namespace VelleLio.Infraestructure.Core.BusinessInterfaces
             , long folio = 0
             , DateTime? fechaInicio = null
             , DateTime? fechaFin = null
-            , TipoComprobante tipoComprobante = TipoComprobante.Ninguno
+            , TipoComprobante tipoComprobante = TipoComprobante.Todos
             , string metodoPago = ""
             , decimal importe = 0m
             , string emisorRFC = ""
@@ -82,7 +82,7 @@ namespace VelleLio.Infraestructure.Core.BusinessInterfaces
             , int iNoAprobacion = 0
             , int iAnoAprobacion = 0
             , long iIdDocto = 0
-            , TipoCFD tipoCFD = TipoCFD.Todos
+            , TipoCFD tipoCFD = TipoCFD.Ninguno
             , bool sinSerie = false);
         /// <summary>
         /// Issues and stores an invoice. The tax and concept lists are arrays of positional
@@ -146,7 +146,7 @@ namespace VelleLio.Infraestructure.Core.BusinessInterfaces
 				String   folio = "",
                 DateTime? fechaInicio = null, 
                 DateTime? fechaFin = null, 
-                TipoComprobante tipoComprobante = TipoComprobante.Ninguno, 
+                TipoComprobante tipoComprobante = TipoComprobante.Todos, 
                 string metodoPago = "",
                 decimal importe = 0,
                 string emisorRFC = "",
@@ -161,7 +161,7 @@ namespace VelleLio.Infraestructure.Core.BusinessInterfaces
 				long iNoAprobacion = 0,
                 int iAnoAprobacion = 0,
                 long iIdDocto = 0,
-                TipoCFD tipoCFD = TipoCFD.Todos,
+                TipoCFD tipoCFD = TipoCFD.Ninguno,
 			    bool sinSerie = false,
 				int iEsquema = 0
 				);
@@ -326,8 +326,8 @@ namespace VelleLio.Infraestructure.Core.BusinessInterfaces
             , long iNoAprobacion
             , string strSerie
             , int iAnoAprobacion
-            , EstatusDoc estatus = EstatusDoc.Timbrado
-            , TipoComprobante enumTipoComprobante = TipoComprobante.Ninguno
+            , EstatusDoc estatus = EstatusDoc.Vigente
+            , TipoComprobante enumTipoComprobante = TipoComprobante.Todos
             , long iCom = 0);
 		
 		/// <summary>

@@ -1,5 +1,6 @@
 using System;
 using System.Xml.Serialization;
+using alternatePartyIdentification = VelleLio.CFD.Core.Addendas.Coppel.alternatePartyIdentification;
 
 namespace VelleLio.CFD.Core.Complementos.Detallista
 {
