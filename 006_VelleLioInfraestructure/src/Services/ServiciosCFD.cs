@@ -707,7 +707,7 @@ namespace VelleLio.Infraestructure.Services
 
             // Validation problems are reported through strError rather than as exceptions; an
             // empty return means nothing was reported.
-            docPadre.ValidarComprobantePapel(datosExternos, ref strError);
+            docPadre.ValidarComprobantePapel(datosExternos, out strError);
             return strError;
         }
 
