@@ -220,7 +220,7 @@ namespace VelleLio.Tests
 
             datos = Datos(passwordPac: "otra");
             error = Assert.Throws<CFDException>(() => Guardar("Ingreso", datos, Cfdi(DateTime.Now.AddMinutes(-5))));
-            Assert.Contains("inválid", error.Message);
+            Assert.Contains("Usuario o contraseña inválidos.", error.Message);
 
             datos = Datos(pac: "VelleLio.CFDI.PAC_XX");
             Assert.Throws<CFDException>(() => Guardar("Ingreso", datos, Cfdi(DateTime.Now.AddMinutes(-5))));
