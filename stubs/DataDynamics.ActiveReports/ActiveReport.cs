@@ -105,8 +105,9 @@ namespace DataDynamics.ActiveReports
         }
 
         /// <summary>
-        /// Renders the report: the sections before Detail once, Detail once per record (FetchData is raised before
-        /// each record and once more with EOF), the sections after it once.
+        /// Renders the report: FetchData is raised before each record (and once more with EOF), the first time before
+        /// the sections that come before Detail, which print once; Detail prints once per record; the sections after
+        /// it print once, after the EOF fetch.
         /// </summary>
         public void Run(bool syncDocument)
         {
@@ -116,14 +117,15 @@ namespace DataDynamics.ActiveReports
             var registros = Registros();
             var lienzo = new Lienzo(this);
             int detalle = _sections.FindIndex(s => s is Detail);
+            if (registros.Count > 0) FetchData?.Invoke(this, new FetchEventArgs());
             for (int i = 0; i < _sections.Count; i++)
             {
                 if (i == detalle)
                 {
-                    foreach (var registro in registros)
+                    for (int r = 0; r < registros.Count; r++)
                     {
-                        FetchData?.Invoke(this, new FetchEventArgs());
-                        lienzo.Imprimir(_sections[i], registro);
+                        if (r > 0) FetchData?.Invoke(this, new FetchEventArgs());
+                        lienzo.Imprimir(_sections[i], registros[r]);
                     }
                     FetchData?.Invoke(this, new FetchEventArgs { EOF = true });
                 }
@@ -146,19 +148,22 @@ namespace DataDynamics.ActiveReports
 
             private float Margen { get { return _reporte.PageSettings.Margins.Top; } }
 
+            private void NuevaPagina()
+            {
+                _pagina = new Document.Page { Width = _reporte.PageSettings.PaperWidth, Height = _reporte.PageSettings.PaperHeight };
+                _reporte.Document.Pages.Add(_pagina);
+                _y = Margen;
+                _reporte.PageStart?.Invoke(_reporte, EventArgs.Empty);
+            }
+
             public void Imprimir(Section seccion, object registro)
             {
+                if (_pagina == null) NuevaPagina();
                 foreach (var control in seccion.Controls) control.Llenar(registro);
                 seccion.OnFormat();
                 seccion.OnBeforePrint();
                 if (!seccion.Visible) return;
-                if (_pagina == null || (_y + seccion.Height > _pagina.Height - _reporte.PageSettings.Margins.Bottom && _y > Margen))
-                {
-                    _pagina = new Document.Page { Width = _reporte.PageSettings.PaperWidth, Height = _reporte.PageSettings.PaperHeight };
-                    _reporte.Document.Pages.Add(_pagina);
-                    _y = Margen;
-                    _reporte.PageStart?.Invoke(_reporte, EventArgs.Empty);
-                }
+                if (_y + seccion.Height > _pagina.Height - _reporte.PageSettings.Margins.Bottom && _y > Margen) NuevaPagina();
                 float alto = seccion.Height;
                 foreach (var control in seccion.Controls)
                 {

@@ -99,7 +99,8 @@ namespace DataDynamics.ActiveReports
 
         internal override void Llenar(object registro)
         {
-            if (string.IsNullOrEmpty(DataField) || registro == null) return;
+            // A DataField that starts with "=" is an expression, which the stand-in does not evaluate.
+            if (string.IsNullOrEmpty(DataField) || registro == null || DataField.StartsWith("=")) return;
             var valor = LeerCampo(registro, DataField);
             decimal numero;
             if (!string.IsNullOrEmpty(OutputFormat) && valor != null &&
@@ -140,7 +141,7 @@ namespace DataDynamics.ActiveReports
 
     public class Label : TextoControl { }
 
-    /// <summary>Rich text: its Html is shown as plain text when set, else its Text.</summary>
+    /// <summary>Rich text: its Html is shown as plain text (line breaks kept, entities decoded) when set, else its Text.</summary>
     public class RichTextBox : TextoControl
     {
         public string Html { get; set; } = "";
@@ -152,7 +153,7 @@ namespace DataDynamics.ActiveReports
 
         internal override string TextoVisible
         {
-            get { return string.IsNullOrEmpty(Html) ? Text : Regex.Replace(Regex.Replace(Html, "<br\\s*/?>", "\n", RegexOptions.IgnoreCase), "<[^>]+>", ""); }
+            get { return string.IsNullOrEmpty(Html) ? Text : System.Net.WebUtility.HtmlDecode(Regex.Replace(Regex.Replace(Html, "<br\\s*/?>|</tr>|</div>", "\n", RegexOptions.IgnoreCase), "<[^>]+>", "")); }
         }
     }
 

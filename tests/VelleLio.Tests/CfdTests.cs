@@ -32,7 +32,7 @@ namespace VelleLio.Tests
         public CfdTests(ServidorPacFixture fixture) { _fixture = fixture; }
 
         /// <summary>What ServiciosCFD.Guardar puts in DatosExternos for GuardarCFD.</summary>
-        private static DatosExternos Datos(string pac = "VelleLio.CFDI.PAC_FD", string cer = "pruebas", string key = "pruebas",
+        internal static DatosExternos Datos(string pac = "VelleLio.CFDI.PAC_FD", string cer = "pruebas", string key = "pruebas",
             string contrasena = Contrasena, string passwordPac = ServidorPacFixture.Password)
         {
             return new DatosExternos
@@ -45,14 +45,14 @@ namespace VelleLio.Tests
             };
         }
 
-        private static Comprobante Cfd(DateTime fecha)
+        internal static Comprobante Cfd(DateTime fecha)
         {
             var c = new Comprobante("15", fecha, 12345, fecha.Year, "PAGO EN UNA SOLA EXHIBICION", 100m, 116m, TipoComprobante.ingreso,
                 strSerie: "A", strMetodoDePago: "EFECTIVO", regimenFiscal: "Régimen General de Ley Personas Morales");
             return Partes(c);
         }
 
-        private static Comprobante Cfdi(DateTime fecha)
+        internal static Comprobante Cfdi(DateTime fecha)
         {
             var c = new Comprobante("16", fecha, "PAGO EN UNA SOLA EXHIBICION", 100m, 116m, TipoComprobante.ingreso,
                 strSerie: "B", strMetodoDePago: "EFECTIVO", moneda: "MXN", regimenFiscal: "Régimen General de Ley Personas Morales");
@@ -70,7 +70,7 @@ namespace VelleLio.Tests
         }
 
         /// <summary>GuardarCFD as ServiciosCFD calls it; returns the stored XML, or throws what the save threw first.</summary>
-        private static XmlDocument Guardar(string tipo, DatosExternos datos, Comprobante comprobante)
+        internal static XmlDocument Guardar(string tipo, DatosExternos datos, Comprobante comprobante)
         {
             Contexto.Current.Clear(); // a new request: the context keeps the document data of the one being saved
             DocumentoBase documento = DocumentoConfig.ObtenerDocumento(tipo).CrearInstancia();
