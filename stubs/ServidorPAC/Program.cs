@@ -1,6 +1,7 @@
 // Stand-in for the stamping providers' web services: starts the server on 127.0.0.1 and the port it is given.
-//   mono ServidorPAC.exe <puerto> [usuario:password ...] [RFC ...]
-// An argument with ':' is an account of the PAC_FD/PAC_SF services; one without, an issuer's RFC the QuasaRo services serve.
+//   mono ServidorPAC.exe <puerto> [usuario:password ...] [RFC ...] [cer=<ruta .cer> ...] [folios=<RFC>,<serie>,<desde>-<hasta>,<noAprobacion>,<anoAprobacion> ...]
+// An argument with ':' is an account (PAC_FD/PAC_SF, validation service); "cer=" a CSD and "folios=" an approved folio
+// range the SAT knows (validation service and page); any other, an issuer's RFC the QuasaRo services serve.
 using System;
 using System.Threading;
 
@@ -16,7 +17,14 @@ namespace ServidorPAC
                 for (int i = 1; i < args.Length; i++)
                 {
                     var partes = args[i].Split(new[] { ':' }, 2);
-                    if (partes.Length > 1) servidor.AgregarCuenta(partes[0], partes[1]);
+                    if (args[i].StartsWith("cer=")) servidor.Validacion.AgregarCertificado(args[i].Substring(4));
+                    else if (args[i].StartsWith("folios="))
+                    {
+                        var f = args[i].Substring(7).Split(',');
+                        var rango = f[2].Split('-');
+                        servidor.Validacion.AgregarFolios(f[0], f[1], long.Parse(rango[0]), long.Parse(rango[1]), long.Parse(f[3]), int.Parse(f[4]));
+                    }
+                    else if (partes.Length > 1) servidor.AgregarCuenta(partes[0], partes[1]);
                     else servidor.AgregarRfc(partes[0]);
                 }
                 servidor.Iniciar();

@@ -1,7 +1,9 @@
 // Stand-in for the stamping providers' web services, which can't be had here: one HTTP server on 127.0.0.1 that
-// answers the SOAP 1.1 operations the program's clients send, dispatched by the operation element of the body.
+// answers the SOAP 1.1 operations the program's clients send, dispatched by the operation element of the body, and
+// the form pages it is given, by their path.
 using System;
 using System.Collections.Generic;
+using System.Collections.Specialized;
 using System.IO;
 using System.Linq;
 using System.Net;
@@ -18,6 +20,7 @@ namespace ServidorPAC
 
         private readonly HttpListener _escucha = new HttpListener();
         private readonly Dictionary<XName, Func<XElement, XElement>> _operaciones = new Dictionary<XName, Func<XElement, XElement>>();
+        private readonly Dictionary<string, Func<NameValueCollection, string>> _paginas = new Dictionary<string, Func<NameValueCollection, string>>(StringComparer.OrdinalIgnoreCase);
         private readonly Dictionary<string, string> _cuentas = new Dictionary<string, string>();
         private readonly HashSet<string> _rfcs = new HashSet<string>(StringComparer.OrdinalIgnoreCase);
         private int _peticiones;
@@ -30,10 +33,13 @@ namespace ServidorPAC
             new ProveedorFD(this).Registrar();
             new ProveedorSF(this).Registrar();
             new ProveedorQuasaRo(this).Registrar();
+            Validacion = new ServicioValidacion(this);
+            Validacion.Registrar();
         }
 
         public int Puerto { get; private set; }
         public Timbrador Timbrador { get; private set; }
+        public ServicioValidacion Validacion { get; private set; }
         public int TimbresContratados { get; set; } = 1000;
 
         /// <summary>How many SOAP requests it has answered.</summary>
@@ -53,6 +59,9 @@ namespace ServidorPAC
         }
 
         public void Operacion(XName nombre, Func<XElement, XElement> operacion) { _operaciones[nombre] = operacion; }
+
+        /// <summary>A page that answers the form posted to its path with HTML.</summary>
+        public void Pagina(string ruta, Func<NameValueCollection, string> pagina) { _paginas[ruta] = pagina; }
 
         public void Iniciar()
         {
@@ -78,6 +87,19 @@ namespace ServidorPAC
 
         private void Atender(HttpListenerContext contexto)
         {
+            Func<NameValueCollection, string> pagina;
+            if (_paginas.TryGetValue(contexto.Request.Url.AbsolutePath, out pagina))
+            {
+                var forma = new NameValueCollection();
+                using (var lector = new StreamReader(contexto.Request.InputStream, Encoding.UTF8))
+                    foreach (var campo in lector.ReadToEnd().Split(new[] { '&' }, StringSplitOptions.RemoveEmptyEntries))
+                    {
+                        var partes = campo.Split(new[] { '=' }, 2);
+                        forma[Uri.UnescapeDataString(partes[0])] = partes.Length > 1 ? Uri.UnescapeDataString(partes[1].Replace('+', ' ')) : "";
+                    }
+                Escribir(contexto, 200, "text/html; charset=utf-8", Encoding.UTF8.GetBytes(pagina(forma)));
+                return;
+            }
             XElement respuesta;
             int estado = 200;
             try
@@ -98,8 +120,13 @@ namespace ServidorPAC
             var bytes = Encoding.UTF8.GetBytes("<?xml version=\"1.0\" encoding=\"utf-8\"?>" +
                 new XElement(Soap + "Envelope", new XAttribute(XNamespace.Xmlns + "soapenv", Soap.NamespaceName), new XAttribute(XNamespace.Xmlns + "xsi", Xsi.NamespaceName),
                     new XElement(Soap + "Body", respuesta)).ToString(SaveOptions.DisableFormatting));
+            Escribir(contexto, estado, "text/xml; charset=utf-8", bytes);
+        }
+
+        private static void Escribir(HttpListenerContext contexto, int estado, string tipo, byte[] bytes)
+        {
             contexto.Response.StatusCode = estado;
-            contexto.Response.ContentType = "text/xml; charset=utf-8";
+            contexto.Response.ContentType = tipo;
             contexto.Response.ContentLength64 = bytes.Length;
             contexto.Response.OutputStream.Write(bytes, 0, bytes.Length);
             contexto.Response.Close();

@@ -24,14 +24,14 @@ namespace VelleLio.Tests
         /// <summary>
         /// Runs a test that needs HttpContext.Current in an application domain of its own: once System.Web has an
         /// HTTP context, Mono reads all configuration as web configuration, which the other tests must not see.
-        /// Returns the failure's text, or null.
+        /// Returns the failure's text, or null. A test that needs other settings gives the domain its own configuration file.
         /// </summary>
-        public static string EnDominioWeb<T>() where T : PruebaAislada
+        public static string EnDominioWeb<T>(string archivoConfiguracion = null) where T : PruebaAislada
         {
             var configuracion = new AppDomainSetup
             {
                 ApplicationBase = AppDomain.CurrentDomain.BaseDirectory.TrimEnd('/') + "/",
-                ConfigurationFile = AppDomain.CurrentDomain.SetupInformation.ConfigurationFile
+                ConfigurationFile = archivoConfiguracion ?? AppDomain.CurrentDomain.SetupInformation.ConfigurationFile
             };
             var dominio = AppDomain.CreateDomain("web", null, configuracion);
             try

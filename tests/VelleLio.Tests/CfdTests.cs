@@ -84,13 +84,15 @@ namespace VelleLio.Tests
             return xml;
         }
 
+        /// <summary>A CFD goes without its namespace declarations, as Externo checks it (its schema has no target namespace).</summary>
         private static void ValidarEsquema(XmlDocument xml, string esquema)
         {
+            var texto = esquema == "cfdv22.xsd" ? System.Text.RegularExpressions.Regex.Replace(xml.OuterXml, "\\s(xmlns|xsi)(:[\\w.-]+)?=\"[^\"]*\"", "") : xml.OuterXml;
             var ajustes = new XmlReaderSettings { ValidationType = ValidationType.Schema };
             using (var xsd = typeof(CFDException).Assembly.GetManifestResourceStream("VelleLio.CFD.Schemes." + esquema))
                 ajustes.Schemas.Add(null, XmlReader.Create(xsd));
             ajustes.ValidationEventHandler += (s, e) => throw new XmlSchemaValidationException(e.Message);
-            using (var lector = XmlReader.Create(new StringReader(xml.OuterXml), ajustes))
+            using (var lector = XmlReader.Create(new StringReader(texto), ajustes))
                 while (lector.Read()) { }
         }
 

@@ -24,6 +24,8 @@ namespace VelleLio.Tests
             Servidor.AgregarCuenta("testing@solucionfactible.com", "<TEST_PASSWORD>");
             Servidor.AgregarCuenta("usuario@cliente.example", "<PASSWORD>");
             Servidor.AgregarRfc("AAA010101AAA");
+            Servidor.Validacion.AgregarCertificado(Apoyo.Datos("csd/pruebas.cer"));
+            Servidor.Validacion.AgregarFolios("AAA010101AAA", "A", 1, 100, 12345, 2021);
             Servidor.Iniciar();
         }
 

@@ -78,13 +78,13 @@ namespace VelleLio.CFD.Documentos
             binding.ReaderQuotas.MaxBytesPerRead = 4096;
             binding.ReaderQuotas.MaxNameTableCharCount = 16384;
             binding.Security = new System.ServiceModel.BasicHttpSecurity();
-            // Transport mode means HTTPS. The user name and password travel as method arguments,
-            // not as message credentials.
-            binding.Security.Mode = System.ServiceModel.BasicHttpSecurityMode.Transport;
+            // Transport mode means HTTPS (an http address, a service on this machine, goes without it). The
+            // user name and password travel as method arguments, not as message credentials.
+            string direccion = VelleLio.CFDI.Core.ConfiguracionServicio.Direccion("CFD.Validacion", "https://validacion.superadministrador.com.mx/ValidationCFD.asmx");
+            binding.Security.Mode = VelleLio.CFDI.Core.ConfiguracionServicio.ModoSeguridad(direccion, System.ServiceModel.BasicHttpSecurityMode.Transport);
             binding.Security.Transport = new System.ServiceModel.HttpTransportSecurity();
             binding.Security.Transport.ClientCredentialType = System.ServiceModel.HttpClientCredentialType.None;
             binding.Security.Transport.ProxyCredentialType = System.ServiceModel.HttpProxyCredentialType.None;
-            binding.Security.Message = new System.ServiceModel.BasicHttpMessageSecurity();
             binding.Security.Message.ClientCredentialType = System.ServiceModel.BasicHttpMessageCredentialType.UserName;
 
             #endregion
@@ -109,7 +109,7 @@ namespace VelleLio.CFD.Documentos
 
                 #region Crear cliente del WS
                 ws = new WSVAL.ValidationCFDSoapClient(binding,
-                     new System.ServiceModel.EndpointAddress("https://validacion.superadministrador.com.mx/ValidationCFD.asmx"));
+                     new System.ServiceModel.EndpointAddress(direccion));
                 #endregion
 
                 //Metodo que llama a la validacion
@@ -215,11 +215,11 @@ namespace VelleLio.CFD.Documentos
             binding.ReaderQuotas.MaxBytesPerRead = 4096;
             binding.ReaderQuotas.MaxNameTableCharCount = 16384;
             binding.Security = new System.ServiceModel.BasicHttpSecurity();
-            binding.Security.Mode = System.ServiceModel.BasicHttpSecurityMode.Transport;
+            string direccion = VelleLio.CFDI.Core.ConfiguracionServicio.Direccion("CFD.Validacion", "https://validacion.superadministrador.com.mx/ValidationCFD.asmx");
+            binding.Security.Mode = VelleLio.CFDI.Core.ConfiguracionServicio.ModoSeguridad(direccion, System.ServiceModel.BasicHttpSecurityMode.Transport);
             binding.Security.Transport = new System.ServiceModel.HttpTransportSecurity();
             binding.Security.Transport.ClientCredentialType = System.ServiceModel.HttpClientCredentialType.None;
             binding.Security.Transport.ProxyCredentialType = System.ServiceModel.HttpProxyCredentialType.None;
-            binding.Security.Message = new System.ServiceModel.BasicHttpMessageSecurity();
             binding.Security.Message.ClientCredentialType = System.ServiceModel.BasicHttpMessageCredentialType.UserName;
 
             #endregion
@@ -232,7 +232,7 @@ namespace VelleLio.CFD.Documentos
             {
                 #region Crear cliente del WS
                 ws = new WSVAL.ValidationCFDSoapClient(binding,
-                     new System.ServiceModel.EndpointAddress("https://validacion.superadministrador.com.mx/ValidationCFD.asmx"));
+                     new System.ServiceModel.EndpointAddress(direccion));
                 #endregion
 
                 //Metodo que llama a la validacion

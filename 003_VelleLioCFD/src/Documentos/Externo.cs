@@ -174,7 +174,8 @@ namespace VelleLio.CFD.Documentos
             try
             {
                 HttpWebRequest oRequest;
-                oRequest = (HttpWebRequest)WebRequest.Create("https://tramitesdigitales.sat.gob.mx/Sicofi.ValidacionCFD/ValidacionUnitaria.aspx");
+                oRequest = (HttpWebRequest)WebRequest.Create(VelleLio.CFDI.Core.ConfiguracionServicio.Direccion("CFD.ValidacionSAT",
+                    "https://tramitesdigitales.sat.gob.mx/Sicofi.ValidacionCFD/ValidacionUnitaria.aspx"));
                 oRequest.Method = "POST";
 
                 // Forms are posted using an encoded format where all of the "subpostings"
