@@ -1,5 +1,4 @@
 using System;
-using VelleLio.Base.Core.DomainObject;
 namespace VelleLio.Infraestructure.Core
 {
     /// <summary>

@@ -1,6 +1,5 @@
 using NHibernate;
 using NHibernate.Criterion;
-using Spring.Expressions;
 using VelleLio.Infraestructure.Core;
 using VelleLio.Infraestructure.Core.BusinessInterfaces;
 

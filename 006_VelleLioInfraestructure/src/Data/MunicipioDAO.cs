@@ -9,15 +9,15 @@ namespace VelleLio.Infraestructure.Data
     public class MunicipioDAO : GenericXMLDAO<Municipio, Int32>, IMunicipioDAO
     {
         /// <summary>
-        /// Builds one Municipio from each node matched by the "municipios" path at the document
-        /// root. Returns an empty list when nothing matches.
+        /// Builds one Municipio from each "registro" of the municipalities file. Returns an empty
+        /// list when nothing matches.
         /// </summary>
         public IList<Municipio> ObtenerMunicipios(Pais entityPais)
         {   
             IList<Municipio> ListaMunicipio = new List<Municipio>();
 
             XmlDocument xdoc = CargarXML(entityPais.MunicipiosNombreArchivo);
-            XmlNodeList nodeList = xdoc.SelectNodes("municipios");  
+            XmlNodeList nodeList = xdoc.SelectNodes("municipios/registro");  
             
             Municipio entity;
             foreach (XmlNode node in nodeList)

@@ -65,7 +65,7 @@ namespace VelleLio.Infraestructure.Services
                 query.Append(string.Format(" and nombreUsuario like '%{0}%' ", EscaparSql(usuario))); 
             if (catalogo != "")
                 query.Append(string.Format(" and catalogo = '{0}' ", EscaparSql(catalogo)));
-            if (tipoMovimiento !=   EnumTipoMovimiento.Todos)
+            if (tipoMovimiento !=   EnumTipoMovimiento.Ninguno)
                 query.Append(string.Format(" and tipoMovimiento = {0}", (int)tipoMovimiento));
 
 

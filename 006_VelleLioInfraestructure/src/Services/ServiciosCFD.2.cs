@@ -21,8 +21,6 @@ using VelleLio.CFD;
 using VelleLio.CFD.Handlers;
 using VelleLio.Base.Excepciones;
 using VelleLio.Base.Utils;
-using systemBD;
-using VelleLio.EmisionPago;
 using Ionic.Zip;
 
 
@@ -415,7 +413,7 @@ namespace VelleLio.Infraestructure.Services
                 anoAprobacionComprobante = 0;
             }
             _cfdDAO.MakeTransient(new Comprobante { Id = iId }, sqlTrans);
-            Comprobante comprobanteEncontradoSegundaVez = ConsultarCFD(emisorRFCComprobante, folioComprobante, noAprobacionComprobante, serieComprobante, anoAprobacionComprobante, EstatusDoc.Rechazado).FirstOrDefault();
+            Comprobante comprobanteEncontradoSegundaVez = ConsultarCFD(emisorRFCComprobante, folioComprobante, noAprobacionComprobante, serieComprobante, anoAprobacionComprobante, EstatusDoc.Rechazado);
             if (comprobanteEncontradoSegundaVez != null && sqlTrans == null) //por ahora para cuando se cancele el servicio de recibir paquete.
             {
                 _cfdDAO.MakeTransient(new Comprobante { Id =comprobanteEncontradoSegundaVez.Id}, sqlTrans);
@@ -489,7 +487,7 @@ namespace VelleLio.Infraestructure.Services
                  _cfdDAO.MakeTransient(new Comprobante { Id = iId });
             }
 
-            Comprobante comprobanteEncontradoSegundaVez = ConsultarCFD(emisorRFCComprobante, folioComprobante, noAprobacionComprobante, serieComprobante, anoAprobacionComprobante, EstatusDoc.Rechazado).FirstOrDefault();
+            Comprobante comprobanteEncontradoSegundaVez = ConsultarCFD(emisorRFCComprobante, folioComprobante, noAprobacionComprobante, serieComprobante, anoAprobacionComprobante, EstatusDoc.Rechazado);
             if (comprobanteEncontradoSegundaVez != null) //por ahora para cuando se cancele el servicio de recibir paquete.
             {
                 if (sqlTrans != null)

@@ -7,7 +7,6 @@ using System.Text;
 using System.Web;
 using System.Security.Cryptography;
 using System.Xml.XPath;
-using VelleLio.Base.Log;
 using VelleLio.Base.Utils;
 using VelleLio.Base.Handlers;
 using VelleLio.Infraestructure.Core;
@@ -56,12 +55,12 @@ namespace VelleLio.Infraestructure.Services
                             switch (tipoCampoAduana)
                             {
                                 case "aduana":
-                                    stringInfoAduanera += dr["campo"].ToString().Replace(',', ' ').StringTruncate(14).ToUpper() + ",";
+                                    stringInfoAduanera += Tools.StringTruncate(dr["campo"].ToString().Replace(',', ' '), 14).ToUpper() + ",";
                                     break;
                                 case "aduanaFecha":
                                     // Only the first 10 characters of the date value are kept, so
                                     // the value must have at least 10 characters.
-                                    stringInfoAduanera += dr["campo"].ToString().Substring(0, 10).Replace(',', ' ').StringTruncate(14) + ",";
+                                    stringInfoAduanera += Tools.StringTruncate(dr["campo"].ToString().Substring(0, 10).Replace(',', ' '), 14) + ",";
                                     break;
                                 case "aduanaPedimento":
                                     if (dr["campo"].ToString().Length > 14)

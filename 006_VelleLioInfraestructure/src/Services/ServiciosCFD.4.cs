@@ -4,12 +4,6 @@ using System.Linq;
 using System.Text;
 using VelleLio.Infraestructure.Core;
 using VelleLio.Infraestructure.Core.BusinessInterfaces;
-using VelleLio.Infraestructure.Core.Exceptions;
-using VelleLio.Infraestructure.Downloads;
-using VelleLio.Infraestructure.Downloads.Base.Interfaces;
-using VelleLio.Infraestructure.Downloads.Data;
-using VelleLio.Infraestructure.Downloads.Data.Sat;
-using VelleLio.Infraestructure.Exceptions;
 using VelleLio.Base;
 using VelleLio.Base.Handlers;
 using VelleLio.Base.Utils;
@@ -21,13 +15,10 @@ using System.Web;
 using System.Data.SqlClient;
 using System.Xml.Schema;
 using System.Xml.XPath;
-using VelleLio.Base.CustomException;
 using VelleLio.CFD.Core;
 using VelleLio.Base.View;
-using VelleLio.Base.PersistanceBroker;
 using Ionic.Zip;
 using VelleLio.CFD.Documentos;
-using VelleLio.CFD.Productos.AduanaPV1;
 
 namespace VelleLio.Infraestructure.Services
 {

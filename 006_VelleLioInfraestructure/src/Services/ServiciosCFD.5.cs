@@ -1,6 +1,5 @@
 using System.Configuration;
 using System.Data.SqlClient;
-using VelleLio.Infraestructure.Handlers;
 
 
 namespace VelleLio.Infraestructure.Services
@@ -21,23 +20,13 @@ namespace VelleLio.Infraestructure.Services
     using Base.Utils;
     using CFD;
     using CFD.Core;
-    using CFD.DatosContables;
     using CFD.Documentos;
-    using CFD.DominiosSAT;
     using CFD.Generadores;
     using CFD.Handlers;
-    using CFD.Helpers;
-    using CFD.Services;
-    using Data.Factory;
-    using Data.Local;
-    using Data.SAT;
     using log4net;
-    using Objects.Factory;
-    using Proxies.ProxyCFDi;
     using Base.View;
     using CFDI.Core;
     using Core;
-    using Core.Utils;
     using Core.BusinessInterfaces;
     using Core.DataInterfaces;
     using Context = Spring.Context.IApplicationContext;

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
 using VelleLio.Infraestructure.Core.DataInterfaces;
-using VelleLio.Base.Core.DomainObject;
 using VelleLio.Infraestructure.Core;
 
 
@@ -68,9 +67,10 @@ namespace VelleLio.Infraestructure.Services
             }
         }
 
+        /// <summary>Deletes every message the user has received.</summary>
         public void EliminarMensajesUsuario(int idUsuario)
         {
-            
+            EliminarMensajesUsuario(LeerMensaje(idUsuario));
         }
     }
 }

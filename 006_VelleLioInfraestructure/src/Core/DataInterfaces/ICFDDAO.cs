@@ -4,7 +4,6 @@ namespace VelleLio.Infraestructure.Core.DataInterfaces
 	using System.Data.SqlClient;
 	using VelleLio.CFD.Core;
 	using VelleLio.CFD.Documentos;
-	using VelleLio.CFD.Reportes.Documentos;
 
 	/// <summary>
 	/// Contract for CFDDAO.
