@@ -1,5 +1,9 @@
 using System;
+using System.Collections.Generic;
+using System.Data;
+using System.Linq;
 using System.Web.Mvc;
+using System.Web.Script.Serialization;
 using VelleLio.Base.View;
 
 namespace SuperADMINISTRADOR.Web.Controllers
@@ -10,6 +14,23 @@ namespace SuperADMINISTRADOR.Web.Controllers
     /// </summary>
     public abstract class ControladorBase : Controller
     {
+        /// <summary>JSON of a value the services give that has no data contract (a DataTable goes as a list of its rows).</summary>
+        protected static string ComoJson(object valor)
+        {
+            var tabla = valor as DataTable;
+            if (tabla != null)
+                valor = tabla.Rows.Cast<DataRow>().Select(r => tabla.Columns.Cast<DataColumn>().ToDictionary(c => c.ColumnName, c => r[c] == DBNull.Value ? null : r[c])).ToList();
+            return new JavaScriptSerializer { MaxJsonLength = int.MaxValue }.Serialize(valor);
+        }
+
+        /// <summary>An error outside the action (the filter that begins the database transaction, for example) answers the same way.</summary>
+        protected override void OnException(ExceptionContext filterContext)
+        {
+            log4net.LogManager.GetLogger(GetType()).Error(filterContext.Exception);
+            filterContext.Result = new JsonDataResult("{successServer:false}");
+            filterContext.ExceptionHandled = true;
+        }
+
         protected JsonDataResult Responder(Func<string> respuesta)
         {
             try

@@ -4,12 +4,12 @@ using System.Data.SqlClient;
 namespace VelleLio.Infraestructure.Data
 {
     /// <summary>
-    /// Base of the DAOs that run their own SQL text over SqlClient, on a connection string or on the open transaction
-    /// they are handed (the SQL comes from the derived DAO).
+    /// Base of the DAOs that run their own SQL text over SqlClient: on the connection string they are given, or on the
+    /// open transaction they are handed (a null transaction runs on the DAO's own connection string).
     /// </summary>
     public abstract class GenericSqlServerDAO<T, Id>
     {
-        protected string _conn;
+        protected readonly string _conn;
 
         protected GenericSqlServerDAO(string conn)
         {
@@ -27,15 +27,13 @@ namespace VelleLio.Infraestructure.Data
 
         public DataTable ObtenerDataTable(string sql, string conn)
         {
-            var dt = new DataTable();
-            using (var conexion = new SqlConnection(conn))
-            using (var adaptador = new SqlDataAdapter(sql, conexion))
-                adaptador.Fill(dt);
-            return dt;
+            return ObtenerDataSet(sql, conn).Tables[0];
         }
 
         public DataTable ObtenerDataTable(string sql, SqlTransaction sqlTrans)
         {
+            if (sqlTrans == null)
+                return ObtenerDataTable(sql, _conn);
             var dt = new DataTable();
             using (var comando = new SqlCommand(sql, sqlTrans.Connection, sqlTrans))
             using (var adaptador = new SqlDataAdapter(comando))
@@ -45,8 +43,15 @@ namespace VelleLio.Infraestructure.Data
 
         public int ExecuteNonQuery(string sql, SqlTransaction sqlTrans)
         {
-            using (var comando = new SqlCommand(sql, sqlTrans.Connection, sqlTrans))
+            if (sqlTrans != null)
+                using (var comando = new SqlCommand(sql, sqlTrans.Connection, sqlTrans))
+                    return comando.ExecuteNonQuery();
+            using (var conexion = new SqlConnection(_conn))
+            using (var comando = new SqlCommand(sql, conexion))
+            {
+                conexion.Open();
                 return comando.ExecuteNonQuery();
+            }
         }
 
         public object ExecuteScalar(string sql, string conn)

@@ -687,9 +687,9 @@ namespace VelleLio.Infraestructure.Services
             // checked.
             DocumentoConfig provider = DocumentoConfig.ObtenerDocumento(1);
             DocumentoBase docPadre = provider.CrearInstancia();
-            // noCertificado must be numeric; Convert.ToInt64 throws on letters or on values beyond
-            // Int64.
-            long lCertificado = Convert.ToInt64(noCertificado);
+            // noCertificado must be numeric; Convert.ToDecimal throws on letters. A SAT certificate number has
+            // 20 digits, more than an Int64 holds.
+            decimal lCertificado = Convert.ToDecimal(noCertificado);
             DatosExternos datosExternos = new DatosExternos();
 
             datosExternos.Add("Usuario", "auditor@validacion.example");
