@@ -54,7 +54,7 @@ namespace VelleLio.Silverlight.Base
             {
                 string textoGuia = " Ver Guía ";
                 string textoCerrar = " Cerrar ";
-                CajaAlerta.Mostrar("Se detectó el bloqueo de Popup en el Navegador de Internet, para desbloquear de clic en \"Ver Guía\" y siga los pasos indicados según su Navegador de Internet.", enumTipoAlerta.Informacion, enumTipoSecuenciaBotones.SiNo, (s, a) =>
+                CajaAlerta.Mostrar("Se detectó el bloqueo de Popup en el Navegador de Internet, para desbloquear de clic en \"Ver Guía\" y siga los pasos indicados según su Navegador de Internet.", enumTipoAlerta.info, enumTipoSecuenciaBotones.SiNo, (s, a) =>
                 {
                     if (((enumTipoBotonAlerta)s).Equals(enumTipoBotonAlerta.Si))
                     {
@@ -234,7 +234,7 @@ namespace VelleLio.Silverlight.Base
                     }
                     else
                     {
-                        resultado += string.Format(propiedad + " {0} and {1} or", parte.Split('-')[0], parte.Split('-')[1]);
+                        resultado += string.Format(" " + propiedad + " between {0} and {1} or", parte.Split('-')[0], parte.Split('-')[1]);
                     }
                 }
                 resultado = resultado.Substring(0, resultado.Length - 2);
@@ -315,7 +315,7 @@ namespace VelleLio.Silverlight.Base
                                     var txtContra = (CajaTextoContraseña)item;
                                     if (string.IsNullOrEmpty(txtContra.Text))
                                     {
-                                        CajaAlerta.Mostrar(mensaje, enumTipoAlerta.Advertencia, enumTipoSecuenciaBotones.Aceptar, (s, a) => { txtContra.Foco(0); }, "", "_Aceptar", "_Si", "_No", "_Cancelar", 270d, null);
+                                        CajaAlerta.Mostrar(mensaje, enumTipoAlerta.warning, enumTipoSecuenciaBotones.Aceptar, (s, a) => { txtContra.Foco(0); }, "", "_Aceptar", "_Si", "_No", "_Cancelar", 270d, null);
                                         return false;
                                     }
                                     break;
@@ -323,7 +323,7 @@ namespace VelleLio.Silverlight.Base
                                     var txt = (CajaTexto)item;
                                     if (string.IsNullOrEmpty(txt.Text))
                                     {
-                                        CajaAlerta.Mostrar(mensaje, enumTipoAlerta.Advertencia, enumTipoSecuenciaBotones.Aceptar, (s, a) => { txt.Foco(0); }, "", "_Aceptar", "_Si", "_No", "_Cancelar", 270d, null);
+                                        CajaAlerta.Mostrar(mensaje, enumTipoAlerta.warning, enumTipoSecuenciaBotones.Aceptar, (s, a) => { txt.Foco(0); }, "", "_Aceptar", "_Si", "_No", "_Cancelar", 270d, null);
                                         return false;
                                     }
                                     break;
@@ -331,7 +331,7 @@ namespace VelleLio.Silverlight.Base
                                     var fecha = (ctrlFecha)item;
                                     if (fecha.Fecha == DateTime.MinValue || !fecha.Fecha.HasValue)
                                     {
-                                        CajaAlerta.Mostrar(mensaje, enumTipoAlerta.Advertencia, enumTipoSecuenciaBotones.Aceptar, (s, a) => { fecha.Foco(0); }, "", "_Aceptar", "_Si", "_No", "_Cancelar", 270d, null);
+                                        CajaAlerta.Mostrar(mensaje, enumTipoAlerta.warning, enumTipoSecuenciaBotones.Aceptar, (s, a) => { fecha.Foco(0); }, "", "_Aceptar", "_Si", "_No", "_Cancelar", 270d, null);
                                         return false;
                                     }
                                     break;
@@ -341,13 +341,13 @@ namespace VelleLio.Silverlight.Base
                                     {
                                         if (cbo.Text == "" && !cbo.EsClave)
                                         {
-                                            CajaAlerta.Mostrar(mensaje, enumTipoAlerta.Advertencia, enumTipoSecuenciaBotones.Aceptar, (s, a) => { cbo.Foco(0); }, "", "_Aceptar", "_Si", "_No", "_Cancelar", 270d, null);
+                                            CajaAlerta.Mostrar(mensaje, enumTipoAlerta.warning, enumTipoSecuenciaBotones.Aceptar, (s, a) => { cbo.Foco(0); }, "", "_Aceptar", "_Si", "_No", "_Cancelar", 270d, null);
                                             return false;
                                         }
                                     }
                                     else if (cbo.Text == "" && !cbo.EsClave && cbo.SelectedId == 0)
                                     {
-                                        CajaAlerta.Mostrar(mensaje, enumTipoAlerta.Advertencia, enumTipoSecuenciaBotones.Aceptar, (s, a) => { cbo.Foco(0); }, "", "_Aceptar", "_Si", "_No", "_Cancelar", 270d, null);
+                                        CajaAlerta.Mostrar(mensaje, enumTipoAlerta.warning, enumTipoSecuenciaBotones.Aceptar, (s, a) => { cbo.Foco(0); }, "", "_Aceptar", "_Si", "_No", "_Cancelar", 270d, null);
                                         return false;
                                     }
                                     break;
@@ -737,7 +737,7 @@ namespace VelleLio.Silverlight.Base
                 inner.AddRange(ObtenerHijos(VisualTreeHelper.GetChild(root, i), false));
             if (rootParent)
             {
-                foreach (Popup p in VisualTreeHelper.GetOpenPopups())
+                foreach (System.Windows.Controls.Primitives.Popup p in VisualTreeHelper.GetOpenPopups())
                 {
                     inner.AddRange(ObtenerHijos(p.Child, false));
                 }     
@@ -859,7 +859,7 @@ namespace VelleLio.Silverlight.Base
         /// Metodo para asignarle a una propiedad un valor, aunque la propiedad sea del primer nivel (entidad.Medico) o del segundo nivel (entidad.Medico.ValidarMedico)
         /// </summary>
         /// <param name="fuente">Origen de la Propiedad</param>
-        public static void SetearValorPropiedad(string propiedad, object fuente, string valor)
+        public static void SetearValorPropiedad(string propiedad, object fuente, string valor = null)
         {
             object hijo;
             var _hijo = null as object;

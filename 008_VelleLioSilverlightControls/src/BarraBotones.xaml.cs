@@ -84,7 +84,7 @@ namespace VelleLio.Silverlight.Controls
 
             // The order of Items sets the order for arrow-key movement, and it mirrors the XAML
             // order of the buttons.
-            Items = new VelleLio.Silverlight.Controls.Servicios.ListaBotonBarraBotones();
+            Items = new ListaBotonBarraBotones();
             Items.Add(this.btnNuevoSinDatos);
             Items.Add(this.btnNuevoConDatos);
             Items.Add(this.btnEliminar);
@@ -495,7 +495,7 @@ namespace VelleLio.Silverlight.Controls
                             // An empty MensajeEliminar falls back to the standard delete label.
                             string msg = string.IsNullOrEmpty(MensajeEliminar) ? Etiquetas.Eliminar : MensajeEliminar;
 
-                            CajaAlerta.Mostrar(msg, enumTipoAlerta.pregunta, enumTipoSecuenciaBotones.Aceptar, GrabarPregunta);
+                            CajaAlerta.Mostrar(msg, enumTipoAlerta.question, enumTipoSecuenciaBotones.Aceptar, GrabarPregunta);
                         }
                     }
                 }
@@ -646,7 +646,7 @@ namespace VelleLio.Silverlight.Controls
             return valido;
         }
 
-        public void MostrarBoton(enumTipoBoton boton, bool mostrar)
+        public void MostrarBoton(enumTipoBoton boton, bool mostrar = true)
         {
             if (boton != enumTipoBoton.Ninguno)
             {
@@ -699,7 +699,7 @@ namespace VelleLio.Silverlight.Controls
             }
             // Items is replaced with an empty list, so arrow keys and SeleccionarBoton no longer
             // reach any button. MostrarBoton does not add them back.
-            Items = new Servicios.ListaBotonBarraBotones();
+            Items = new ListaBotonBarraBotones();
         }
 
         public void ClickGrabar()
@@ -712,7 +712,7 @@ namespace VelleLio.Silverlight.Controls
             // saves. In Otro it raises btnOtro_onClick and sends focus to the key field.
             if (btnGuardar.TipoBoton.Equals(enumTipoBoton.Guardar))
             {
-                if (btnGuardar_onClick == null)
+                if (btnGrabar_onClick == null)
                 {
                     string mensaje = "";
                     ControlBase ctrl = null;
@@ -769,7 +769,7 @@ namespace VelleLio.Silverlight.Controls
                 }
                 else
                 {
-                    btnGuardar_onClick(this, new EventArgs());
+                    btnGrabar_onClick(this, new EventArgs());
                 }
 
             }
@@ -973,7 +973,7 @@ namespace VelleLio.Silverlight.Controls
                 {
                     callback2(null, new EventArgs());
                 }
-                CajaAlerta.Mostrar(Etiquetas.deseaGuardar, enumTipoAlerta.pregunta, enumTipoSecuenciaBotones.SiNoCancelar, delegate (object ss, EventArgs aa)
+                CajaAlerta.Mostrar(Etiquetas.deseaGuardar, enumTipoAlerta.question, enumTipoSecuenciaBotones.SiNoCancelar, delegate (object ss, EventArgs aa)
                 {
                     switch ((enumTipoBotonAlerta)ss)
                     {

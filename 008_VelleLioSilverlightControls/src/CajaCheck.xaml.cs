@@ -9,10 +9,7 @@ using System.Windows.Input;
 using System.Windows.Media;
 using System.Windows.Media.Animation;
 using VelleLio.Silverlight.Base;
-using VelleLio.Silverlight.Controls.Administrador;
-using VelleLio.Silverlight.Controls.BO;
 using VelleLio.Silverlight.Controls.Servicios;
-using VelleLio.Silverlight.Base.DTO;
 
 namespace VelleLio.Silverlight.Controls
 {

@@ -246,7 +246,7 @@ namespace VelleLio.Silverlight.Controls
                 if (txtValor.Password == "" && EsObligatorio)
                 {
                     this.CancelarNavegacion = true;
-                    this.CajaAlerta.Mostrar(TextoObligatorio, enumTipoAlerta.Atencion, enumTipoSecuenciaBotones.Aceptar, (s, a) =>
+                    CajaAlerta.Mostrar(TextoObligatorio, enumTipoAlerta.warning, enumTipoSecuenciaBotones.Aceptar, (s, a) =>
                     {
                         VelleLio.Silverlight.Base.Tools.TimerUnaSolaVez(100, (ss, aa) => { this.Focus(); });
                     });
@@ -562,15 +562,15 @@ namespace VelleLio.Silverlight.Controls
                     permitido = true;
                     break;
 
-                case Key.Shift:
+                case Key.LeftShift: case Key.RightShift:
                     permitido = true;
                     break;
 
-                case Key.Ctrl:
+                case Key.LeftCtrl: case Key.RightCtrl:
                     permitido = true;
                     break;
 
-                case Key.Alt:
+                case Key.LeftAlt: case Key.RightAlt:
                     permitido = true;
                     break;
 

@@ -1,4 +1,3 @@
-using Microsoft.Expression.Interactivity.Core;
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -235,7 +234,7 @@ namespace VelleLio.Silverlight.Controls
                 if (Page != null)
                 {
                     List<AdministradorPersistencia> listAdmin = new List<AdministradorPersistencia>();
-                    listAdmin = Tools.ObtenerHijos(this.Page.Content).OfType<AdministradorPersistencia>().Cast<AdministradorPersistencia>().ToList<AdministradorPersistencia>();
+                    listAdmin = Tools.ObtenerHijos((DependencyObject)this.Page.Content).OfType<AdministradorPersistencia>().Cast<AdministradorPersistencia>().ToList<AdministradorPersistencia>();
 
                     AdministradorPersistencia personaControl = listAdmin.FirstOrDefault();
 

@@ -609,7 +609,7 @@ namespace VelleLio.Silverlight.Controls
 
             if (!ok)
             {
-                CajaAlerta.Mostrar(TextoObligatorio, enumTipoAlerta.Alerta, enumTipoSecuenciaBotones.Ninguno, delegate(object ss, EventArgs aa) { Tools.TimerUnaSolaVez(100, delegate(object s, EventArgs a) { this.Focus(); }); }, "");
+                CajaAlerta.Mostrar(TextoObligatorio, enumTipoAlerta.warning, enumTipoSecuenciaBotones.Ninguno, delegate(object ss, EventArgs aa) { Tools.TimerUnaSolaVez(100, delegate(object s, EventArgs a) { this.Focus(); }); }, "");
             }
             return ok;
         }

@@ -180,7 +180,8 @@ namespace VelleLio.Silverlight.Controls
         Aceptar = 0,
         SiNo = 1,
         SiNoCancelar = 2,
-        AceptarCancelar = 3
+        AceptarCancelar = 3,
+        Ninguno = 4
     }
 }
 

@@ -9,7 +9,6 @@ using System.Windows.Media;
 using System.Windows.Media.Animation;
 using System.ComponentModel;
 using System.Windows.Data;
-using VelleLio.Silverlight.Base.Bindings;
 
 namespace VelleLio.Silverlight.Controls
 {

@@ -10,6 +10,8 @@ namespace VelleLio.Silverlight.Controls
         /// have no effect.
         /// </summary>
         private TextAlignment _textAligment = TextAlignment.Left;
+        // The storyboard is a keyed resource: WPF makes no field for a resource's x:Name.
+        internal System.Windows.Media.Animation.Storyboard NotificacionStoryBoard { get { return (System.Windows.Media.Animation.Storyboard)Resources["NotificacionStoryBoard"]; } }
         public string Text
         {
             get { return txtValor.Text; }

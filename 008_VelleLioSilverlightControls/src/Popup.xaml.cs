@@ -10,10 +10,8 @@ using System.Windows.Media;
 using System.Windows.Media.Imaging;
 using System.Windows.Printing;
 using VelleLio.Silverlight.Base;
-using VelleLio.Silverlight.Business;
 using VelleLio.Silverlight.Controls.Core;
 using VelleLio.Silverlight.Controls.Servicios;
-using VelleLio.Silverlight.Security.Interfaces;
 
 namespace VelleLio.Silverlight.Controls
 {

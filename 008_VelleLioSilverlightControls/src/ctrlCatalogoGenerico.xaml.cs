@@ -267,8 +267,8 @@ namespace VelleLio.Silverlight.Controls
                 // closes the window. "Si" saves and then closes through RecargarCombo, and
                 // "Cancelar" keeps the window open with focus on the search box.
                 CajaAlerta.Mostrar("¿Desea guardar el registro(s)?",
-                    enumTipoAlerta.confirmacion,
-                    enumTipoSecuenciaBotones.Si_No_Cancelar, (s, a) =>
+                    enumTipoAlerta.question,
+                    enumTipoSecuenciaBotones.SiNoCancelar, (s, a) =>
                     {
                         switch ((enumTipoBotonAlerta) s)
                         {
@@ -440,7 +440,7 @@ namespace VelleLio.Silverlight.Controls
             if (grid.IndiceSeleccionado >= 0)
             {
                 //Si este elimina bien, se ejecuta el evento grid_EliminarRegistro donde se realiza todo el proceso de sacar el id y eliminarlo
-                grid.EliminarRenglon(grid.IndiceSeleccionado, true, true, true);
+                grid.EliminarRenglon(grid.IndiceSeleccionado - 1, true, true, true);
             }
             else
             {

@@ -1114,7 +1114,7 @@ namespace VelleLio.Silverlight.Controls
                     // Navigation is cancelled while the alert is shown. Focus is returned after a
                     // short delay, once the alert has been closed.
                     CancelarNavegacion = true;
-                    CajaAlerta.Mostrar(TextoObligatorio, enumTipoAlerta.Advertencia, enumTipoSecuenciaBotones.Aceptar, new EventHandler((s, a) =>
+                    CajaAlerta.Mostrar(TextoObligatorio, enumTipoAlerta.warning, enumTipoSecuenciaBotones.Aceptar, new EventHandler((s, a) =>
                     {
                         Tools.TimerUnaSolaVez(100, new EventHandler((ss, aa) =>
                         {
@@ -1889,9 +1889,9 @@ namespace VelleLio.Silverlight.Controls
                 case Key.Back:
                 case Key.Tab:
                 case Key.Enter:
-                case Key.Shift:
-                case Key.Ctrl:
-                case Key.Alt:
+                case Key.LeftShift: case Key.RightShift:
+                case Key.LeftCtrl: case Key.RightCtrl:
+                case Key.LeftAlt: case Key.RightAlt:
                 case Key.CapsLock:
                 case Key.Escape:
                 case Key.Space:

@@ -1,8 +1,6 @@
 using System;
 using System.Windows;
 using System.Windows.Controls;
-using VelleLio.TiposGenerales;
-using VelleLio.Business.Helper;
 
 namespace VelleLio.Silverlight.Controls
 {
@@ -91,7 +89,7 @@ namespace VelleLio.Silverlight.Controls
                 // skipped and the edit ends through TerminarEdicion.
                 if (IndiceSeleccionado > MaximoRenglones)
                 {
-                    CajaAlerta.Mostrar(string.Format("El máximo de renglones a capturar son {0}", MaximoRenglones), enumTipoAlerta.Alerta, event_: (ss, aa) => { TerminarEdicion(Cancelar: false); }); return;
+                    CajaAlerta.Mostrar(string.Format("El máximo de renglones a capturar son {0}", MaximoRenglones), enumTipoAlerta.warning, callBack: (ss, aa) => { TerminarEdicion(Cancelar: false); }); return;
                 }
             }
 

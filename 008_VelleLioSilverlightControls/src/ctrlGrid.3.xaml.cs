@@ -8,7 +8,6 @@ using System.Windows.Input;
 using VelleLio.Silverlight.Base.Core;
 using VelleLio.Silverlight.Controls.Core;
 using VelleLio.Silverlight.Base;
-using VelleLio.Silverlight.Base.Cls;
 using System.Windows.Media;
 using System.Linq;
 

@@ -15,7 +15,6 @@ using System.Windows.Interactivity;
 using VelleLio.Silverlight.Base;
 using VelleLio.Silverlight.Controls.Core;
 using System.ComponentModel;
-using Microsoft.Expression.Interactivity.Core;
 
 namespace VelleLio.Silverlight.Controls
 {
@@ -299,7 +298,7 @@ namespace VelleLio.Silverlight.Controls
                                                         CajaAlerta.Mostrar
                                                         (
                                                             string.Format("El campo {0} ya existe", Columnas[ObtenerNumeroColumna(col)].Encabezado),
-                                                            enumTipoAlerta.Informativo,
+                                                            enumTipoAlerta.info,
                                                             enumTipoSecuenciaBotones.Aceptar,
                                                             delegate { }
                                                         );

@@ -10,7 +10,6 @@ using System.Windows.Media;
 using System.Windows.Media.Animation;
 using System.ComponentModel;
 using VelleLio.Silverlight.Base;
-using TextBox_Desktop;
 using VelleLio.Silverlight.Controls.Core;
 
 namespace VelleLio.Silverlight.Controls
@@ -693,11 +692,11 @@ namespace VelleLio.Silverlight.Controls
         {
             if (Habilitar)
             {
-                // TeclaPresionada is raised before base handling and only while enabled.
+                // GridKeydown is raised before base handling and only while enabled.
                 // Subscribers receive the Key itself as the sender.
-                if (TeclaPresionada != null)
+                if (iv != null)
                 {
-                    TeclaPresionada(e.Key, new EventArgs());
+                    iv(e.Key, new EventArgs());
                 }
                 base.OnKeyDown(e);
             }
@@ -738,10 +737,10 @@ namespace VelleLio.Silverlight.Controls
             if (Habilitar)
             {
                 // The link's index is taken from the Etiqueta name after '_' and passed as the
-                // sender of Hipervinculo_click.
+                // sender of HipervinculoColumnaClic.
                 int i = int.Parse(((Etiqueta)sender).Name.Split('_')[1]);
-                if (Hipervinculo_click != null)
-                    Hipervinculo_click(i, new EventArgs());
+                if (jh != null)
+                    jh(i, new EventArgs());
             }
         }
 
@@ -780,11 +779,11 @@ namespace VelleLio.Silverlight.Controls
                     }
                 }
 
-                // RenglonEncimaSalir is raised for every row left, selected or not, with a null
+                // MouseLeaveRow is raised for every row left, selected or not, with a null
                 // sender.
-                if (RenglonEncimaSalir != null)
+                if (jn != null)
                 {
-                    RenglonEncimaSalir(null, new EventArgs());
+                    jn(null, new EventArgs());
                 }
             }
         }
@@ -812,17 +811,17 @@ namespace VelleLio.Silverlight.Controls
                     degradado.GradientStops.Add(degradado2);
                     ((Border)grdBase.FindName(string.Format("renglon_{0}", i))).Background = degradado;
 
-                    if (RenglonEncima != null)
+                    if (jm != null)
                     {
-                        // Only rows below the record count are reported to RenglonEncima, so the
+                        // Only rows below the record count are reported to MouseOverRow, so the
                         // row whose number equals the count never raises it. Any error while
                         // reading the record is ignored, so hovering never interrupts the user.
                         if (i < ObtenerTotalRegistros())
                         {
                             try
                             {
-                                var registro = ObtenerListaDatos()[ i - 1];
-                                RenglonEncima(registro, new EventArgs());
+                                var registro = ((IList)ObtenerListaDatos())[ i - 1];
+                                jm(registro, new EventArgs());
                             }
                             catch
                             {
@@ -856,11 +855,11 @@ namespace VelleLio.Silverlight.Controls
                 objeto2 = (UIElement)AdministradorPersistencia.ObtenerPadre(typeof(CajaCheck), objeto1, "");
             }
 
-            if (EditoresKeyUp != null)
+            if (jb != null)
             {
                 // Subscribers receive the column number of the editor as the sender, and the
                 // original key arguments.
-                EditoresKeyUp(ObtenerNumeroColumna(objeto2), e);
+                jb(ObtenerNumeroColumna(objeto2), e);
             }
         }
 

@@ -7,8 +7,6 @@ using System.Windows.Controls.Primitives;
 using System.Windows.Input;
 using System.Windows.Media.Imaging;
 using System;
-using EvmeRia.Silverlight.Base;
-using EvmeRia.Silverlight.Base.Webservices.AdministradorPersistenciaWS;
 
 namespace VelleLio.Silverlight.Controls
 {

@@ -355,19 +355,19 @@ namespace VelleLio.Silverlight.Controls
                 Params = new Dictionary<string, object>
                     {
                         {"tipoContenido",1}//ImpreseoraMatricial
-                        ,{"entidad",Base.Security.Base64Encode(TipoEntidad.Name)}
-                        ,{"hql",Base.Security.Base64Encode(_whereBase)}
-                        ,{"titulo",Base.Security.Base64Encode(titulo)}
+                        ,{"entidad",VelleLio.Base.Security.EncryptionHelper.Base64Encode(TipoEntidad.Name)}
+                        ,{"hql",VelleLio.Base.Security.EncryptionHelper.Base64Encode(_whereBase)}
+                        ,{"titulo",VelleLio.Base.Security.EncryptionHelper.Base64Encode(titulo)}
                         ,{"tipoReporte",false}//No es impreso en excel
-                        ,{"nombrePantalla",Base.Security.Base64Encode("nombre de la pantalla")}
+                        ,{"nombrePantalla",VelleLio.Base.Security.EncryptionHelper.Base64Encode("nombre de la pantalla")}
                         ,{"numeroCeros",3}
-                        ,{"isTotalesDetalles",Base.Security.Base64Encode("total")}
+                        ,{"isTotalesDetalles",VelleLio.Base.Security.EncryptionHelper.Base64Encode("total")}
                         ,{"reporte",""}//Filtrar por nombre de la pantalla
                         ,{"seleccion",""}//mandar seleccion vacio
                         ,{"rango",""}//Mandar rango vacio
                         ,{"extraParams",""}//Parámetros extra
-                        ,{"etiquetaClave",Base.Security.Base64Encode(EtiquetaClave)}
-                        ,{"etiquetaTotales",Base.Security.Base64Encode(EtiquetaTotales)}
+                        ,{"etiquetaClave",VelleLio.Base.Security.EncryptionHelper.Base64Encode(EtiquetaClave)}
+                        ,{"etiquetaTotales",VelleLio.Base.Security.EncryptionHelper.Base64Encode(EtiquetaTotales)}
                         ,{"whereRPX",""}
                         ,{"ocultarEncabezado",false}
                     }

@@ -15,7 +15,7 @@ namespace VelleLio.Silverlight.Controls
         /// </summary>
         public static readonly DependencyProperty _texto = DependencyProperty.Register("Text", typeof(string), typeof(ctrlMensajeFoco), new PropertyMetadata("", new PropertyChangedCallback(Texto_PropertyChangedCallback)));
         private enumColorMensajeFoco _colorFondo;
-        private Popup _popupParent;
+        private System.Windows.Controls.Primitives.Popup _popupParent;
 
         /// <summary>
         /// Focus message control shown in a popup. The background defaults to Amarillo.
@@ -124,7 +124,7 @@ namespace VelleLio.Silverlight.Controls
             set { _colorFondo = value; }
         }
 
-        public Popup PopupParent
+        public System.Windows.Controls.Primitives.Popup PopupParent
         {
             get { return _popupParent; }
             set { _popupParent = value; }
@@ -136,7 +136,7 @@ namespace VelleLio.Silverlight.Controls
         /// </summary>
         public static ctrlMensajeFoco Mostrar(string mensaje, Grid parentContainer, Thickness margin, enumColorMensajeFoco backColor = enumColorMensajeFoco.Amarillo)
         {
-            Popup popUpPadre = new Popup();
+            System.Windows.Controls.Primitives.Popup popUpPadre = new System.Windows.Controls.Primitives.Popup();
             ctrlMensajeFoco popUp = new ctrlMensajeFoco() { Text = mensaje, ColorFondo = backColor };
             popUpPadre.Child = popUp;
             popUpPadre.Margin = margin;

@@ -703,13 +703,13 @@ namespace VelleLio.Silverlight.Controls {
 
         void Eliminar(bool tieneSubNiveles) {
             if (tieneSubNiveles) {
-                CajaAlerta.Mostrar("El Nivel a eliminar contiene Subniveles, al eliminarlo estos también serán eliminados, ¿Desea continuar?", enumTipoAlerta.alerta, enumTipoSecuenciaBotones.SiNo, (s, a) => {
+                CajaAlerta.Mostrar("El Nivel a eliminar contiene Subniveles, al eliminarlo estos también serán eliminados, ¿Desea continuar?", enumTipoAlerta.warning, enumTipoSecuenciaBotones.SiNo, (s, a) => {
                     if (((enumTipoBotonAlerta)s).Equals(enumTipoBotonAlerta.Si)) {
                         EliminarNivel();
                     }
                 });
             } else {
-                CajaAlerta.Mostrar("¿Esta seguro de eliminar el registro?", enumTipoAlerta.alerta, enumTipoSecuenciaBotones.SiNo, (s, a) => {
+                CajaAlerta.Mostrar("¿Esta seguro de eliminar el registro?", enumTipoAlerta.warning, enumTipoSecuenciaBotones.SiNo, (s, a) => {
                     if (((enumTipoBotonAlerta)s).Equals(enumTipoBotonAlerta.Si)) {
                         EliminarNivel();
                     }

@@ -1,4 +1,3 @@
-using Microsoft.Expression.Interactivity;
 using Microsoft.Expression.Interactivity.Layout;
 using System;
 using System.Linq;
@@ -26,7 +25,7 @@ namespace VelleLio.Silverlight.Controls
         private ImageSource _urlIcono;
         private bool _cargado;
         private MouseDragElementBehavior _dragBehavior;
-        private Popup _popup;
+        private System.Windows.Controls.Primitives.Popup _popup;
         private PaginaBase _pagina;
         private double _screenWidth;
         private double _screenHeight;
@@ -46,7 +45,7 @@ namespace VelleLio.Silverlight.Controls
 
         #region Propiedades
 
-        public Popup Popup
+        public System.Windows.Controls.Primitives.Popup Popup
         {
             get { return _popup; }
             set { _popup = value; }
@@ -199,7 +198,7 @@ namespace VelleLio.Silverlight.Controls
         /// <param name="eventoSalir">Evento que se ejecuta al salir de la página de ayuda</param>
         public static ctrlPopupAyuda Mostrar(string url, EventHandler eventoSalir = null, PaginaBase paginaBase = null, bool maximizado = false, UserControlContainer appContainer = null, EventHandler callback = null, string titulo = "", bool mostrarImprimir = true, ImageSource rutaIcono = null)
         {
-            Popup popup = new Popup();
+            System.Windows.Controls.Primitives.Popup popup = new System.Windows.Controls.Primitives.Popup();
             // Sizes from the browser screen, less a margin, are used only when neither a page nor
             // a container is given. Otherwise they are replaced by that element's size.
             double screenWidth = (double)HtmlPage.Window.Eval("screen.availWidth") - 20;

@@ -1,7 +1,6 @@
 using System.IO.IsolatedStorage;
 using System.ServiceModel;
 using System.Windows;
-using System.Windows.Messaging;
 using VelleLio.Silverlight.Base.Core;
 
 
