@@ -302,8 +302,9 @@ namespace VelleLio.Silverlight.Controls
 
         private void txtValor_KeyDown(object sender, KeyEventArgs e)
         {
-            bool navegacion = Tools.teclaNavegacionSiguiente(e) || Tools.teclaNavegacionAnterior(e);
-            if (!navegacion && !TeclaPermitida(e))
+            bool adelante = Tools.teclaNavegacionSiguiente(e);
+            bool atras = Tools.teclaNavegacionAnterior(e);
+            if (!adelante && !atras && !TeclaPermitida(e))
             {
                 PonerFondoRojo(e);
             }
@@ -311,12 +312,12 @@ namespace VelleLio.Silverlight.Controls
             {
                 CajaTexto_KeyDown(txtValor.Text, e);
             }
-            if (!navegacion)
+            if (!adelante && !atras)
             {
                 return;
             }
             this.Text = txtValor.Text;
-            if (Tools.teclaNavegacionAnterior(e))
+            if (atras)
             {
                 if (!this.CancelarNavegacion)
                 {
