@@ -1,7 +1,10 @@
 #!/usr/bin/env bash
-# Builds and starts the web application on 127.0.0.1 (nginx-light in front of mono-fastcgi-server4), or stops it.
-#   ./servidor.sh start   build, then serve http://127.0.0.1:${PUERTO_WEB:-8080}/
-#   ./servidor.sh stop    stop both servers
+# Builds and starts the web application on 127.0.0.1 (nginx-light in front of mono-fastcgi-server4) with the stand-ins
+# its jobs call, or stops them all.
+#   ./servidor.sh start   build, start the SQL Server stand-in (127.0.0.1:1433, data in $DATOS_SQL) and the PAC stand-in
+#                         (the address web.config names, accounts in $PAC_CUENTAS and issuers in $PAC_EMISORES), then
+#                         serve http://127.0.0.1:${PUERTO_WEB:-8080}/
+#   ./servidor.sh stop    stop every server it started
 set -euo pipefail
 cd "$(dirname "$0")"
 RAIZ=$(pwd)
@@ -9,24 +12,48 @@ APP="$RAIZ/SuperADMINISTRADOR.Web"
 ESTADO="${ESTADO_SERVIDOR:-/tmp/superadministrador-web}"
 PUERTO_WEB="${PUERTO_WEB:-8080}"
 PUERTO_FASTCGI="${PUERTO_FASTCGI:-9000}"
+DATOS_SQL="${DATOS_SQL:-$ESTADO/sql}"
+# The PAC stand-in's port, from the address the web application calls it at.
+PUERTO_PAC=$(sed -n 's|.*key="PAC_FD.Timbrado" value="http://127.0.0.1:\([0-9]*\)/.*|\1|p' "$APP/web.config")
 export MONO_IOMAP=all
+
+# Starts a stand-in in the background and waits until its log shows the line it prints once it listens.
+iniciar() {
+  local nombre=$1 aviso=$2
+  shift 2
+  nohup mono "$@" > "$ESTADO/logs/$nombre.log" 2>&1 &
+  echo $! > "$ESTADO/$nombre.pid"
+  for _ in $(seq 1 100); do grep -q "$aviso" "$ESTADO/logs/$nombre.log" && return 0; sleep 0.2; done
+  echo "$nombre no arrancó; vea $ESTADO/logs/$nombre.log" >&2
+  return 1
+}
+
+# Stops the server whose process id $ESTADO/<name>.pid holds.
+parar() {
+  local archivo="$ESTADO/$1.pid" pid
+  [ -f "$archivo" ] || return 0
+  pid=$(cat "$archivo")
+  kill "$pid" 2>/dev/null || true
+  for _ in $(seq 1 50); do kill -0 "$pid" 2>/dev/null || break; sleep 0.1; done
+  kill -9 "$pid" 2>/dev/null || true
+  rm -f "$archivo"
+}
 
 detener() {
   if [ -f "$ESTADO/nginx.pid" ]; then nginx -p "$ESTADO" -c "$ESTADO/nginx.conf" -s quit 2>/dev/null || true; fi
-  if [ -f "$ESTADO/fastcgi.pid" ]; then
-    pid=$(cat "$ESTADO/fastcgi.pid")
-    kill "$pid" 2>/dev/null || true
-    for _ in $(seq 1 50); do kill -0 "$pid" 2>/dev/null || break; sleep 0.1; done
-    kill -9 "$pid" 2>/dev/null || true
-    rm -f "$ESTADO/fastcgi.pid"
-  fi
+  for nombre in fastcgi sql pac; do parar "$nombre"; done
 }
 
 case "${1:-}" in
   start)
     detener
     dotnet build "$APP/SuperADMINISTRADOR.Web.csproj" -nologo -v q
+    dotnet build stubs/ServidorSQL/ServidorSQL.csproj -nologo -v q
+    dotnet build stubs/ServidorPAC/ServidorPAC.csproj -nologo -v q
     mkdir -p "$ESTADO/logs"
+    iniciar sql "Servidor SQL en" stubs/ServidorSQL/bin/Debug/net48/ServidorSQL.exe 1433 "$DATOS_SQL" "$APP/Config/Esquema.sql" SuperADMINISTRADOR
+    # shellcheck disable=SC2086
+    iniciar pac "Servidor de PAC en" stubs/ServidorPAC/bin/Debug/net48/ServidorPAC.exe "$PUERTO_PAC" ${PAC_CUENTAS:-} ${PAC_EMISORES:-}
     cat > "$ESTADO/nginx.conf" <<CONF
 pid $ESTADO/nginx.pid;
 error_log $ESTADO/logs/error.log;
