@@ -2,8 +2,8 @@
 # Builds and starts the web application on 127.0.0.1 (nginx-light in front of mono-fastcgi-server4) with the stand-ins
 # its jobs call, or stops them all.
 #   ./servidor.sh start   build, start the SQL Server stand-in (127.0.0.1:1433, data in $DATOS_SQL) and the PAC stand-in
-#                         (the address web.config names, accounts in $PAC_CUENTAS and issuers in $PAC_EMISORES), then
-#                         serve http://127.0.0.1:${PUERTO_WEB:-8080}/
+#                         (the address web.config names; what it knows in $PAC_CUENTAS, $PAC_EMISORES, $PAC_CERTIFICADOS
+#                         and $PAC_FOLIOS, see README), then serve http://127.0.0.1:${PUERTO_WEB:-8080}/
 #   ./servidor.sh stop    stop every server it started
 set -euo pipefail
 cd "$(dirname "$0")"
@@ -52,8 +52,12 @@ case "${1:-}" in
     dotnet build stubs/ServidorPAC/ServidorPAC.csproj -nologo -v q
     mkdir -p "$ESTADO/logs"
     iniciar sql "Servidor SQL en" stubs/ServidorSQL/bin/Debug/net48/ServidorSQL.exe 1433 "$DATOS_SQL" "$APP/Config/Esquema.sql" SuperADMINISTRADOR
-    # shellcheck disable=SC2086
-    iniciar pac "Servidor de PAC en" stubs/ServidorPAC/bin/Debug/net48/ServidorPAC.exe "$PUERTO_PAC" ${PAC_CUENTAS:-} ${PAC_EMISORES:-}
+    datos_pac=()
+    for cuenta in ${PAC_CUENTAS:-}; do datos_pac+=("$cuenta"); done
+    for rfc in ${PAC_EMISORES:-}; do datos_pac+=("$rfc"); done
+    for cer in ${PAC_CERTIFICADOS:-}; do datos_pac+=("cer=$cer"); done
+    for folios in ${PAC_FOLIOS:-}; do datos_pac+=("folios=$folios"); done
+    iniciar pac "Servidor de PAC en" stubs/ServidorPAC/bin/Debug/net48/ServidorPAC.exe "$PUERTO_PAC" "${datos_pac[@]}"
     cat > "$ESTADO/nginx.conf" <<CONF
 pid $ESTADO/nginx.pid;
 error_log $ESTADO/logs/error.log;

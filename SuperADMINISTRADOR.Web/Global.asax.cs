@@ -53,6 +53,7 @@ namespace SuperADMINISTRADOR.Web
         {
             log4net.Config.XmlConfigurator.Configure();
             Directory.CreateDirectory(AppDomain.CurrentDomain.BaseDirectory + "SesionesActivas");
+            Directory.CreateDirectory(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "CFD", "Temp"));
             RegisterRoutes(RouteTable.Routes);
 
             var direccion = IPAddress.Parse(ConfigurationManager.AppSettings["DireccionSockets"]);
@@ -64,20 +65,16 @@ namespace SuperADMINISTRADOR.Web
             SocketReparacionBaseDatos = Iniciar(new SocketReparacionBaseDatos(), direccion);
         }
 
+        /// <summary>
+        /// Starts a socket server. No Application_End stops them: StopSocketServer nulls its listener while an accept is
+        /// pending, whose callback then fails on a pool thread and ends the host process (a rebuild restarts the
+        /// application); the unload of the application's domain closes the listeners instead.
+        /// </summary>
         private static T Iniciar<T>(T servidor, IPAddress direccion) where T : SocketServerBase
         {
             servidor.Direccion = direccion;
             servidor.StartSocketServer();
             return servidor;
-        }
-
-        protected void Application_End()
-        {
-            foreach (SocketServerBase servidor in new SocketServerBase[] { SocketMensajeUsuarios, SocketMensajeriaInstantanea,
-                SocketRegeneracionKardex, SocketImportacionCatalogo, SocketImportacionComprobantesXML, SocketReparacionBaseDatos })
-            {
-                if (servidor != null && servidor.Status == enumStatusConnection.Connected) servidor.StopSocketServer();
-            }
         }
     }
 }

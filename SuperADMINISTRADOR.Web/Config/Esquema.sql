@@ -26,7 +26,7 @@ create table dbo.tblCFDReporteMensual (
     id bigint identity(1,1) primary key, receptorRFC varchar(13) null, emisorRFC varchar(13) not null, serie varchar(25) null,
     folioComprobanteFiscal bigint not null, anioAprobacionFolios int null, noAprobacion bigint null, fechaExpedicion datetime null,
     horaExpedicion varchar(6) null, horaExpedicionFormato varchar(8) null, montoOperacion decimal(18,2) null, montoImpuesto decimal(18,2) null,
-    tipoIva int null, estadoComprobante int null, tipoComprobante int null, pedimento varchar(max) null, fechaPedimento varchar(max) null,
+    tipoIva int null, estadoComprobante bit null, tipoComprobante int null, pedimento varchar(max) null, fechaPedimento varchar(max) null,
     aduana varchar(max) null, esquema int not null, anioGenerado int not null, mesGenerado int not null, nombreArchivo varchar(250) null);
 
 -- The audit log (BaseDatosDAO.GrabarBitacora, ServiciosBitacora).

@@ -6,6 +6,7 @@ using System.IO;
 using System.Linq;
 using System.Web.Mvc;
 using VelleLio.Base.ActionFilters;
+using VelleLio.Base.Data;
 using VelleLio.Base.Utils;
 using VelleLio.Base.View;
 using VelleLio.CFD.Core;
@@ -28,6 +29,12 @@ namespace SuperADMINISTRADOR.Web.Controllers
         private readonly SessionManager _sm = new SessionManager();
 
         private ServiciosCFD Servicios { get { return new ServiciosCFD(_sm.currentDataBase, new CFDDAO(), new AddendaDAO()); } }
+
+        /// <summary>A job that fails keeps none of its work: the request's transaction is rolled back, so the filter commits nothing.</summary>
+        protected override void Deshacer()
+        {
+            if (_sm.currentDataBase != null) NHibernateHelper.Instance.RollbackTransactionOn(_sm.currentDataBase);
+        }
 
         private static List<string[]> Renglones(string json)
         {

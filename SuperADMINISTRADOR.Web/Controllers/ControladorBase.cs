@@ -40,8 +40,12 @@ namespace SuperADMINISTRADOR.Web.Controllers
             catch (Exception ex)
             {
                 log4net.LogManager.GetLogger(GetType()).Error(ex);
+                Deshacer();
                 return new JsonDataResult("{successServer:false}");
             }
         }
+
+        /// <summary>What an action that failed undoes before it answers: nothing, but where the request holds a transaction.</summary>
+        protected virtual void Deshacer() { }
     }
 }

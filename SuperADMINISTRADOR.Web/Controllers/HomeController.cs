@@ -29,6 +29,8 @@ namespace SuperADMINISTRADOR.Web.Controllers
             sm.cadenaConexion = string.Format("Data Source={0};Initial Catalog={1};User ID={2};Password={3}",
                 servidorDB, baseDatos, usuarioDB, contrasenaDB);
             sm.currentDataBase = baseDatos;
+            // The services keep each database's files under Datos\<idBaseDatos>\<idEmpresa>\<idSucursal>\ (PathSettings).
+            sm.idBaseDatos = baseDatos;
             sm.APPCOMPUTERID = AppComputerID;
             sm.idEmpresa = idEmpresa;
             sm.idSucursal = idSucursal;

@@ -31,13 +31,14 @@ namespace ServidorSQL
             SqliteFunction.RegisterFunction(typeof(Fecha112));
             SqliteFunction.RegisterFunction(typeof(ObjectId));
             SqliteFunction.RegisterFunction(typeof(ObjectProperty));
+            SqliteFunction.RegisterFunction(typeof(AssemblyProperty));
         }
 
         public Almacen(string baseDatos)
         {
             BaseDatos = baseDatos;
             Asegurar(baseDatos);
-            _cnx = new SqliteConnection("Data Source=" + Ruta(baseDatos));
+            _cnx = new SqliteConnection(Cadena(baseDatos));
             _cnx.Open();
             Ejecutar("pragma foreign_keys = on");
             Ejecutar("attach ':memory:' as information_schema");
@@ -52,6 +53,11 @@ namespace ServidorSQL
             Ejecutar("create table sys.columns (object_id sql_int, column_id sql_int, name sql_nvarchar(128))");
             Ejecutar("create table sys.foreign_keys (object_id sql_int, name sql_nvarchar(128), parent_object_id sql_int, referenced_object_id sql_int)");
             Ejecutar("create table sys.foreign_key_columns (constraint_object_id sql_int, parent_object_id sql_int, parent_column_id sql_int, referenced_object_id sql_int, referenced_column_id sql_int)");
+            // SqlClient's GetSchema("DataTypes") (NHibernate reads the reserved words through it) lists the CLR types
+            // of the database's assemblies and its table types: it has neither.
+            Ejecutar("create table sys.assemblies (assembly_id sql_int, name sql_nvarchar(128))");
+            Ejecutar("create table sys.assembly_types (assembly_id sql_int, assembly_class sql_nvarchar(128), is_nullable sql_bit, is_fixed_length sql_bit, max_length sql_smallint)");
+            Ejecutar("create table sys.types (name sql_nvarchar(128), is_nullable sql_bit, max_length sql_smallint, is_table_type sql_bit)");
             Adjuntar(baseDatos + "_XML");
         }
 
@@ -59,6 +65,12 @@ namespace ServidorSQL
         public bool EnTransaccion { get; private set; }
 
         private static string Ruta(string baseDatos) { return Path.Combine(Carpeta, baseDatos + ".db"); }
+
+        /// <summary>
+        /// The file's connection string. Mono.Data.Sqlite sets the journal mode at every open (rollback journal unless told):
+        /// WAL lets a connection read while another one writes.
+        /// </summary>
+        private static string Cadena(string baseDatos) { return "Data Source=" + Ruta(baseDatos) + ";Journal Mode=WAL"; }
 
         /// <summary>Creates the database's file from its part of the schema script when it does not exist yet.</summary>
         public static void Asegurar(string baseDatos)
@@ -71,10 +83,9 @@ namespace ServidorSQL
                 var script = baseDatos.EndsWith("_XML", StringComparison.OrdinalIgnoreCase) ? string.Join("\n", Esquema.Skip(1)) : Esquema[0];
                 try
                 {
-                    using (var cnx = new SqliteConnection("Data Source=" + Ruta(baseDatos)))
+                    using (var cnx = new SqliteConnection(Cadena(baseDatos)))
                     {
                         cnx.Open();
-                        using (var comando = new SqliteCommand("pragma journal_mode = wal", cnx)) comando.ExecuteNonQuery();
                         var tokens = TSql.Tokens(script);
                         for (int i = 0; i < tokens.Count; i++)
                         {
@@ -296,6 +307,13 @@ namespace ServidorSQL
                     throw new NotSupportedException("The stand-in's OBJECTPROPERTY answers IsPrimaryKey only.");
                 return Convert.ToString(args[0]).StartsWith("PK_", StringComparison.Ordinal) ? 1L : 0L;
             }
+        }
+
+        /// <summary>ASSEMBLYPROPERTY: the stand-in holds no assemblies.</summary>
+        [SqliteFunction(Name = "assemblyproperty", Arguments = 2, FuncType = FunctionType.Scalar)]
+        public class AssemblyProperty : SqliteFunction
+        {
+            public override object Invoke(object[] args) { return null; }
         }
     }
 }

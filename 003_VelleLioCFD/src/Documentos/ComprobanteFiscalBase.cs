@@ -1510,6 +1510,10 @@ namespace VelleLio.CFD.Documentos
                     string strTiendaVirtual = _sqlTrans.Connection.Database.ToString() + "_XML";
 
 
+                    // A received document (strDoc) comes with no comprobante: its columns below take a new one's values.
+                    if (_oComprobante == null)
+                        _oComprobante = new VelleLio.CFD.Core.Comprobante { Conceptos = new System.Collections.Generic.List<VelleLio.CFD.Core.Concepto>() };
+
                     // Both inserts run in one batch within _sqlTrans. SCOPE_IDENTITY links the
                     // tblCFD_XML row to the new tblCFD id, which ExecuteScalar returns.
                     SqlCommand cmd = new SqlCommand("declare @id_cfd bigint; " +

@@ -146,7 +146,7 @@ namespace VelleLio.Infraestructure.Data
             if (serie != null && serie != "-1") agregar("isnull(c.serie, '') = @serie", "@serie", serie);
             if ((valor("sinSerie") as string) == "true") filtro.Append(" and isnull(c.serie, '') = ''");
             var folio = Convert.ToString(valor("iFolio"));
-            if (!string.IsNullOrEmpty(folio)) agregar("c.folio = @folio", "@folio", folio);
+            if (!string.IsNullOrEmpty(folio) && folio != "0") agregar("c.folio = @folio", "@folio", folio);
             if (valor("dtFechaInicio") is DateTime) agregar("c.fecha >= @fechaInicio", "@fechaInicio", valor("dtFechaInicio"));
             if (valor("dtFechaFin") is DateTime) agregar("c.fecha <= @fechaFin", "@fechaFin", valor("dtFechaFin"));
             if (valor("tipoComprobante") != null && Convert.ToInt32(valor("tipoComprobante")) != 0)

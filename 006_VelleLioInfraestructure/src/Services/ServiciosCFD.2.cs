@@ -263,7 +263,7 @@ namespace VelleLio.Infraestructure.Services
 
                         xmlCFD = null;
 
-                        IList<Comprobante> listCFD = ObtenerComprobantes(serie, folio, null, null, 0, "", 0, rfcEmisor, "", "", "", false, EstatusDoc.Recibido, 0, 0, 0, Int32.Parse(noAprobacion), Int32.Parse(anoAprobacion),0, 0,false,0);
+                        IList<Comprobante> listCFD = ObtenerComprobantes(serie, folio, null, null, 0, "", 0, rfcEmisor, "", "", "", false, EstatusDoc.Todos, 0, 0, 0, Int32.Parse(noAprobacion), Int32.Parse(anoAprobacion),0, 0,false,0);
 
                         long IdComprobante = 0;
                         if (listCFD.Count > 0 && listCFD.Count <= 1)

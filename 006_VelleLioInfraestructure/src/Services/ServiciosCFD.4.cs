@@ -211,6 +211,9 @@ namespace VelleLio.Infraestructure.Services
                 return LstResult;
             }
 
+            // The company's report folder is made on its first report.
+            Directory.CreateDirectory(rutaDestino);
+
             // This checks a path relative to the process working directory, not the destination
             // folder the zip is written to.
             if (File.Exists(mes.ToString("00") + anio.ToString() + ".zip"))

@@ -71,18 +71,19 @@ namespace VelleLio.Infraestructure.Services
                     string dest3 = SitePathTemp + doc.NombreArchivo + ".PNG";
                     string dest4 = SitePathTemp + doc.NombreArchivo + "_RAZONADO." + tipoArchivo.ToString();
                     // An empty listaEmpSuc means every invoice lives under the same FisicPath
-                    // root.
+                    // root. The stored files' extensions are lowercase (.xml, .pdf), as the document
+                    // classes write them, for a file system that tells case.
                     if (listaEmpSuc.Count == 0)
                     {
-                        src = FisicPath + doc.RutaFisica + doc.NombreArchivo + "." + tipoArchivo.ToString();
-                        src3 = FisicPath + doc.RutaFisica + doc.NombreArchivo + "_RAZONADO." + tipoArchivo.ToString();
-                        src1 = FisicPath + doc.RutaFisica + doc.NombreArchivo + "_C." + tipoArchivo.ToString();
+                        src = FisicPath + doc.RutaFisica + doc.NombreArchivo + "." + tipoArchivo.ToString().ToLower();
+                        src3 = FisicPath + doc.RutaFisica + doc.NombreArchivo + "_RAZONADO." + tipoArchivo.ToString().ToLower();
+                        src1 = FisicPath + doc.RutaFisica + doc.NombreArchivo + "_C." + tipoArchivo.ToString().ToLower();
                     }
                     else 
                     {
-                        src = listaEmpSuc[conta] + doc.RutaFisica + doc.NombreArchivo + "." + tipoArchivo.ToString();
-                        src1 = listaEmpSuc[conta] + doc.RutaFisica + doc.NombreArchivo + "_C." + tipoArchivo.ToString();
-                        src3 = listaEmpSuc[conta] + doc.RutaFisica + doc.NombreArchivo + "_RAZONADO." + tipoArchivo.ToString();
+                        src = listaEmpSuc[conta] + doc.RutaFisica + doc.NombreArchivo + "." + tipoArchivo.ToString().ToLower();
+                        src1 = listaEmpSuc[conta] + doc.RutaFisica + doc.NombreArchivo + "_C." + tipoArchivo.ToString().ToLower();
+                        src3 = listaEmpSuc[conta] + doc.RutaFisica + doc.NombreArchivo + "_RAZONADO." + tipoArchivo.ToString().ToLower();
                     }
                   
                     // The "_RAZONADO" PDF takes priority only when PDFs are being sent and not

@@ -252,7 +252,7 @@ namespace VelleLio.Infraestructure.Services
                         prcentajeRetImp,
                         valorNum,
                         numeroCuen,
-                        0,
+                        idSucursal,
                         localidadEmisor
                         );
                     break;
@@ -486,7 +486,12 @@ namespace VelleLio.Infraestructure.Services
                 if (esCuentaPredial)
                     strIVA = "";
 
-                Concepto nuevoConcepto = comprobante.AgregarConcepto(dCantidad, DCI(strDescripcion), dPrecioUnitario, dSubtotalImporte, strIEPS, strIVA, idServProd, strClaveUniSAT, strClaveProdServ, strCodigoSAT, strUnidad, strSecProd);
+                // The product id is the concept's identification number, the SAT keys and the product's sequence its
+                // classification fields; the IEPS text is its IEPS type and a line with IVA has its amount as the IVA base.
+                Concepto nuevoConcepto = comprobante.AgregarConcepto(dCantidad, DCI(strDescripcion), dPrecioUnitario, dSubtotalImporte, strUnidad,
+                    idServProd == 0 ? "" : idServProd.ToString(), campoUno: strClaveUniSAT, campoDos: strClaveProdServ, campoTres: strCodigoSAT, campoCuatro: strSecProd);
+                nuevoConcepto.TipoIeps = strIEPS;
+                nuevoConcepto.SubTotalQueGravaIva = String.IsNullOrEmpty(strIVA) ? 0 : dSubtotalImporte;
                 string strCuentaPredial = item.GetValue(10).ToString();
 
                 // Customs information is attached when any one of its three fields is present,
