@@ -15,22 +15,38 @@ namespace ServidorSQL
         public static int Main(string[] args)
         {
             int puerto = args.Length > 0 ? int.Parse(args[0]) : 1433;
-            Almacen.Carpeta = Path.GetFullPath(args.Length > 1 ? args[1] : "datos");
-            Almacen.Esquema = args.Length > 2 ? Regex.Split(File.ReadAllText(args[2]), @"^\s*go\s*$", RegexOptions.Multiline | RegexOptions.IgnoreCase) : new[] { "" };
-            Directory.CreateDirectory(Almacen.Carpeta);
+            Iniciar(puerto, args.Length > 1 ? args[1] : "datos", args.Length > 2 ? args[2] : null);
             for (int i = 3; i < args.Length; i++)
             {
                 Almacen.Asegurar(args[i]);
                 Almacen.Asegurar(args[i] + "_XML");
             }
+            Console.WriteLine("Servidor SQL en 127.0.0.1:" + puerto + ", datos en " + Almacen.Carpeta);
+            Thread.Sleep(Timeout.Infinite);
+            return 0;
+        }
+
+        /// <summary>
+        /// Serves in the background on 127.0.0.1 and the port given, one thread per connection, with the database files
+        /// in carpeta and new databases created from the script's parts (split at its "go" lines).
+        /// </summary>
+        public static TcpListener Iniciar(int puerto, string carpeta, string script)
+        {
+            Almacen.Carpeta = Path.GetFullPath(carpeta);
+            Almacen.Esquema = script == null ? new[] { "" } : Regex.Split(File.ReadAllText(script), @"^\s*go\s*$", RegexOptions.Multiline | RegexOptions.IgnoreCase);
+            Directory.CreateDirectory(Almacen.Carpeta);
             var escucha = new TcpListener(IPAddress.Loopback, puerto);
             escucha.Start();
-            Console.WriteLine("Servidor SQL en 127.0.0.1:" + puerto + ", datos en " + Almacen.Carpeta);
-            while (true)
+            new Thread(() =>
             {
-                var cliente = escucha.AcceptTcpClient();
-                new Thread(new Sesion(cliente).Atender) { IsBackground = true }.Start();
-            }
+                try
+                {
+                    while (true) new Thread(new Sesion(escucha.AcceptTcpClient()).Atender) { IsBackground = true }.Start();
+                }
+                catch (SocketException) { } // stopped
+                catch (ObjectDisposedException) { }
+            }) { IsBackground = true }.Start();
+            return escucha;
         }
     }
 }

@@ -28,15 +28,10 @@ namespace VelleLio.Tests
         /// </summary>
         public static string EnDominioWeb<T>(string archivoConfiguracion = null) where T : PruebaAislada
         {
-            var configuracion = new AppDomainSetup
-            {
-                ApplicationBase = AppDomain.CurrentDomain.BaseDirectory.TrimEnd('/') + "/",
-                ConfigurationFile = archivoConfiguracion ?? AppDomain.CurrentDomain.SetupInformation.ConfigurationFile
-            };
-            var dominio = AppDomain.CreateDomain("web", null, configuracion);
+            var dominio = DominioWeb(archivoConfiguracion);
             try
             {
-                return ((PruebaAislada)dominio.CreateInstanceAndUnwrap(typeof(T).Assembly.FullName, typeof(T).FullName)).Ejecutar();
+                return EnDominio<T>(dominio);
             }
             finally
             {
@@ -44,12 +39,28 @@ namespace VelleLio.Tests
             }
         }
 
-        public static HttpContext ContextoConSesion(string idSesion)
+        public static AppDomain DominioWeb(string archivoConfiguracion = null)
+        {
+            var configuracion = new AppDomainSetup
+            {
+                ApplicationBase = AppDomain.CurrentDomain.BaseDirectory.TrimEnd('/') + "/",
+                ConfigurationFile = archivoConfiguracion ?? AppDomain.CurrentDomain.SetupInformation.ConfigurationFile
+            };
+            return AppDomain.CreateDomain("web", null, configuracion);
+        }
+
+        public static string EnDominio<T>(AppDomain dominio) where T : PruebaAislada
+        {
+            return ((PruebaAislada)dominio.CreateInstanceAndUnwrap(typeof(T).Assembly.FullName, typeof(T).FullName)).Ejecutar();
+        }
+
+        /// <summary>A request's context; a session's items given again make the requests of one client.</summary>
+        public static HttpContext ContextoConSesion(string idSesion, SessionStateItemCollection elementos = null)
         {
             AppDomain.CurrentDomain.SetData(".appPath", AppDomain.CurrentDomain.BaseDirectory);
             AppDomain.CurrentDomain.SetData(".appVPath", "/");
             var contexto = new HttpContext(new HttpRequest("", "http://127.0.0.1/", ""), new HttpResponse(new StringWriter()));
-            var sesion = new HttpSessionStateContainer(idSesion, new SessionStateItemCollection(), new HttpStaticObjectsCollection(),
+            var sesion = new HttpSessionStateContainer(idSesion, elementos ?? new SessionStateItemCollection(), new HttpStaticObjectsCollection(),
                 20, true, HttpCookieMode.UseCookies, SessionStateMode.InProc, false);
             SessionStateUtility.AddHttpSessionStateToContext(contexto, sesion);
             HttpContext.Current = contexto;

@@ -23,6 +23,9 @@ namespace VelleLio.Tests
             Servidor.AgregarCuenta(Usuario, Password);
             Servidor.AgregarCuenta("testing@solucionfactible.com", "<TEST_PASSWORD>");
             Servidor.AgregarCuenta("usuario@cliente.example", "<PASSWORD>");
+            // The accounts ServiciosCFD's validations log in with (ValidarComprobante, CFDValidarPapel).
+            Servidor.AgregarCuenta("usuario@validador.example", "<CONTRASENA>");
+            Servidor.AgregarCuenta("auditor@validacion.example", "<CONTRASENA_AUDITOR>");
             Servidor.AgregarRfc("AAA010101AAA");
             Servidor.Validacion.AgregarCertificado(Apoyo.Datos("csd/pruebas.cer"));
             Servidor.Validacion.AgregarFolios("AAA010101AAA", "A", 1, 100, 12345, 2021);
@@ -51,7 +54,7 @@ namespace VelleLio.Tests
     }
 
     [CollectionDefinition("PAC")]
-    public class ColeccionPac : ICollectionFixture<ServidorPacFixture> { }
+    public class ColeccionPac : ICollectionFixture<ServidorPacFixture>, ICollectionFixture<BaseDatosFixture> { }
 
     [Collection("PAC")]
     public class PacTests
