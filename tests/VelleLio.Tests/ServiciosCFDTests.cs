@@ -265,6 +265,17 @@ namespace VelleLio.Tests
                 Assert.DoesNotContain("\"Folio\":\"" + uno + "\"", pagina);
                 Assert.EndsWith("totalCount: 2}", pagina);
                 Assert.Equal("{success: true, message: '',id: " + Documento(1000 + uno)["id"] + "}", PedirCfd(c => c.ObtenerIdCFD(1000 + uno)));
+
+                // A printed document (the Preimpreso scheme, which no job of these writes) with its customs data.
+                int impreso = Folio();
+                Consultar("insert into tblCFD (idDocumento, fecha, serie, folio, tipoComprobante, emisorRFC, receptorRFC, totalImporte, cfdEnviado, rutaArchivo, " +
+                    "nombreArchivo, esquema, estatus, aduana, pedimento, fechaPedimento) values (@p0, @p1, 'IMP', @p2, 1, 'AAA010101AAA', 'XAXX010101000', 58, 1, '', 'CBB', " +
+                    "2, 3, 'Nuevo Laredo', '12345678', '2021-03-01')", 1000 + impreso, DateTime.Now, impreso.ToString());
+                var impresos = PedirCfd(c => c.ObtenerComprobantesPreImpresos(serie: "IMP"));
+                Assert.Contains("\"Aduana\":\"NUEVO LAREDO\"", impresos);
+                Assert.Contains("\"FechaPedimento\":\"2021-03-01\"", impresos);
+                Assert.Contains("\"Pedimento\":\"00000012345678\"", impresos);
+                Assert.Equal("[]", PedirCfd(c => c.ObtenerComprobantesPreImpresos(serie: "IMP", estado: false))); // the cancelled ones
             }
         }
 
@@ -553,6 +564,13 @@ namespace VelleLio.Tests
                     Assert.Contains("\"Message\":\"Registros anteriores eliminados.\"", texto);
                 }
 
+                var tabla = Pedir<TablaSistemaController>(tablas => tablas.ObtenerArchivoTabla("tblArticulos|tblMonedas", "0"));
+                using (var zip = ZipFile.Read(Raiz + Regex.Match(tabla, "CFD/Temp/[^']+").Value))
+                {
+                    Assert.Equal(new[] { "tblArticulos.csv", "tblMonedas.csv" }, zip.EntryFileNames.OrderBy(n => n));
+                    using (var lector = new StreamReader(zip["tblArticulos.csv"].OpenReader()))
+                        Assert.Contains(",A1,Tornillo,,", lector.ReadToEnd());
+                }
                 var respuesta = Pedir<TablaSistemaController>(tablas => tablas.ObtenerArchivoTabla("tblArticulos", "1", 1));
                 using (var zip = ZipFile.Read(Raiz + Regex.Match(respuesta, "CFD/Temp/[^']+").Value))
                 using (var lector = new StreamReader(zip["tblArticulos.csv"].OpenReader()))
