@@ -198,7 +198,8 @@ namespace ServidorSQL
                             tipo = TipoSql.DeDeclarado(TipoIdentidad(Convert.ToString(origen["BaseCatalogName"]), Convert.ToString(origen["BaseTableName"]), Convert.ToString(origen["BaseColumnName"])));
                         }
                         else tipo = TipoSql.DeValores(resultado.Filas.Select(f => f[i]));
-                        resultado.Columnas.Add(new Columna { Nombre = lector.GetName(i), Tipo = tipo });
+                        var nombre = lector.GetName(i); // an expression's text when it has no alias; SQL Server's names take 128 characters
+                        resultado.Columnas.Add(new Columna { Nombre = nombre.Length > 128 ? nombre.Substring(0, 128) : nombre, Tipo = tipo });
                     }
                     filas = resultado.Filas.Count;
                     return resultado;

@@ -133,6 +133,7 @@ namespace ServidorSQL
         /// <summary>
         /// Where the statement that starts at desde ends (the index of the token after it): at a semicolon, or at the word
         /// that begins another statement outside parentheses and CASE, as SQL Server reads a batch without semicolons.
+        /// With condicion, desde is the start of an IF's condition, which ends where the statement it guards begins.
         /// </summary>
         public static int FinSentencia(List<Token> tokens, int desde, bool condicion = false)
         {
