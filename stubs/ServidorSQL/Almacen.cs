@@ -210,16 +210,22 @@ namespace ServidorSQL
         /// <summary>The T-SQL type of an identity column, which its CREATE TABLE keeps in a comment ("INTEGER /*bigint*/").</summary>
         private string TipoIdentidad(string baseDatos, string tabla, string columna)
         {
-            var esquema = string.IsNullOrEmpty(baseDatos) ? "main" : baseDatos;
-            var sql = Filas("select sql from \"" + esquema.Replace("\"", "\"\"") + "\".sqlite_master where type = 'table' and name = @p0 collate nocase", tabla).Select(f => Convert.ToString(f[0])).FirstOrDefault() ?? "";
+            var sql = Creacion(string.IsNullOrEmpty(baseDatos) ? "main" : baseDatos, tabla) ?? "";
             var m = Regex.Match(sql, "\"?" + Regex.Escape(columna) + "\"?\\s+INTEGER\\s*/\\*(\\w+)\\*/", RegexOptions.IgnoreCase);
             return m.Success ? m.Groups[1].Value : "bigint";
+        }
+
+        /// <summary>The CREATE TABLE text a database keeps of a table, or null when it has none of that name.</summary>
+        private string Creacion(string baseDatos, string tabla)
+        {
+            return Filas("select sql from \"" + baseDatos.Replace("\"", "\"\"") + "\".sqlite_master where type = 'table' and name = @p0 collate nocase", tabla)
+                .Select(f => Convert.ToString(f[0])).FirstOrDefault();
         }
 
         /// <summary>IDENT_CURRENT: the last identity value of the table (its seed, 1, before any insert), or null when it has none.</summary>
         public object Identidad(string tabla)
         {
-            var sql = Filas("select sql from sqlite_master where type = 'table' and name = @p0 collate nocase", tabla).Select(f => Convert.ToString(f[0])).FirstOrDefault();
+            var sql = Creacion("main", tabla);
             if (sql == null || sql.IndexOf("autoincrement", StringComparison.OrdinalIgnoreCase) < 0) return null;
             return Filas("select seq from sqlite_sequence where name = @p0 collate nocase", tabla).Select(f => f[0]).FirstOrDefault() ?? 1L;
         }
