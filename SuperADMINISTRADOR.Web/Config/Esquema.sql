@@ -76,6 +76,10 @@ create table dbo.tblProveedores (
     limiteCredito decimal(18,2) null, idTipoProveedor int not null, idGrupo int not null);
 create table dbo.tblCuentasContables (
     id int identity(1,1) primary key, idEmpresa int not null, idSucursal int not null, idNivel int not null, idNaturalezaSaldo int not null);
+
+-- Texts of a company and branch under a name, such as the labels a redrawn PDF prints (ServiciosBaseDatos.ObtenerDiversos).
+create table dbo.tblDiversos (
+    id int identity(1,1) primary key, idEmpresa int not null, idSucursal int not null, nombre varchar(100) not null, texto varchar(max) null);
 go
 
 -- Second part: in the database <company database>_XML.

@@ -120,7 +120,8 @@ namespace VelleLio.Tests
         }
 
         /// <summary>CFD/Guardar as the client posts a one-concept invoice (a CFD 2.2 in serie A with its approval, or a CFDI).</summary>
-        protected static string Guardar(int folio, EnumTipoComprobanteEmitir tipo, long idDocumento, string serie = null, DateTime? fecha = null)
+        protected static string Guardar(int folio, EnumTipoComprobanteEmitir tipo, long idDocumento, string serie = null, DateTime? fecha = null,
+            bool noGenerarPDF = false)
         {
             bool cfd = tipo == EnumTipoComprobanteEmitir.CFD;
             return PedirCfd(c => c.Guardar(folio.ToString(), fecha ?? DateTime.Now.AddMinutes(-5), cfd ? 12345 : 0, cfd ? 2021 : 0, "PAGO EN UNA SOLA EXHIBICION",
@@ -131,7 +132,7 @@ namespace VelleLio.Tests
                 Apoyo.Datos("csd/pruebas.cer"), Apoyo.Datos("csd/pruebas.key"), "12345678a", "[[\"IVA\",\"16\",\"16\"]]", "",
                 "[[\"1\",\"Artículo de prueba\",\"100\",\"100\",\"3\",\"16\",\"7\",\"\",null,\"\",\"\",\"False\",\"H87\",\"01010101\",\"\",\"PIEZA\",\"9\"]]",
                 Plantilla(cfd ? "cfd.rpx" : "cfdi.rpx"), Almacen, "", Plantilla("logotipo.png"), true, "VelleLio.CFDI.PAC_FD", ServidorPacFixture.Usuario,
-                EncryptionHelper.Base64Encode(ServidorPacFixture.Password), tipoComprobanteEmitir: tipo, idEmpresa: 1, idSucursal: 1, razones: "ORIGINAL",
+                EncryptionHelper.Base64Encode(ServidorPacFixture.Password), noGenerarPDF: noGenerarPDF, tipoComprobanteEmitir: tipo, idEmpresa: 1, idSucursal: 1, razones: "ORIGINAL",
                 regimenFiscal: "Régimen General de Ley Personas Morales"));
         }
 
@@ -479,6 +480,32 @@ namespace VelleLio.Tests
                     var mensaje = correo.Mensajes.Single();
                     Assert.Contains("Subject: EMPRESA DE PRUEBAS Factura No. Z" + folio, mensaje);
                     Assert.Contains("Comprobantes_Emitidos_", mensaje); // the zip attached
+                }
+            }
+        }
+
+        [Fact]
+        public void ObtenerZipComprobantes_DibujaElPdfDeUnCfdGuardadoSinPdf()
+        {
+            Assert.Null(_bd.Ejecutar<ZipSinPdf>());
+        }
+
+        public class ZipSinPdf : PruebaWeb
+        {
+            protected override void Probar()
+            {
+                int folio = Folio();
+                Guardar(folio, EnumTipoComprobanteEmitir.CFD, 1000 + folio, "SP", noGenerarPDF: true);
+                var cfd = Documento(1000 + folio);
+                Assert.False(File.Exists(Archivo(cfd, ".pdf")));
+                PedirCfd(c => c.ObtenerComprobantes(serie: "SP"));
+
+                var zip = PedirCfd(c => c.ObtenerZipComprobantes(cfd["id"].ToString(), EnumTipoBusquedaComprobante.Emitido, EnumTipoArchivo.PDF));
+                using (var archivo = ZipFile.Read(Raiz + Regex.Match(zip, "CFD/Temp/[^']+").Value))
+                using (var pdf = new MemoryStream())
+                {
+                    archivo[cfd["nombreArchivo"] + ".PDF"].Extract(pdf);
+                    Assert.StartsWith("%PDF", Encoding.ASCII.GetString(pdf.ToArray(), 0, 4));
                 }
             }
         }

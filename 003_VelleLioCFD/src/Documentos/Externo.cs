@@ -134,7 +134,7 @@ namespace VelleLio.CFD.Documentos
             // An empty result means the cadena original could not be generated.
             if (string.IsNullOrEmpty(sValue))
             {
-                _oDatosExternos.Add("CadenaValida", false);
+                _oDatosExternos.Add("CadenaOriginalValida", false);
             }
 
             xdXML = null;

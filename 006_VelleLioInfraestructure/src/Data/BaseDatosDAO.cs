@@ -120,10 +120,18 @@ namespace VelleLio.Infraestructure.Data
         /// </summary>
         public void ObtenerDatosXMLComprobanteInterfaz(int tipo, string conn, long idDoc, string serie, long numApro, int anoApro, string rfcEmisor, out int iEmpresa, out int iSucursal, out int idocto, SqlTransaction trans = null)
         {
-            var dt = Consultar(conn, trans, "select idEmpresa, idSucursal, idDocumento from tblCFD where id = @id", new SqlParameter("@id", idDoc));
+            var dt = Consultar(conn, trans, "select idEmpresa, idSucursal, isnull(idDocumento, 0) idDocumento from tblCFD where id = @id", new SqlParameter("@id", idDoc));
             iEmpresa = dt.Rows.Count == 0 ? 0 : Convert.ToInt32(dt.Rows[0]["idEmpresa"]);
             iSucursal = dt.Rows.Count == 0 ? 0 : Convert.ToInt32(dt.Rows[0]["idSucursal"]);
             idocto = dt.Rows.Count == 0 ? 0 : Convert.ToInt32(dt.Rows[0]["idDocumento"]);
+        }
+
+        /// <summary>The text stored under a name for a company and branch (tblDiversos), in the caller's transaction; null when there is none.</summary>
+        public object ObtenerDiversos(int idEmp, int idSuc, string nombre, SqlTransaction sqlTrans)
+        {
+            var dt = Consultar(null, sqlTrans, "select texto from tblDiversos where idEmpresa = @idEmpresa and idSucursal = @idSucursal and nombre = @nombre",
+                new SqlParameter("@idEmpresa", idEmp), new SqlParameter("@idSucursal", idSuc), new SqlParameter("@nombre", nombre));
+            return dt.Rows.Count == 0 ? null : dt.Rows[0][0];
         }
 
         #region Members no job calls

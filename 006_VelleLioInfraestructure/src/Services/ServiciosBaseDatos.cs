@@ -55,6 +55,12 @@ namespace VelleLio.Infraestructure.Services
             _DAO.ObtenerDatosXMLComprobanteInterfaz(tipo, conn, idDoc, serie, numApro, anoApro, rfcEmisor, out iEmpresa, out iSucursal, out idocto, trans);
         }
 
+        /// <summary>The text of a company and branch under a name, in the transaction given; null when there is none.</summary>
+        public object ObtenerDiversos(int idEmp, int idSuc, String nombre, SqlTransaction sqlTrans)
+        {
+            return _DAO.ObtenerDiversos(idEmp, idSuc, nombre, sqlTrans);
+        }
+
         #region Members no job calls
 
         private static NotImplementedException Pendiente(string miembro)
@@ -116,7 +122,6 @@ namespace VelleLio.Infraestructure.Services
         public DateTime? BuscarFechaEmisionVentaPorEmpresaSucursal(SqlTransaction trans, int idEmp, int idSuc, int idTipoDoc, string serie, long folio) { throw Pendiente("BuscarFechaEmisionVentaPorEmpresaSucursal"); }
         public Int64 BuscarIdVentaPorEmpresaSucursal(SqlTransaction trans, int idEmp, int idSuc, int idTipoDoc, string serie, long folio) { throw Pendiente("BuscarIdVentaPorEmpresaSucursal"); }
         public void ActualizarUltimoFolioEmitido(Int32 idSerie, Int64 folio, SqlTransaction sql) { throw Pendiente("ActualizarUltimoFolioEmitido"); }
-        public object ObtenerDiversos(int idEmp, int idSuc, String nombre, SqlTransaction sqlTrans) { throw Pendiente("ObtenerDiversos"); }
         public void EnviarMensajeTodasSesiones(String mensaje, String conn) { throw Pendiente("EnviarMensajeTodasSesiones"); }
         public void EliminarSesionUSuario(Int32 idUsuario, String conn) { throw Pendiente("EliminarSesionUSuario"); }
         public DataTable ObtenerTodasSesiones(String conn) { throw Pendiente("ObtenerTodasSesiones"); }

@@ -74,6 +74,7 @@ namespace VelleLio.Infraestructure.Core.DataInterfaces
 		void ExecuteNonQuery(string Conn, string SQLQuery);
 		DataTable ObtenerDataTable(string Conn, string SQLQuery);
 		DataTable ObtenerDataTable(SqlTransaction trans, string query);
+		object ObtenerDiversos(int idEmp, int idSuc, string nombre, SqlTransaction sqlTrans);
 		void RenombrarBaseDatos(BaseDatos entity, string NuevoNombre, string NombreAnterior);
 		string CrearConexionBaseDatos(BaseDatos entity);
 		string CrearConexionServidor(BaseDatos entity);
