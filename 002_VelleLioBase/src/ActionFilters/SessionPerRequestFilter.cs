@@ -21,6 +21,23 @@ namespace VelleLio.Base.ActionFilters
                 CurrentSessionContext.Bind(NHibernateHelper.Instance.GetSessionFrom(sm.currentDataBase));
             }
         }
+        public override void OnActionExecuted(ActionExecutedContext filterContext)
+        {
+            string currentDataBase = sm.currentDataBase;
+            if (filterContext.Exception != null && !filterContext.ExceptionHandled && currentDataBase != null)
+            {
+                try
+                {
+                    NHibernate.Context.CurrentSessionContext.Unbind(
+                    NHibernateHelper.Instance.GetSessionFrom(currentDataBase).SessionFactory);
+                    NHibernateHelper.Instance.RollbackTransactionOn(currentDataBase);
+                }
+                finally
+                {
+                    NHibernateHelper.Instance.CloseSessionOn(currentDataBase);
+                }
+            }
+        }
         public override void OnResultExecuted(ResultExecutedContext filterContext)
         {
             bool esDemo = System.Configuration.ConfigurationManager.AppSettings["EsDemo"].ToString() == "0" ? false : true;
@@ -43,8 +60,9 @@ namespace VelleLio.Base.ActionFilters
                             catch (Exception e)
                             {
                                 ILog logger = LogManager.GetLogger(currentDataBase);
-                                logger.Error(e.StackTrace);
+                                logger.Error(e.Message, e);
                                 NHibernateHelper.Instance.RollbackTransactionOn(currentDataBase);
+                                throw;
                             }
                         }
                         else
