@@ -7,14 +7,18 @@ namespace VelleLio.Base
     public class JScript
     {
         private static VsaEngine Engine = VsaEngine.CreateEngine();
+        private static readonly object EngineLock = new object();
 
         public static System.Array[] ConvertirEnArreglo(string codigo)
         {
             System.Array[] arreglos;
             if (!String.IsNullOrEmpty(codigo))
             {
-                var result = (object)EvalJScript(codigo);
-                arreglos = GetArray(result);
+                lock (EngineLock)
+                {
+                    var result = (object)EvalJScript(codigo);
+                    arreglos = GetArray(result);
+                }
             }
             else
             {
