@@ -140,9 +140,8 @@ public abstract class SessionManagerBase
                 {
                     if (this.RecuperarSesion())
                     {
-                        // Reads again after recovery; if the file gave no keys this recurses until
-                        // recovery stops reporting success.
-                        resultado = ObtenerValorSesion(nombreSesion);
+                        // Reads the value once after recovery; null if the file gave no such key.
+                        resultado = HttpContext.Current.Session[nombreSesion];
                     }
                     else
                     {
@@ -230,8 +229,9 @@ public abstract class SessionManagerBase
         }
         catch
         {
-            // Any error, including a malformed file, reports failure; the re-entry flag is not
+            // Any error, including a malformed file, reports failure; the re-entry flag is
             // reset on this path.
+            _recuperandoSesion = false;
             resultado = false;
         }
 
