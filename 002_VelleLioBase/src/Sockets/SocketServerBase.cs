@@ -76,7 +76,7 @@ namespace VelleLio.Base.Sockets
                     // Posts one accept at a time and waits until OnBeginAccept has taken the
                     // client before posting the next one.
                     _TcpClientConnected.Reset();
-                    _Listener.BeginAcceptTcpClient(new AsyncCallback(OnBeginAccept), null);
+                    _Listener.BeginAcceptTcpClient(new AsyncCallback(OnBeginAccept), _Listener);
                     _TcpClientConnected.WaitOne();
                 }
             }
@@ -87,11 +87,14 @@ namespace VelleLio.Base.Sockets
         }
         public void StopSocketServer()
         {
-            foreach( ClientSocketSA clients in _listClients )
+            lock (_listClients)
             {
-                clients.StreamObject.Dispose();
+                foreach( ClientSocketSA clients in _listClients )
+                {
+                    clients.StreamObject.Dispose();
+                }
+                _listClients.Clear();
             }
-            _listClients.Clear();
             _Listener.Stop();
             _Listener = null;
             MantenimientoLista();
@@ -101,6 +104,7 @@ namespace VelleLio.Base.Sockets
         {
             // Sends only to clients still connected that have a stream. Write failures are
             // swallowed so one bad client does not stop the broadcast.
+            lock (_listClients)
             foreach (ClientSocketSA clients in _listClients)
             {
                 if( clients.TcpClient.Connected == true && clients.StreamObject != null )
@@ -125,6 +129,7 @@ namespace VelleLio.Base.Sockets
             // Disconnected clients are collected first, because removing them inside the foreach
             // would throw InvalidOperationException.
             List<ClientSocketSA> lista = new List<ClientSocketSA>();
+            lock (_listClients)
             foreach (ClientSocketSA clients in _listClients)
             {
                 if (clients.TcpClient.Connected == false)
@@ -133,6 +138,7 @@ namespace VelleLio.Base.Sockets
                 }
             }
 
+            lock (_listClients)
             foreach (ClientSocketSA clients in lista )
             {
                 _listClients.Remove(clients);
@@ -150,7 +156,7 @@ namespace VelleLio.Base.Sockets
         public void Restart()
         {
             StopSocketServer();
-            Iniciar();
+            StartSocketServer();
         }
 
         /// <summary>
@@ -158,10 +164,23 @@ namespace VelleLio.Base.Sockets
         /// </summary>
         private void OnBeginAccept(IAsyncResult ar)
         {
-            ClientSocketSA l_objClient = new ClientSocketSA();
-            l_objClient.TcpClient = _Listener.EndAcceptTcpClient(ar);
-            _listClients.Add(l_objClient);
-            _TcpClientConnected.Set();
+            try
+            {
+                ClientSocketSA l_objClient = new ClientSocketSA();
+                l_objClient.TcpClient = ((TcpListener)ar.AsyncState).EndAcceptTcpClient(ar);
+                lock (_listClients)
+                {
+                    _listClients.Add(l_objClient);
+                }
+            }
+            catch (Exception ex)
+            {
+                LogError(ex);
+            }
+            finally
+            {
+                _TcpClientConnected.Set();
+            }
         }
     }
 }
