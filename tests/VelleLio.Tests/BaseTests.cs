@@ -33,6 +33,8 @@ namespace VelleLio.Tests
         {
             Assert.Equal("UN PESO 50/100 M.N.", Num2Letra.Convertir(1.50, "").Trim());
             Assert.Equal("UN MIL DOSCIENTOS TREINTA Y CUATRO PESOS 05/100 M.N.", Num2Letra.Convertir(1234.05, "").Trim());
+            Assert.Equal("UN MIL MILLONES PESOS 00/100 M.N.", Num2Letra.Convertir(1000000000, "").Trim());
+            Assert.Equal("ONE MILLION DOLLARS 00/100", Num2Letra.Convertir(1000000, "DOLLARS", 2).Trim());
         }
 
         [Fact]

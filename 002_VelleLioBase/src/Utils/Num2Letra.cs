@@ -125,6 +125,7 @@ namespace VelleLio.Base.Utils
 		            DEC = "";
 		            UNI = "";
 		            X = Strings.Mid(NLCADENA, NLSTR*3 - 2, 3);
+		            if (NLSTR.Equals(2) && !X.Equals("000")) SWMILL = 1;
 		            NLCDU = Strings.Mid(X, 1, 1);
 		            NLCDD = Strings.Mid(X, 2, 1);
 		            NLCDC = Strings.Mid(X, 3, 1);
@@ -230,7 +231,7 @@ namespace VelleLio.Base.Utils
 		    // the plural to six letters.
 		    if (NLCDU.Equals("001"))
 		        if (NLI.Equals(3) || NLI.Equals(1))
-		            RUB = Strings.Left(RUB, 6) + " ";
+		            RUB = idioma == 1 ? Strings.Left(RUB, 6) + " " : Strings.Left(RUB, Strings.Len(RUB) - 2) + " ";
 		    NLLET = NLLET + CEN + DEC + UNI + RUB;
 
 		    if (NLI.Equals(2))
