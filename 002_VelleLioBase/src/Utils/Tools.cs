@@ -593,9 +593,8 @@ namespace VelleLio.Base.Utils
 
         public static T Clonar<T>(T source)
         {
-            // Copies every readable and writable property recursively. Strings and value types go
-            // through Activator.CreateInstance as well, so a string property fails here, since
-            // String has no parameterless constructor.
+            // Copies every readable and writable property recursively. Strings and value types are
+            // assigned as they are, without recursion.
             var nuevaEntidad = (T)Activator.CreateInstance(source.GetType());
 
             foreach (var propInfo in source.GetType().GetProperties())
@@ -612,7 +611,7 @@ namespace VelleLio.Base.Utils
 
                         // A null value is assigned as is, without recursion. An object graph with
                         // cycles recurses without end.
-                        if (valor != null)
+                        if (valor != null && !(valor is string) && !valor.GetType().IsValueType)
                         {
                             valor = Clonar(valor);
                         }
@@ -754,18 +753,15 @@ namespace VelleLio.Base.Utils
                 // If there are files within the sub-directory, copy them to their respective sub-directory.
                 if (!(Directory.GetFiles(direc).Length.Equals(0)))
                 {
-                    // Files in first-level subfolders are copied with overwrite false whatever the
-                    // caller passed. Deeper levels go back to the default of true through the
-                    // recursive call.
-                    UpdateDirectoryFiles(direc, subDirec, false);
+                    // Files in subfolders are copied with the overwrite value the caller passed.
+                    UpdateDirectoryFiles(direc, subDirec, overwrite);
                 }
 
                 // If the current directory has sub directories then run this method again for each sub-directory
                 if (!(Directory.GetDirectories(direc).Length.Equals(0)))
                 {
-                    // The recursive call passes no overwrite argument, so it always overwrites at
-                    // deeper levels.
-                    UpdateDirectory(direc, subDirec);
+                    // The recursive call passes the overwrite argument on to deeper levels.
+                    UpdateDirectory(direc, subDirec, overwrite);
                 }
             }
             return "";
@@ -788,10 +784,10 @@ namespace VelleLio.Base.Utils
                     {
                         var archivoArray = file.Split('\\');
                         var archivo = archivoArray[file.Split('\\').Length - 1];
-                        // This takes the text after the first dot. A name without a dot throws
-                        // IndexOutOfRangeException. For "a.b.db" the result is "b", so the filter
+                        // This takes the text after the first dot. A name without a dot gives an
+                        // empty extension. For "a.b.db" the result is "b", so the filter
                         // only looks at the first extension.
-                        var extension = archivo.Split('.')[1];
+                        var extension = archivo.Split('.').Length > 1 ? archivo.Split('.')[1] : "";
                         // Files whose first extension is db, scc or vssscc are never copied.
                         if (extension != "db" && extension != "scc" && extension!="vssscc")
                         {
