@@ -49,7 +49,7 @@ namespace VelleLio.Base.View
 				else
 				{
 					var properties = from p in obj.GetType().GetProperties()
-									 where p.PropertyType == typeof(DateTime) || p.PropertyType == typeof(DateTime?)
+									 where (p.PropertyType == typeof(DateTime) || p.PropertyType == typeof(DateTime?)) && p.CanWrite
 									 select p;
 
 					properties.ToList().ForEach(p =>
