@@ -135,7 +135,7 @@ namespace SuperADMINISTRADOR.Web.Controllers
         [HttpPost, ValidateInput(false)]
         public JsonDataResult RecibirValidarCFD(string strXml, string strRutaAlmacen)
         {
-            return Responder(() => JsonManager.CreateJSONMessage(true, Escapar(Servicios.RecibirValidarCFD(strXml, strRutaAlmacen)), ""));
+            return Responder(() => JsonManager.CreateJSONMessage(true, Servicios.RecibirValidarCFD(strXml, strRutaAlmacen), ""));
         }
 
         [HttpPost]
@@ -147,7 +147,7 @@ namespace SuperADMINISTRADOR.Web.Controllers
         [HttpPost]
         public JsonDataResult CFDValidarPapel(string rfcEmisor, string serie, long folio, string noAprobacion, int anioAprobacion, DateTime fechaEmision, string noCertificado)
         {
-            return Responder(() => JsonManager.CreateJSONMessage(true, Escapar(Servicios.CFDValidarPapel(rfcEmisor, serie, folio, noAprobacion, anioAprobacion, fechaEmision, noCertificado)), ""));
+            return Responder(() => JsonManager.CreateJSONMessage(true, Servicios.CFDValidarPapel(rfcEmisor, serie, folio, noAprobacion, anioAprobacion, fechaEmision, noCertificado), ""));
         }
 
         /// <summary>The documents the filters select (a page of them when iPageSize is given); they stay in the session for the zip and the e-mail.</summary>
@@ -318,9 +318,5 @@ namespace SuperADMINISTRADOR.Web.Controllers
             })));
         }
 
-        private static string Escapar(string texto)
-        {
-            return (texto ?? "").Replace("\\", "\\\\").Replace("'", "\\'").Replace("\r", "").Replace("\n", "\\n");
-        }
     }
 }

@@ -75,7 +75,7 @@ namespace VelleLio.Base.View
                     var _result = oProperty.GetValue(obj[i], null);
                     // Every value is written as a quoted string through ToString, whatever its
                     // type. For example, 5 becomes "5" and null becomes "".
-                    responseString += string.Format("\"{0}\":\"{1}\",", _key, _result == null ? "" : _result.ToString());
+                    responseString += string.Format("\"{0}\":\"{1}\",", _key, _result == null ? "" : HttpUtility.JavaScriptStringEncode(_result.ToString()));
                 }
                 // Drops the comma after the last property of this element.
                 responseString = responseString.Substring(0, responseString.Length - 1);
@@ -112,9 +112,9 @@ namespace VelleLio.Base.View
         public static String CreateJSONMessage(bool successs, String message, String parameters)
         {
             // bool.ToString gives "True" or "False", so it is lowercased to read as a script
-            // literal. The message goes inside single quotes as given. Any parameters are appended
+            // literal. The message goes inside single quotes, escaped. Any parameters are appended
             // raw after a comma.
-            string JSONMessage = "{success: " + successs.ToString().ToLower() + ", message: '" + message + "'" + ((String.IsNullOrEmpty(parameters) == true) ? "}" : "," + parameters + "}");
+            string JSONMessage = "{success: " + successs.ToString().ToLower() + ", message: '" + HttpUtility.JavaScriptStringEncode(message) + "'" + ((String.IsNullOrEmpty(parameters) == true) ? "}" : "," + parameters + "}");
             return JSONMessage;
         }
 
