@@ -373,7 +373,7 @@ namespace VelleLio.CFD.Core
             // Built even when locality or state is empty, which gives results such as ", Jalisco"
             // or "Centro, ". Any value set earlier is overwritten.
             LugarExpedicion = strLocalidad + ", " + strEstado;
-            // bMismoDomicilioExpedicion is not read here, so ExpedidoEn stays unset unless
+            // When bMismoDomicilioExpedicion is false, ExpedidoEn stays unset unless
             // AgregarExpedicion is called afterwards.
             _emisor = new Emisor
                           {
@@ -393,6 +393,8 @@ namespace VelleLio.CFD.Core
                                                         Referencia = strReferencia
                                                     }
                           };
+            if (bMismoDomicilioExpedicion)
+                CopiarDomicilioFiscalAExpedidoEn();
 
         }
 
