@@ -267,14 +267,16 @@ namespace VelleLio.CFD.Documentos
                 if (iRenglon > 0)
                 {
                     // The path is resolved relative to the selected Concepto, not the root.
-                    XmlAttribute at = GetPropValue(strCampo, _xdComprobante.DocumentElement.SelectNodes("*[local-name()='Conceptos']/*[local-name()='Concepto']")[iRenglon - 1]).Attributes[sLastValueDowncase];
+                    XmlNode nodoCampo = GetPropValue(strCampo, _xdComprobante.DocumentElement.SelectNodes("*[local-name()='Conceptos']/*[local-name()='Concepto']")[iRenglon - 1]);
+                    XmlAttribute at = (nodoCampo != null ? nodoCampo.Attributes[sLastValueDowncase] : null);
                     // A missing attribute gives an empty string, unlike the tax keys, which give
                     // 0.
                     oValor = (at != null ? at.Value : "");
                 }
                 else
                 {
-                    XmlAttribute at = GetPropValue(strCampo, _xdComprobante.DocumentElement).Attributes[sLastValueDowncase];
+                    XmlNode nodoCampo = GetPropValue(strCampo, _xdComprobante.DocumentElement);
+                    XmlAttribute at = (nodoCampo != null ? nodoCampo.Attributes[sLastValueDowncase] : null);
                     oValor = (at != null ? at.Value : "");
                 }
             }
