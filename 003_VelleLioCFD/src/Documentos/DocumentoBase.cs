@@ -154,7 +154,7 @@ namespace VelleLio.CFD.Documentos
         protected virtual X509Certificate LeerCertificado(string strCertificado)
         {
             X509CertificateParser certParser = new X509CertificateParser();
-            Stream stream = new FileStream(strCertificado, FileMode.Open);
+            Stream stream = new FileStream(strCertificado, FileMode.Open, FileAccess.Read, FileShare.Read);
             X509Certificate cert = certParser.ReadCertificate(stream);
             stream.Close();
 
