@@ -184,17 +184,16 @@ namespace VelleLio.CFD.Documentos
                 if(!string.IsNullOrEmpty(strSerie))
                 {
                     // The serie field is left out of the form entirely when the invoice has none.
-                    strSerie = "&Txt_Serie=" + strSerie;
+                    strSerie = "&Txt_Serie=" + Uri.EscapeDataString(strSerie);
                 }
                
-                // Values are concatenated without URL encoding. A value containing & or = would
-                // change the posted form.
-                posted_page_input_string = "Txt_RFCEmi=" + rfcEmisor + strSerie + "&Txt_FolComp=" + strFolio +
+                // The RFC and serie values are URL encoded so that reserved characters keep the
+                // posted form intact.
+                posted_page_input_string = "Txt_RFCEmi=" + Uri.EscapeDataString(rfcEmisor) + strSerie + "&Txt_FolComp=" + strFolio +
                     "&Txt_NumApro=" + strNoAprobacion + "&Txt_AnoApro=" + strAnoAprobacion;
 
-                // ContentLength counts characters, so it equals the byte count only when every
-                // character encodes to one byte.
-                oRequest.ContentLength = posted_page_input_string.Length;
+                // ContentLength is the UTF-8 byte count, matching what the writer sends.
+                oRequest.ContentLength = Encoding.UTF8.GetByteCount(posted_page_input_string);
                 oRequest.ContentType = "application/x-www-form-urlencoded";
 
                 StreamWriter oStreamWriter = new StreamWriter(oRequest.GetRequestStream());
