@@ -848,8 +848,8 @@ namespace VelleLio.CFD.Generadores
 
         /// <summary>
         /// Sums valorUnitario and cantidad over every Concepto, including the blank rows added for
-        /// padding. Blank rows have no valorUnitario, so that attribute is read only when the total
-        /// box exists.
+        /// padding. Blank rows have no valorUnitario, so that attribute is read only when it is
+        /// present.
         /// </summary>
         private void rptCFD_GroupFooter4BeforePrint(object o, EventArgs e)
         {
@@ -864,7 +864,10 @@ namespace VelleLio.CFD.Generadores
                 XmlNodeList nlConceptosIngreso = xmlDoc.SelectNodes(xPathConcepto);
                 foreach (XmlNode childrenNode in nlConceptosIngreso)
                 {
-                    valorTotal += decimal.Parse(childrenNode.Attributes[@"valorUnitario"].Value.ToString());
+                    if (childrenNode.Attributes[@"valorUnitario"] != null)
+                    {
+                        valorTotal += decimal.Parse(childrenNode.Attributes[@"valorUnitario"].Value.ToString());
+                    }
                 }
                 txt_total_total.Text = valorTotal.ToString("#,##0.00");
             }
@@ -950,7 +953,7 @@ namespace VelleLio.CFD.Generadores
             }
 
             //Para mantener tamaño del shape que rodea al shape_rimbre. Si no se valida, queda fuera del área del shape_rimbre 
-            if (shape_green != null && shape_rimbre != null)
+            if (shape_green != null && shape_rimbre != null && rtb_rimbre != null)
             {
                 // Example: when the stamp text is 1.5 inches high, the outer green frame grows to
                 // 1.863 inches.
@@ -1978,16 +1981,16 @@ namespace VelleLio.CFD.Generadores
                     TextBox txtExpedicionAnio = (TextBox)ExisteControlAR(rptCFD, "txt_expedicion_anio");
                     if (txtExpedicionDia != null)
                     {
-                        txtExpedicionDia.Text = DateTime.Parse(sfecha).Day.ToString();
+                        txtExpedicionDia.Text = dtFecha.Day.ToString();
                     }
                     if (txtExpedicionMes != null)
                     {
                         System.Globalization.CultureInfo cul = new System.Globalization.CultureInfo("es-MX");
-                        txtExpedicionMes.Text = cul.DateTimeFormat.GetMonthName(DateTime.Parse(sfecha).Month).ToString().Substring(0, 3);
+                        txtExpedicionMes.Text = cul.DateTimeFormat.GetMonthName(dtFecha.Month).ToString().Substring(0, 3);
                     }
                     if (txtExpedicionAnio != null)
                     {
-                        txtExpedicionAnio.Text = DateTime.Parse(sfecha).Year.ToString().ToLower();
+                        txtExpedicionAnio.Text = dtFecha.Year.ToString().ToLower();
                     }
 
                     string sBonificacion = nodoAddenda != null ? nodoAddenda.Attributes["bonificacion"] != null ? nodoAddenda.Attributes["bonificacion"].Value : "" : "";
@@ -2566,7 +2569,7 @@ namespace VelleLio.CFD.Generadores
                         lblAnioAprobacion.Text = xmlDoc.DocumentElement.Attributes["anoAprobacion"] != null ? xmlDoc.DocumentElement.Attributes["anoAprobacion"].Value : "";
                         // An anoAprobacion of 0 is shown as empty. The year must be numeric when
                         // present, and the label becomes empty when the attribute is missing.
-                        if (Int32.Parse(lblAnioAprobacion.Text).Equals(0))
+                        if (!String.IsNullOrEmpty(lblAnioAprobacion.Text) && Int32.Parse(lblAnioAprobacion.Text).Equals(0))
                         {
                             lblAnioAprobacion.Text = "";
                         }
@@ -3129,7 +3132,7 @@ namespace VelleLio.CFD.Generadores
                     TextBox txt_precio_base_descuento_incluido = (TextBox)ExisteControlAR(rptCFD, "txt_precio_base_descuento_incluido");
                     TextBox txt_subtotal_descuento_incluido = (TextBox)ExisteControlAR(rptCFD, "txt_subtotal_descuento_incluido");
 
-                    if (nlConceptosAddenda.Count > 0)
+                    if (nlConceptosAddenda[contFetchData] != null)
                     {
                         decimal SubTotalConDescuentoIncluido = nlConceptosAddenda[contFetchData].Attributes["subTotalConDescuentoIncluido"] != null ? Convert.ToDecimal(nlConceptosAddenda[contFetchData].Attributes["subTotalConDescuentoIncluido"].Value) : 0;
                         if (txt_subtotal_descuento_incluido != null)
