@@ -386,6 +386,12 @@ namespace VelleLio.Tests
                 Assert.Contains("Ya se habia registrado el CFD anteriormente.", PedirCfd(c => c.RecibirValidarCFD(xml, Almacen)));
                 Assert.Contains("No se pudo procesar el archivo.", PedirCfd(c => c.RecibirValidarCFD("<Comprobante folio=\"1\"", Almacen)));
                 Assert.Single(Consultar("select id from tblCFD where folio = @p0 and serie = 'A' and cfdEnviado = 0", folio.ToString()).Rows);
+
+                // A fault below the root (an attribute the schema lacks on a Concepto) fails the structure too.
+                int otro = Folio();
+                Guardar(otro, EnumTipoComprobanteEmitir.CFD, 1000 + otro);
+                var alterado = File.ReadAllText(Archivo(Documento(1000 + otro), ".xml")).Replace(" cantidad=\"", " extra=\"1\" cantidad=\"");
+                Assert.Contains("EstructuraValida:No", PedirCfd(c => c.RecibirValidarCFD(alterado, Almacen)));
             }
         }
 

@@ -190,7 +190,7 @@ namespace VelleLio.CFD.Generadores
                     // still leaves the leading ", ", for example ", Jalisco".
                     if (_datos.TieneDireccionEmision)
                     {
-                        strLugarExpedicion = _datos.ComprobanteFiscal.Emisor.ExpedidoEn.Localidad.ToString() + ", " + _datos.ComprobanteFiscal.Emisor.ExpedidoEn.Estado;
+                        strLugarExpedicion = ((_datos.ComprobanteFiscal.Emisor.ExpedidoEn.Localidad != null) ? _datos.ComprobanteFiscal.Emisor.ExpedidoEn.Localidad.ToString() : "") + ", " + _datos.ComprobanteFiscal.Emisor.ExpedidoEn.Estado;
                     }
                     else
                     {
@@ -260,13 +260,13 @@ namespace VelleLio.CFD.Generadores
                                     case 8:
                                         // Anheuser-Busch
                                         xwXml.WriteAttributeString("xmlns", "modelo", null, "http://www.gmodelo.com.mx/CFD/Addenda/Receptor");
-                                        strLocations = " https://femodelo.gmodelo.com/Addenda/ADDENDAMODELO.xsd";
+                                        strLocations = " http://www.gmodelo.com.mx/CFD/Addenda/Receptor https://femodelo.gmodelo.com/Addenda/ADDENDAMODELO.xsd";
                                         break;
 
                                     case 10:
                                         // OXXO
                                         xwXml.WriteAttributeString("xmlns", "oxxo", null, "http://www.buzonfiscal.com/schema/xsd/oxxo");
-                                        strLocations = " http://www.buzonfiscal.com/schema/xsd/oxxo.xsd";
+                                        strLocations = " http://www.buzonfiscal.com/schema/xsd/oxxo http://www.buzonfiscal.com/schema/xsd/oxxo.xsd";
                                         break;
 
                                     // Adenda Dakota
@@ -1038,10 +1038,12 @@ namespace VelleLio.CFD.Generadores
 
 				xvrTemp.ValidationType = ValidationType.Schema;
 				xvrTemp.ValidationEventHandler += new ValidationEventHandler(ValidationHandler);
-				// A single Read call is made, so only the events raised during that call are
+				// Every node is read, so the events raised across the whole document are
 				// collected. Errors found there are gathered and reported together in one
 				// CFDException.
-				xvrTemp.Read();
+				while (xvrTemp.Read())
+				{
+				}
 				if (!String.IsNullOrEmpty(strErroresValidacion.ToString()))
 				{
                     throw new CFDException("El documento especificado no cumple con las reglas de SAT para Comprobantes Fiscales Digitales." + Environment.NewLine
