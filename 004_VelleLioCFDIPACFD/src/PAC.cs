@@ -12,14 +12,19 @@ namespace VelleLio.CFDI.PAC_FD
     public  class PAC : IPAC
     {
         /// <summary>
-        /// Counts every Timbrar and Cancelar attempt on this instance, including recursive retries.
+        /// Counts Timbrar and Cancelar attempts since the outermost Timbrar call began, including recursive retries.
         /// It decides when Timbrar stops retrying.
         /// </summary>
         private int _numPeticiones = 0;
         private bool hayError = false;
+        private int _nivelTimbrado = 0;
 
         public CFDIResultadoCertificacion Timbrar(CFDITimbrado cfdiTimbrado)
         {
+            if (_nivelTimbrado++ == 0)
+            {
+                _numPeticiones = 0;
+            }
             try
             {
                 CFDIResultadoCertificacion resultadoTimbrado = null;
@@ -76,8 +81,8 @@ namespace VelleLio.CFDI.PAC_FD
                 {
                     // An empty stamped CFDI starts another full attempt (authenticate and stamp
                     // again) while _numPeticiones is at most 3. The counter is an instance field
-                    // that Cancelar also increments, and nothing shown resets it. A later call on
-                    // the same instance therefore begins with the count left by earlier calls.
+                    // that Cancelar also increments, and the outermost Timbrar call resets it to 0
+                    // when it begins.
                     if (_numPeticiones <= 3)
                     {
                         return Timbrar(cfdiTimbrado);
@@ -125,6 +130,10 @@ namespace VelleLio.CFDI.PAC_FD
             {
                 hayError = true;
                 throw new CFDIException(ex2.Message, 0);
+            }
+            finally
+            {
+                _nivelTimbrado--;
             }
         }
 
