@@ -20,11 +20,12 @@ namespace VelleLio.CFDI.PAC_SF
     public class PAC : IPAC
     {       
         /// <summary>
-        /// Counts every Timbrar call made through this instance, including the recursive retries
-        /// from the catch block and from ValidarTimbre. It gates those retries once it passes 3.
+        /// Counts Timbrar calls since the outermost Timbrar call began, including the recursive
+        /// retries from the catch block. It gates those retries once it passes 3.
         /// </summary>
         private int _numPeticiones = 0;
         private bool hayError = false;
+        private int _nivelTimbrado = 0;
 
         #region Public
 
@@ -35,6 +36,10 @@ namespace VelleLio.CFDI.PAC_SF
         public CFDIResultadoCertificacion Timbrar(CFDITimbrado cfdiTimbrado)
         {
             CFDIResultadoCertificacion resultado = null;
+            if (_nivelTimbrado++ == 0)
+            {
+                _numPeticiones = 0;
+            }
             try
             {
                 _numPeticiones++;
@@ -78,8 +83,8 @@ namespace VelleLio.CFDI.PAC_SF
             catch (CFDIException ex)
             {
                 hayError = true;
-                // _numPeticiones is never reset, so the retries are capped per PAC instance, not
-                // per invoice. The first call enters here with 1, so at most three more attempts
+                // The outermost Timbrar call resets _numPeticiones, so the retries are capped per
+                // invoice. The first call enters here with 1, so at most three more attempts
                 // follow before the error is rethrown.
                 if (_numPeticiones <= 3)
                 {
@@ -106,6 +111,10 @@ namespace VelleLio.CFDI.PAC_SF
             {
                 hayError = true;
                 throw new CFDIException(ex.Message);
+            }
+            finally
+            {
+                _nivelTimbrado--;
             }
         }
         /// <summary>
@@ -435,8 +444,8 @@ namespace VelleLio.CFDI.PAC_SF
 
         #region Validar certificados
         /// <summary>
-        /// cfdiTimbrado is only needed when a retry may happen. With the default null, a retry
-        /// would fail inside Timbrar.
+        /// A failing stamp status is reported as a CFDIException, which Timbrar catches and uses
+        /// to retry with its own input.
         /// </summary>
         public void ValidarTimbre(dynamic cert, CFDITimbrado cfdiTimbrado = null)
         {
@@ -450,9 +459,9 @@ namespace VelleLio.CFDI.PAC_SF
                 }
                 else if (_numPeticiones <= 3)
                 {
-                    // Starts a new stamping attempt with the same input. Its result is discarded
-                    // here, so the caller keeps whatever it parsed before calling this check.
-                    Timbrar(cfdiTimbrado);
+                    // Throws so that Timbrar's catch block starts a new attempt and returns its
+                    // result to the caller.
+                    throw new CFDIException(cert.resultados[0].mensaje, (int)cert.resultados[0].status);
                 }
                 else
                 {
@@ -569,10 +578,10 @@ namespace VelleLio.CFDI.PAC_SF
 
             basicHttpBinding.ReaderQuotas = new XmlDictionaryReaderQuotas();
             basicHttpBinding.ReaderQuotas.MaxDepth = 32;
-            // These reader quotas are WCF's usual defaults. A response with a string over 8192
-            // characters, such as a large stamped CFDI, is rejected while it is being read.
-            basicHttpBinding.ReaderQuotas.MaxStringContentLength = 8192;
-            basicHttpBinding.ReaderQuotas.MaxArrayLength = 16384;
+            // String and array quotas match MaxReceivedMessageSize, so a large stamped CFDI is
+            // not rejected while it is being read.
+            basicHttpBinding.ReaderQuotas.MaxStringContentLength = int.MaxValue;
+            basicHttpBinding.ReaderQuotas.MaxArrayLength = int.MaxValue;
             basicHttpBinding.ReaderQuotas.MaxBytesPerRead = 4096;
             basicHttpBinding.ReaderQuotas.MaxNameTableCharCount = 16384;
 
