@@ -150,7 +150,7 @@ namespace VelleLio.Infraestructure.Core
         /// </summary>
         public void SaveAs(string path)
         {
-            using (var outputStream = File.OpenWrite(path))
+            using (var outputStream = File.Create(path))
             {
                 PostedFile.CopyStream(this.FileFisic, outputStream);
             }
