@@ -63,7 +63,7 @@ namespace VelleLio.Infraestructure.Data
                         string nuevoxml = capturas[capturas.Length - 1].Split('.')[0];
                         // The addenda name is the part after the first underscore, so a file
                         // without an underscore throws.
-                        string nuevoAddenda = nuevoxml.Split('_')[1];
+                        string nuevoAddenda = nuevoxml.Split(new char[] { '_' }, 2)[1];
                         addendas.Add(ObtenerAddenda(nuevoAddenda));
                     }
 
