@@ -126,15 +126,15 @@ namespace VelleLio.Infraestructure.Data
                 nodo.SelectSingleNode("nombre").InnerText = entity.Nombre;
                 // Writing Clave into <estado> changes the key that later lookups by Id search for.
                 nodo.SelectSingleNode("estado").InnerText = entity.Clave.ToString();
-                if (nodo.SelectSingleNode("edo1") != null)
+                if (nodo.SelectSingleNode("abreviacion") != null)
                 {
-                    nodo.SelectSingleNode("edo1").InnerText = entity.Abreviacion.ToString();
+                    nodo.SelectSingleNode("abreviacion").InnerText = entity.Abreviacion.ToString();
                 }
                 else
                 {
                     // Appending to InnerXml reparses the whole record, so the abbreviation must be
                     // escaped to stay well-formed.
-                    nodo.InnerXml = nodo.InnerXml + "<edo1>" + System.Security.SecurityElement.Escape(entity.Abreviacion.ToString()) + "</edo1>";
+                    nodo.InnerXml = nodo.InnerXml + "<abreviacion>" + System.Security.SecurityElement.Escape(entity.Abreviacion.ToString()) + "</abreviacion>";
                 }
             }
             else
@@ -144,7 +144,7 @@ namespace VelleLio.Infraestructure.Data
                 {
                     // The new record starts with empty postal ranges, so ObtenerEstadoPorCP cannot
                     // match it until they are filled.
-                    nodoPrincipal.InnerXml = nodoPrincipal.InnerXml + "<registro><estado>" + entity.Clave.ToString() + "</estado><nombre>" + System.Security.SecurityElement.Escape(entity.Nombre) + "</nombre><edo1>" + System.Security.SecurityElement.Escape(entity.Abreviacion) + "</edo1><edo1></edo1><rango1></rango1><rango2></rango2></registro>";
+                    nodoPrincipal.InnerXml = nodoPrincipal.InnerXml + "<registro><estado>" + entity.Clave.ToString() + "</estado><nombre>" + System.Security.SecurityElement.Escape(entity.Nombre) + "</nombre><edo1></edo1><abreviacion>" + System.Security.SecurityElement.Escape(entity.Abreviacion) + "</abreviacion><rango1></rango1><rango2></rango2></registro>";
                 }
             }
             GuardarXML(nombreArchivo, xmlEstados);
