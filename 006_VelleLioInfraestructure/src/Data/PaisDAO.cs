@@ -84,6 +84,10 @@ namespace VelleLio.Infraestructure.Data
             if (entity.Id != 0)
             {
                 XmlNode nodo = xmlPFISCALESEMISAS.SelectSingleNode("paises/registro[pais = " + entity.Id.ToString() + "]");
+                if (nodo == null && entity.Id == 999)
+                {
+                    nodo = xmlPFISCALESEMISAS.SelectSingleNode("paises/registro[pais = 0]");
+                }
                 nodo.SelectSingleNode("nombre").InnerText = entity.Nombre;
                 // Overwriting <pais> changes the key this record is found by afterwards.
                 nodo.SelectSingleNode("pais").InnerText = entity.Clave.ToString();
@@ -125,8 +129,15 @@ namespace VelleLio.Infraestructure.Data
         {
             XmlDocument xmlPFISCALESEMISAS = CargarXML("Paises");                  
             XmlNode nodo = xmlPFISCALESEMISAS.SelectSingleNode("//registro[pais = " + entity.Id.ToString() + "]");
+            if (nodo == null && entity.Id == 999)
+            {
+                nodo = xmlPFISCALESEMISAS.SelectSingleNode("//registro[pais = 0]");
+            }
             
-            nodo.ParentNode.RemoveChild(nodo); 
+            if (nodo != null)
+            {
+                nodo.ParentNode.RemoveChild(nodo); 
+            }
                                         
             GuardarXML("Paises", xmlPFISCALESEMISAS);
             // The states file is removed only after the country list has been saved without this
