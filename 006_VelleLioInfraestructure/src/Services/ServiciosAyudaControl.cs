@@ -37,16 +37,16 @@ namespace VelleLio.Infraestructure.Services
             XmlNode nodoControlTemp, nodoFechaCambio, contrNodo, smdNode, contrNodo2;
             
             // ExistePantalla compares names without regard to case, but the XPath queries below
-            // match exactly, so a name that differs only in case passes this check and the later
-            // node lookup may return nothing.
+            // match exactly, so the stored spelling of the screen name is used for them.
             if (ExistePantalla(pantalla))
             {
+                pantalla = NombrePantallaGuardado(ayuda, pantalla);
                 if (ExisteControl(pantalla, idControl))
                 {
                     // LiteralXPath wraps each value so that a quote in the screen name or control
                     // id cannot end the XPath literal early.
                     nodoControlTemp = ayuda.SelectSingleNode("//Pantalla[NombrePantalla=" + LiteralXPath(pantalla) + "]/Controles/Control[Id=" + LiteralXPath(idControl) + "]");
-                    ((XmlElement)nodoControlTemp.LastChild).InnerText = textoAyuda;
+                    ((XmlElement)nodoControlTemp.SelectSingleNode("Ayuda")).InnerText = textoAyuda;
 
                     // The null check comes after the node has already been used on the line above,
                     // so it only guards the FechaCambio update.
@@ -143,6 +143,7 @@ namespace VelleLio.Infraestructure.Services
             {
                 // Returns the raw inner XML of Controles as a string, for callers that cannot take
                 // an XmlNodeList.
+                pantalla = NombrePantallaGuardado(ayuda, pantalla);
                 return ayuda.SelectSingleNode("//Pantalla[NombrePantalla=" + LiteralXPath(pantalla) + "]/Controles").InnerXml;
             }
             return null;
@@ -209,6 +210,23 @@ namespace VelleLio.Infraestructure.Services
             // single quote and rebuilt with concat. For example, O'Neil becomes
             // concat('O',"'",'Neil').
             return "concat('" + valor.Replace("'", "',\"'\",'") + "')";
+        }
+
+        /// <summary>
+        /// Método para obtener el nombre de la pantalla tal como está guardado en el archivo config.
+        /// </summary>
+        /// <param name="ayuda">Documento de ayuda</param>
+        /// <param name="pantalla">Nombre de la pantalla</param>
+        /// <returns>Nombre guardado, o el recibido si no existe</returns>
+        private static string NombrePantallaGuardado(XmlDocument ayuda, string pantalla)
+        {
+            foreach (XmlNode item in ayuda.SelectNodes("//Pantalla/NombrePantalla"))
+            {
+                if (pantalla.ToLower() == item.InnerText.ToLower())
+                    return item.InnerText;
+            }
+
+            return pantalla;
         }
 
         private void CrearAyudaControlesXml(string path)
