@@ -120,7 +120,12 @@ namespace VelleLio.Infraestructure.Services
                     datosExternos.Add("Zip", bytesFile);
                     datosExternos.Add("Usuario","usuario@validador.example");
                     datosExternos.Add("Contrasena", "<CONTRASENA>");
-                    doc.ValidarComprobante(datosExternos,out result);
+                    IList<CFDResultadoValidacion> resultadoValidador;
+                    doc.ValidarComprobante(datosExternos,out resultadoValidador);
+                    foreach (CFDResultadoValidacion resVal in resultadoValidador)
+                    {
+                        result.Add(resVal);
+                    }
                 }
 
                 foreach (CFDResultadoValidacion res in result)
