@@ -40,12 +40,12 @@ namespace VelleLio.Infraestructure.Services
                 {
                     // Each customs field builds its own comma-separated list.
                     stringInfoAduanera = "";
+                    contador = 0;
                     var dtDatosAduana = _cfdDAO.ObtenerInfoAduanera(cfdRecibido, tipoCampoAduana);
                     foreach (DataRow dr in dtDatosAduana.Rows)
                     {
-                        // The counter is shared by every record and every customs field in this
-                        // call, and it is never reset. Once 20 rows have been read, the rest are
-                        // skipped.
+                        // The counter is reset for each record and each customs field. Once 20
+                        // rows have been read, the rest are skipped.
                         if (contador == 20)
                         {
                             break;
@@ -69,10 +69,10 @@ namespace VelleLio.Infraestructure.Services
                                     }
                                     else
                                     {
-                                        // Short customs numbers must be numeric and fit in an int.
+                                        // Short customs numbers must be numeric and fit in a long.
                                         // They are zero-padded to 14 digits, so 1234 becomes
                                         // "00000000001234".
-                                        stringInfoAduanera += int.Parse(dr["campo"].ToString()).ToString("00000000000000").Replace(',', ' ') + ",";
+                                        stringInfoAduanera += long.Parse(dr["campo"].ToString()).ToString("00000000000000").Replace(',', ' ') + ",";
                                     }
                                     break;
                             }
@@ -246,7 +246,7 @@ namespace VelleLio.Infraestructure.Services
                         if (movCanc.TipoCambio > 0)
                         {
                             totalCanceladosMes += Math.Round(((movCanc.Total < 0) ? movCanc.Total * -1 : movCanc.Total) * movCanc.TipoCambio, 2);
-                            totalImpuestosCanceladosMes += Math.Round((movCanc.TotalImporteIva) * movCanc.TipoCambio, 2);
+                            totalImpuestosCanceladosMes += Math.Round(((movCanc.TotalImporteIva < 0) ? movCanc.TotalImporteIva * -1 : movCanc.TotalImporteIva) * movCanc.TipoCambio, 2);
                         }
                         else
                         {
