@@ -140,6 +140,7 @@ namespace VelleLio.Infraestructure.Services
                 }
 
                 reader.Close();
+                sbReporte.Length = 0;
 
                 arrLineas = lineasComplementariasAnexar.Split('\n');
 
@@ -183,9 +184,8 @@ namespace VelleLio.Infraestructure.Services
                         }                            
                     }
                 }
-                // Counts every split element, including empty and skipped ones, so a file ending
-                // in a newline yields one more than the number of invoice lines.
-                numRegistrosAnterior = arrLineas.Length;
+                // Counts only the invoice lines read above.
+                numRegistrosAnterior = totalComVigAnt + totalComCanAnt;
             }
 
             // Scheme codes 3 and 7 are mapped onto 1 and 2 before querying, so the filter and the
@@ -314,8 +314,8 @@ namespace VelleLio.Infraestructure.Services
                 patente = Tools.StringTruncate(patente, 300);
 
                 // folioFiscal holds the tax amount here and RFC holds the series; a null tax
-                // becomes "||", which the decimal.Parse further down cannot read.
-                decimal montoImpuesto;
+                // becomes "||" in the line and counts as zero in the totals.
+                decimal montoImpuesto = 0;
                 if (row["montoImpuesto"] == DBNull.Value)
                     folioFiscal = "||";
                 else
@@ -338,9 +338,9 @@ namespace VelleLio.Infraestructure.Services
                     total = total * -1;
                 }
                 //si el impuesto es < 0 se hace positivo
-                if (decimal.Parse(folioFiscal) < 0)
+                if (montoImpuesto < 0)
                 {
-                    montoImpuesto = decimal.Parse(folioFiscal) * -1;
+                    montoImpuesto = montoImpuesto * -1;
                     folioFiscal = montoImpuesto.ToString();
                 }
                 // Each line starts and ends with a pipe, so the first split field is empty and
@@ -369,9 +369,8 @@ namespace VelleLio.Infraestructure.Services
                     }
                 }
 
-                // Amounts above 9999999999.99 are rejected. A null tax value makes double.Parse
-                // throw here.
-                if (double.Parse(row["montoOperacion"].ToString()) > MayorDos || double.Parse(row["montoImpuesto"].ToString()) > MayorDos)
+                // Amounts above 9999999999.99 are rejected. A null tax value is not compared.
+                if (double.Parse(row["montoOperacion"].ToString()) > MayorDos || (row["montoImpuesto"] != DBNull.Value && double.Parse(row["montoImpuesto"].ToString()) > MayorDos))
                 {
                     imprimir = false;
                     LstResult.Add("Comprobante Fiscal Digital: " + RFC + row["folioComprobanteFiscal"].ToString() + " El Monto de Operación o el Monto del Impuesto es mayor a 9999999999.99");
@@ -388,18 +387,17 @@ namespace VelleLio.Infraestructure.Services
                     {
                         totalVigente += total;
                         totalComVig = totalComVig + 1;
-                        totalImpuestoVigente += decimal.Parse(folioFiscal);
+                        totalImpuestoVigente += montoImpuesto;
                     }
                     else
                     {
                         totalComCan = totalComCan + 1;
                         totalCancelado += total;
-                        totalImpuestoCancelado += decimal.Parse(folioFiscal);
+                        totalImpuestoCancelado += montoImpuesto;
                     }
                     
                     // The line is written only when printed; the builder is cleared afterwards
-                    // either way. The builder also holds the merged text for the first row, so
-                    // that text is written again as part of the first line.
+                    // either way.
                     swReporte.WriteLine(sbReporte.ToString());
                 }
                 #endregion
