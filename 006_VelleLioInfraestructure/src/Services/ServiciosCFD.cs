@@ -475,9 +475,8 @@ namespace VelleLio.Infraestructure.Services
                 
                 string strCodigoIdent = (item.GetValue(7).ToString());
                 DateTime? dtFechaCta = null;
-                // Only a null element skips the date; an empty string reaches Convert.ToDateTime
-                // and throws FormatException.
-                if (item.GetValue(8) != null)
+                // A null or empty element skips the date; any other text goes to Convert.ToDateTime.
+                if (item.GetValue(8) != null && !String.IsNullOrEmpty(item.GetValue(8).ToString()))
                     dtFechaCta = Convert.ToDateTime(item.GetValue(8).ToString());
                 string intNumPedimento = (item.GetValue(9).ToString());
 
