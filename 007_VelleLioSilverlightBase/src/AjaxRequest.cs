@@ -194,7 +194,7 @@ namespace VelleLio.Silverlight.Base
                     _ajaxResponseError(null, new EventArgs());
                 }
 
-                throw new Exception("ERROR EN EL SERVIDOR");
+                MessageBox.Show("ERROR EN EL SERVIDOR");
 
             }
             else
