@@ -13,8 +13,8 @@ namespace VelleLio.Silverlight.Base
         ///<param name="nombreArchivo">Nombre del archivo</param>
         public static void GrabarArchivo(string datos, string nombreArchivo)
         {
-            // Every exception is swallowed, including a refused quota increase, so the caller
-            // cannot tell whether the file was written.
+            // Every exception is swallowed, so the caller cannot tell whether the file was
+            // written; a refused quota increase does not stop the write.
             try
             {
                 if (CanAccesStorage())
@@ -28,7 +28,15 @@ namespace VelleLio.Silverlight.Base
                         long espacioActual = misDocsIsolated.AvailableFreeSpace;
                         long incremento = 20971520;
                         if (espacioActual < (1048576*5))
-                            misDocsIsolated.IncreaseQuotaTo(misDocsIsolated.Quota + incremento);
+                        {
+                            try
+                            {
+                                misDocsIsolated.IncreaseQuotaTo(misDocsIsolated.Quota + incremento);
+                            }
+                            catch (IsolatedStorageException)
+                            {
+                            }
+                        }
                         misDocsIsolated.Dispose();
                     }
                     // A fresh store is opened because the one above has been disposed.
