@@ -20,8 +20,8 @@ namespace VelleLio.Silverlight.Base
             string objConv = obj;
             string objJSON = "";
             // Each "Date(" must be followed by exactly 19 characters of the form
-            // "dd¬mm¬yyyy¬hh¬mm¬ss". These become milliseconds counted from the same date 1969
-            // years earlier. Example: "02¬01¬1970¬00¬00¬00" becomes 0001-01-02, which gives
+            // "dd¬mm¬yyyy¬hh¬mm¬ss". These become milliseconds counted from 1970-01-01.
+            // Example: "02¬01¬1970¬00¬00¬00" gives
             // 86400000.
             while (objConv.IndexOf("Date(") != -1)
             {
@@ -50,9 +50,9 @@ namespace VelleLio.Silverlight.Base
                 m = Int32.Parse(fechaC.Split('¬')[4]);
                 ss = Int32.Parse(fechaC.Split('¬')[5]);
 
-                // Years before 1970 make AddYears throw.
-                DateTime fecha = new DateTime(yy,mm,dd,hh,m,ss).AddYears(-1969);
-                claveTem = (fecha.Ticks / 10000).ToString();
+                // Years before 1970 give negative values.
+                DateTime fecha = new DateTime(yy,mm,dd,hh,m,ss);
+                claveTem = ((fecha - new DateTime(1970, 1, 1)).Ticks / 10000).ToString();
                 if (string.IsNullOrEmpty(objJSON))
                 {
                     objJSON = obj.Substring(0, posicion) + claveTem;

@@ -28,9 +28,10 @@ namespace VelleLio.Tests
             Assert.Equal("Cliente & Hijos", leido.Nombre);
             Assert.Equal(registro.Alta, leido.Alta.ToUniversalTime());
 
-            // The server's form dd¬mm¬yyyy¬hh¬mm¬ss becomes the milliseconds of the same date 1969 years earlier.
+            // The server's form dd¬mm¬yyyy¬hh¬mm¬ss becomes the milliseconds since 1970-01-01.
             Assert.Equal("{\"Alta\":\"\\/Date(86400000)\\/\",\"Baja\":\"\\/Date(0)\\/\"}",
                 JsonManager.FixDates("{\"Alta\":\"\\/Date(02¬01¬1970¬00¬00¬00)\\/\",\"Baja\":\"\\/Date(01¬01¬1970¬00¬00¬00)\\/\"}"));
+            Assert.Equal("{\"Alta\":\"\\/Date(1588291200000)\\/\"}", JsonManager.FixDates("{\"Alta\":\"\\/Date(01¬05¬2020¬00¬00¬00)\\/\"}"));
         }
 
         [Fact]
