@@ -1448,7 +1448,7 @@ namespace VelleLio.Silverlight.Controls
                 {
                     #region propiedadMapeo
                     if (PopupBase != null)
-                        propiedadMapeo = ((ComboText)PopupBase.FindName(subClave.Split(',')[0])).PropiedadMapeo;
+                        propiedadMapeo = PopupBase.FindName(subClave.Split(',')[0]) != null ? ((ComboText)PopupBase.FindName(subClave.Split(',')[0])).PropiedadMapeo : string.Empty;
                     else if (Page != null)
                         if ((ComboText)Page.FindName(subClave.Split(',')[0]) != null)
                             propiedadMapeo = ((ComboText)Page.FindName(subClave.Split(',')[0])).PropiedadMapeo;
@@ -1870,7 +1870,7 @@ namespace VelleLio.Silverlight.Controls
                                         {
                                             ServerResult sr = (ServerResult) JsonManager.ConvertJsonToObject(typeof (ServerResult), a.Result);
                                             int total = sr.totalRegistros;
-                                            IList lista = (IList) JsonManager.ConvertJsonToObject(TipoEntidadLista, sr.message.Replace("\\", "/").Replace("/Date", "\\/Date").Replace(")/", ")\\/"));
+                                            IList lista = (IList) JsonManager.ConvertJsonToObject(TipoEntidadLista, sr.message.Replace("\\/", "/").Replace("/Date", "\\/Date").Replace(")/", ")\\/"));
                                             if (ResultadoBusquedaGenericaEvent != null)
                                             {
                                                 ResultadoBusquedaGenericaEvent(new object[2] { lista, total}, new EventArgs());
