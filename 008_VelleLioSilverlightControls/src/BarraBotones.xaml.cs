@@ -25,6 +25,7 @@ namespace VelleLio.Silverlight.Controls
         bool _esGuardar;
         string _mensajeEliminar;
         AdministradorPersistencia _pManager;
+        AdministradorPersistencia _pManagerDespuesGrabar;
         enumTipoBoton _focoBoton;
         enumTipoBoton _focoBotonResultadoBusqueda;
         Control _controlAnterior;
@@ -718,18 +719,22 @@ namespace VelleLio.Silverlight.Controls
                     ControlBase ctrl = null;
                     if (ValidarPantalla(out mensaje, out ctrl))
                     {
-                        // A handler is added on every valid save. When the save finishes, it
+                        // A handler is added once per persistence manager. When the save finishes, it
                         // re-enables the bar, raises btnDespuesGrabar_onClick and takes the save
                         // button out of save mode.
-                        PManager.DespuesGrabarEntidad += ((s, a) =>
+                        if (_pManagerDespuesGrabar != PManager)
                         {
-                            this.IsEnabled = true;
-                            if (btnDespuesGrabar_onClick != null)
+                            _pManagerDespuesGrabar = PManager;
+                            PManager.DespuesGrabarEntidad += ((s, a) =>
                             {
-                                btnDespuesGrabar_onClick(this, new EventArgs());
-                            }
-                            ModificarBarra(false);
-                        });
+                                this.IsEnabled = true;
+                                if (btnDespuesGrabar_onClick != null)
+                                {
+                                    btnDespuesGrabar_onClick(this, new EventArgs());
+                                }
+                                ModificarBarra(false);
+                            });
+                        }
 
                         PManager.Grabar();
                     }
@@ -937,6 +942,10 @@ namespace VelleLio.Silverlight.Controls
                 PManager.BuscarEntidadPorId(null, enviarFoco, delegate (object s, EventArgs a)
                 {
                     PManager.LanzarEventoDeshacer(PManager.Entidad);
+                    if (callback != null)
+                    {
+                        callback(this, new EventArgs());
+                    }
                 });
             }
         }
@@ -981,13 +990,19 @@ namespace VelleLio.Silverlight.Controls
                             // The caller's continuation is attached to btnDespuesGrabar_onClick,
                             // so it runs only after the save completes. If the validation fails,
                             // no save happens, and the continuation does not run.
-                            btnDespuesGrabar_onClick += delegate (object s, EventArgs a)
+                            string mensajeSi;
+                            ControlBase ctrlSi;
+                            bool grabara = btnGrabar_onClick != null || ValidarPantalla(out mensajeSi, out ctrlSi);
+                            EventHandler despuesGrabar = null;
+                            despuesGrabar = delegate (object s, EventArgs a)
                             {
+                                btnDespuesGrabar_onClick -= despuesGrabar;
                                 if (callback != null)
                                 {
                                     callback(enumTipoBotonAlerta.Si, new EventArgs());
                                 }
                             };
+                            btnDespuesGrabar_onClick += despuesGrabar;
                             // ClickGrabar runs with btnGuardar still in Guardar mode.
                             // ModificarBarra(false) is therefore called only after the save
                             // starts, never before.
@@ -996,7 +1011,14 @@ namespace VelleLio.Silverlight.Controls
                             {
                                 GrabarAlSalirPantalla(null, new System.EventArgs());
                             }
-                            ModificarBarra(false);
+                            if (grabara)
+                            {
+                                ModificarBarra(false);
+                            }
+                            else
+                            {
+                                btnDespuesGrabar_onClick -= despuesGrabar;
+                            }
                             break;
                         case enumTipoBotonAlerta.No:
                             // Choosing No discards the pending state by switching the button to
