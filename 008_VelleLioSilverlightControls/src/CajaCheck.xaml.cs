@@ -450,9 +450,12 @@ namespace VelleLio.Silverlight.Controls
                 txtEtiqueta.TextAlignment = TextAlignment.Right;
             }
             else {
+                if ((int)txtEtiqueta.GetValue(Grid.ColumnProperty) == 4)
+                {
+                    LayoutRoot.ColumnDefinitions[1].Width = LayoutRoot.ColumnDefinitions[4].Width;
+                    LayoutRoot.ColumnDefinitions[4].Width = new GridLength(0);
+                }
                 txtEtiqueta.SetValue(Grid.ColumnProperty, 1);
-                LayoutRoot.ColumnDefinitions[1].Width = LayoutRoot.ColumnDefinitions[4].Width;
-                LayoutRoot.ColumnDefinitions[4].Width = new GridLength(0);
                 txtEtiqueta.Text = texto + _separador;
                 txtEtiqueta.TextAlignment = TextAlignment.Left;
             }
