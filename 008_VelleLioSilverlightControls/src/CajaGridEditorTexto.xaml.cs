@@ -215,7 +215,7 @@ namespace VelleLio.Silverlight.Controls
                     // The editor width is the column width minus 10; for example, a 120-pixel
                     // column gives 110. Vacio is passed as EsObligatorio, and the combo shows the
                     // Clave property.
-                    sbEditor.Append("<ehc:ComboText WidthEtiquetaDerecha=\"0\" NumeroDigitoClave=\"" + NumeroDigitoClave + "\" PropiedadMapeo=\"" + PropiedadMapeo + "\" NombreEntidad=\"" + Entidad + "\" AutoCargar=\"True\" EsObligatorio=\"" + Vacio.ToString() + "\" CampoMostrarPropiedad=\"Clave\"  TextoAyuda=\"" + TextoAyudaEditor + "\" WidthEtiqueta=\"0\" Longitud=\"" + Longitud + "\" WidthLista=\"" + WidthLista + "\" Width=\"" + (this.Width.Value - 10).ToString() + "\"/>");
+                    sbEditor.Append("<ehc:ComboText WidthEtiquetaDerecha=\"0\" NumeroDigitoClave=\"" + NumeroDigitoClave + "\" PropiedadMapeo=\"" + PropiedadMapeo + "\" NombreEntidad=\"" + Entidad + "\" AutoCargar=\"True\" EsObligatorio=\"" + Vacio.ToString() + "\" CampoMostrarPropiedad=\"Clave\"  TextoAyuda=\"" + TextoAyudaEditor + "\" WidthEtiqueta=\"0\" Longitud=\"" + Longitud + "\" WidthLista=\"" + WidthLista + "\"" + (this.Width.IsAbsolute ? " Width=\"" + (this.Width.Value - 10).ToString() + "\"" : "") + "/>");
                     break;
             }
             sbEditor.Append("</DataTemplate>");
