@@ -2149,7 +2149,7 @@ namespace VelleLio.Silverlight.Controls
                     }
                 }
 
-                if (teclaNavegacionSiguiente(e))
+                if (teclaNavegacionSiguiente(e) && aplicaNavegacion)
                 {
                     // A numeric key that is not in the list starts a new record directly. It fires
                     // the toolbar's New event, shows the new form, assigns the key and moves focus
@@ -2210,7 +2210,7 @@ namespace VelleLio.Silverlight.Controls
                 // unless some text is selected and would be replaced.
                 if (EsClave && ModoEscritura)
                 {
-                    if (this.txtValor.Text.Length >= Longitud && this.txtValor.SelectionLength == 0)
+                    if (this.txtValor.Text.Length >= Longitud && this.txtValor.SelectionLength == 0 && e.Key != Key.Back && e.Key != Key.Delete)
                     {
                         e.Handled = true;
                         PonerFondoRojo();
