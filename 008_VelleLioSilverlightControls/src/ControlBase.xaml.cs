@@ -490,6 +490,7 @@ namespace VelleLio.Silverlight.Controls
                 {
                     //Recursividad
                     EnviarAnterior(control.GetType().GetProperty("ControlAnterior").GetValue(control, null));
+                    return;
                 }
             }
             else if (EsPrimerControl)
