@@ -1,6 +1,7 @@
 using System.Windows;
 using System.Windows.Media;
 using System.Windows.Browser;
+using System.Globalization;
 
 
 namespace VelleLio.Silverlight.Controls.Core
@@ -55,10 +56,10 @@ namespace VelleLio.Silverlight.Controls.Core
                 }
 
                 double positionOnParentX = rcNew.X;
-                _divElement.SetStyleAttribute("left", positionOnParentX.ToString() + "px");
-                _divElement.SetStyleAttribute("top", rcNew.Y.ToString() + "px");
-                _divElement.SetStyleAttribute("width", rcNew.Width.ToString() + "px");
-                _divElement.SetStyleAttribute("height", rcNew.Height.ToString() + "px");
+                _divElement.SetStyleAttribute("left", positionOnParentX.ToString(CultureInfo.InvariantCulture) + "px");
+                _divElement.SetStyleAttribute("top", rcNew.Y.ToString(CultureInfo.InvariantCulture) + "px");
+                _divElement.SetStyleAttribute("width", rcNew.Width.ToString(CultureInfo.InvariantCulture) + "px");
+                _divElement.SetStyleAttribute("height", rcNew.Height.ToString(CultureInfo.InvariantCulture) + "px");
             }
             else
             {
