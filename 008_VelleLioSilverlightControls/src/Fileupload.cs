@@ -94,7 +94,7 @@ namespace VelleLio.Silverlight.Controls
         public static readonly DependencyProperty _texto =
         DependencyProperty.Register("Text", // Name
             typeof(string),                 // Data Type
-            typeof(CajaTexto),           // Owner
+            typeof(Fileupload),           // Owner
             new PropertyMetadata("",        // Initial Value
             new PropertyChangedCallback(Texto_PropertyChangedCallback)));
     }
