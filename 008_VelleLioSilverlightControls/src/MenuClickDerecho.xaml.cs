@@ -365,6 +365,10 @@ namespace VelleLio.Silverlight.Controls
             {
                 ConstruirMenu();
             }
+            if (mostrar)
+            {
+                this.Visibility = Visibility.Visible;
+            }
             popUpMenu.IsOpen = mostrar;
         }
 
