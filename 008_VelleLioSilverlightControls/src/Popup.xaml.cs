@@ -590,7 +590,7 @@ namespace VelleLio.Silverlight.Controls
         //public evento a suceder
         private void imprimir_MouseLeftButtonUp(object sender, MouseButtonEventArgs e)
         {
-            ((Control)txtAyuda).Focus();
+            if (txtAyuda != null) ((Control)txtAyuda).Focus();
             // Focus moves to the help text first, and printing waits 150 ms; a subscriber to
             // Imprimir_Click replaces the default print of the whole Content.
             VelleLio.Silverlight.Base.Tools.TimerUnaSolaVez(150, (ss, aa) =>
