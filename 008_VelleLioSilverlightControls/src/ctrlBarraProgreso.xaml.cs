@@ -181,8 +181,10 @@ namespace VelleLio.Silverlight.Controls
             }
 
             Grid overlay = new Grid();
-            overlay.Width = Ancho;
-            overlay.Height = Alto;
+            if (Ancho >= 0)
+                overlay.Width = Ancho;
+            if (Alto >= 0)
+                overlay.Height = Alto;
             overlay.Children.Add(automatico);
             overlay.Background = new SolidColorBrush(System.Windows.Media.Colors.Transparent);
             
