@@ -135,10 +135,10 @@ namespace VelleLio.Silverlight.Controls
         public string HTML 
         {
             get {
-                if (_div != null)
+                if (_div != null && _documentReady)
                 {
-                    // The getter reads back from the page on each call; any failure yields an
-                    // empty string rather than the cached value.
+                    // Once the page is ready the getter reads back from it on each call; any failure
+                    // yields an empty string rather than the cached value.
                     _HTML = "";
                     try
                     {
