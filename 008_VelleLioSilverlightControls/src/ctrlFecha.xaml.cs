@@ -1127,6 +1127,8 @@ namespace VelleLio.Silverlight.Controls
                 {
                     DateTime? fechaCapturada = null;
                     string[] sFecha = txtValor.Text.Split('/');
+                    if (sFecha.Length < 3)
+                        sFecha = (txtValor.Text + "//").Split('/');
 
                     if (datoValido)
                     {
@@ -1267,7 +1269,7 @@ namespace VelleLio.Silverlight.Controls
                         }
 
                         //AÑO CON DOS DIGITOS, SE COMPLETA CON EL SIGLO ACTUAL
-                        if (int.TryParse(sFecha[2].Substring(0, 2), out Año))
+                        if (sFecha[2].Length >= 2 && int.TryParse(sFecha[2].Substring(0, 2), out Año))
                         {
                             if (txtValor.Text == string.Format("{0}/{1}/{2}__", Dia.ToString("0#"), Mes.ToString("0#"), Año.ToString("0#")))
                             {
