@@ -37,6 +37,7 @@ namespace VelleLio.Silverlight.Controls
         private long _dataSent = 0;
         private string _FileSize = "";
         private string _url = string.Empty;
+        private int _fileIndex = 0;
 
         /// <summary>
         /// Tamaño de cada paquete a subir.
@@ -191,7 +192,8 @@ namespace VelleLio.Silverlight.Controls
 
             if (_fileColl.Count > 0)
             {
-                foreach (FileInfo fil in _fileColl)
+                _fileIndex = 0;
+                FileInfo fil = _fileColl[0];
                 {
                     // The dispatcher is captured on the UI thread because the web callbacks run on
                     // other threads and must marshal progress updates back to it.
@@ -215,10 +217,12 @@ namespace VelleLio.Silverlight.Controls
         private void StartUpload(FileInfo file)
         {
             _file = file;
-            // Each call reopens the file, so every chunk request opens a new stream over
-            // _fileStream.
-            _fileStream = _file.OpenRead();
-            _dataLength = _fileStream.Length;
+            // The file is opened on the first chunk and the same stream is reused for the rest.
+            if (_dataSent == 0)
+            {
+                _fileStream = _file.OpenRead();
+                _dataLength = _fileStream.Length;
+            }
             #region SubirDatos
 
             // The first and last flags are computed from _dataSent before any bytes are written.
@@ -234,8 +238,8 @@ namespace VelleLio.Silverlight.Controls
             string docType = "document";
             UriBuilder ub = new UriBuilder(_url + "FileUpload.ashx");
             // Any query already in the server URL is kept in front, with its leading '?' removed
-            // and '&' added. The file name is inserted without escaping.
-            ub.Query = string.Format("{5}file={0}&offset={1}&last={2}&first={3}&docType={4}", _file.Name, _dataSent,
+            // and '&' added. The file name is escaped before it is inserted.
+            ub.Query = string.Format("{5}file={0}&offset={1}&last={2}&first={3}&docType={4}", Uri.EscapeDataString(_file.Name), _dataSent,
                 lastChunk, firstChunk, docType, !string.IsNullOrEmpty(ub.Query) ? ub.Query.Remove(0, 1) + "&" : "");
             HttpWebRequest webRequest = WebRequest.Create(ub.Uri) as HttpWebRequest;
 
@@ -301,10 +305,13 @@ namespace VelleLio.Silverlight.Controls
             }
             catch
             {
+                _fileStream.Close();
                 _UIDispatcher.BeginInvoke(() =>
                 {
+                    ResetearDatos();
                     MostrarError();
                 });
+                return;
             }
             // _dataSent is compared with the length from the last opened stream; once they are
             // equal the file is complete.
@@ -320,6 +327,14 @@ namespace VelleLio.Silverlight.Controls
             {
                 _fileStream.Close();
                 _fileStream.Dispose();
+                if (_fileIndex + 1 < _fileColl.Count)
+                {
+                    _fileIndex++;
+                    _dataSent = 0;
+                    _FileSize = GetFileSize(_fileColl[_fileIndex].Length);
+                    StartUpload(_fileColl[_fileIndex]);
+                    return;
+                }
                 _UIDispatcher.BeginInvoke(() =>
                 {
                     // Completion is handled on the UI thread, which resets state and raises
