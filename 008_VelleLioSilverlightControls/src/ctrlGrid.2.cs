@@ -580,7 +580,7 @@ namespace VelleLio.Silverlight.Controls
             var sb2 = new StringBuilder();
             sb2.Append("<?xml version=\"1.0\" encoding=\"utf-8\"?>");
             sb2.Append("<?mso-application progid=\"Excel.Sheet\"?>");
-            sb2.Append("<Workbook xmlns=\"urn:schemas-microsoft-com:office:spreadsheet\" xmlns:ss=\"urn:schemas-microsoft-com:office:spreadsheet\">");
+            sb2.Append("<Workbook xmlns=\"urn:schemas-microsoft-com:office:spreadsheet\" xmlns:x=\"urn:schemas-microsoft-com:office:excel\" xmlns:ss=\"urn:schemas-microsoft-com:office:spreadsheet\">");
             sb2.Append("<DocumentProperties xmlns=\"urn:schemas-microsoft-com:office:office\">");
             sb2.Append("<Author>VELLELIO</Author>");
             sb2.Append("<Created>" + DateTime.Now.ToLocalTime().ToLongDateString() + "</Created>");
