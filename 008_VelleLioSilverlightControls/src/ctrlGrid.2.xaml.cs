@@ -62,7 +62,7 @@ namespace VelleLio.Silverlight.Controls
                         }
                 }
                 else
-                    CancelarEdicion = true;
+                    CancelarEdicion = false;
             }
             else
             {
