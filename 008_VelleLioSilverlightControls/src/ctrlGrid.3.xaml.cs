@@ -231,7 +231,7 @@ namespace VelleLio.Silverlight.Controls
                     EliminarRenglon(IndiceSeleccionado - 1);
                     break;
                 case "itemMenucopiar":
-                    _memoria = ItemSeleccionado;
+                    _memoria = ItemSeleccionado != null ? Tools.Clonar(ItemSeleccionado) : null;
                     _menu.HabilitarMenu(2, true);
                     break;
                 case "itemMenupegar":
