@@ -507,9 +507,12 @@ namespace VelleLio.Silverlight.Controls
                     {
                         CajaCheck caja = (CajaCheck)item;
 
-                        // Unlike the other editors, this branch does not check for an empty
+                        // Like the other editors, this branch checks for an empty
                         // PropiedadMapeo first.
-                        ItemSeleccionado.GetType().GetProperty(Columnas[col].PropiedadMapeo).SetValue(ItemSeleccionado, caja.IsChecked, null);
+                        if (!string.IsNullOrEmpty(Columnas[col].PropiedadMapeo))
+                        {
+                            ItemSeleccionado.GetType().GetProperty(Columnas[col].PropiedadMapeo).SetValue(ItemSeleccionado, caja.IsChecked, null);
+                        }
                     }
 
                     col++;
