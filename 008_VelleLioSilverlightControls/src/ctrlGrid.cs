@@ -55,15 +55,11 @@ namespace VelleLio.Silverlight.Controls
 
                 if (orden.Equals(ListSortDirection.Ascending))
                 {
-                    lstFuente = lstFuente.OrderBy(x => x.GetType()
-                                                        .GetProperty(ordenarPor)
-                                                        .GetValue(x, null));
+                    lstFuente = lstFuente.OrderBy(x => ObtenerValorParaOrdenar(x, ordenarPor));
                 }
                 else
                 {
-                    lstFuente = lstFuente.OrderByDescending(x => x.GetType()
-                                                                  .GetProperty(ordenarPor)
-                                                                  .GetValue(x, null));
+                    lstFuente = lstFuente.OrderByDescending(x => ObtenerValorParaOrdenar(x, ordenarPor));
                 }
 
 
@@ -145,27 +141,29 @@ namespace VelleLio.Silverlight.Controls
 
                     IEnumerable<object> lstFuente = FuenteDatos.Cast<object>();
 
-                    // Clicking a header cycles three states: the first click saves the original
-                    // order and sorts descending, the second sorts ascending, the third restores
-                    // the saved order and clears the state so the next click starts again.
-                    if (_ultimoOrdenado == null)
+                    // Clicking a header cycles three states: the first click on a column saves the
+                    // original order if it is not saved yet and sorts descending, the second sorts
+                    // ascending, the third restores the saved order and clears the state so the
+                    // next click starts again.
+                    if (_ultimoOrdenado == null || !String.Equals(_campoOrdenado, ordenarPor))
                     {
                         //guardamos el orden original
-                        try
+                        if (_ultimoOrdenado == null)
                         {
-                            // The original order is kept as a deep copy made by a round trip
-                            // through JSON, so later sorts cannot change it; if the type cannot be
-                            // serialized, the lazy query over the current source is kept instead.
-                            FuenteDatosOrdenado = (IEnumerable)JsonManager.ConvertJsonToObject(FuenteDatos.GetType(), JsonManager.ConvertObjectToJSON(FuenteDatos));
-                        }
-                        catch
-                        {
-                            FuenteDatosOrdenado = lstFuente;
+                            try
+                            {
+                                // The original order is kept as a deep copy made by a round trip
+                                // through JSON, so later sorts cannot change it; if the type cannot be
+                                // serialized, the lazy query over the current source is kept instead.
+                                FuenteDatosOrdenado = (IEnumerable)JsonManager.ConvertJsonToObject(FuenteDatos.GetType(), JsonManager.ConvertObjectToJSON(FuenteDatos));
+                            }
+                            catch
+                            {
+                                FuenteDatosOrdenado = lstFuente;
+                            }
                         }
 
-                        lstFuente = lstFuente.OrderByDescending(x => x.GetType()
-                                                                      .GetProperty(ordenarPor)
-                                                                      .GetValue(x, null));
+                        lstFuente = lstFuente.OrderByDescending(x => ObtenerValorParaOrdenar(x, ordenarPor));
 
                         _direccionOrdenado = ListSortDirection.Descending;
                         _ultimoOrdenado = _direccionOrdenado;
@@ -185,9 +183,7 @@ namespace VelleLio.Silverlight.Controls
                         }
                         else
                         {
-                            lstFuente = lstFuente.OrderBy(x => x.GetType()
-                                                                .GetProperty(ordenarPor)
-                                                                .GetValue(x, null));
+                            lstFuente = lstFuente.OrderBy(x => ObtenerValorParaOrdenar(x, ordenarPor));
 
                             _direccionOrdenado = ListSortDirection.Ascending;
                             _ultimoOrdenado = _direccionOrdenado;
@@ -286,6 +282,16 @@ namespace VelleLio.Silverlight.Controls
             }
 
             return datosCasteados;
+        }
+
+        private static object ObtenerValorParaOrdenar(object registro, string propiedad)
+        {
+            if (registro.GetType().ToString().Equals("System.Dynamic.ExpandoObject"))
+            {
+                return ((IDictionary<string, object>)registro)[propiedad];
+            }
+
+            return registro.GetType().GetProperty(propiedad).GetValue(registro, null);
         }
 
         #endregion Metodos Publicos
