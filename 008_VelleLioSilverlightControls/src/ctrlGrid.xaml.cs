@@ -323,7 +323,11 @@ namespace VelleLio.Silverlight.Controls
             }
             set 
             {
-                FuenteDatos.Cast<Object>().ToList()[IndiceSeleccionado-1] = value;
+                IList lista = FuenteDatos as IList;
+                if (IndiceSeleccionado > 0 && lista != null)
+                {
+                    lista[IndiceSeleccionado-1] = value;
+                }
                 
             }
         }
