@@ -18,6 +18,10 @@ namespace VelleLio.Silverlight.Controls
         /// </summary>
         private string _filtro = "";
         private string[] _fields = null;
+        private string[] _ordenBusqueda = null;
+        private string _filtroTipo = "";
+        private int _idEmpresa = 0;
+        private int _idSucursal = 0;
         private AdministradorPersistencia _ap = null;
         private BusyIndicator _busy;
         private string[] orden;
@@ -304,7 +308,7 @@ namespace VelleLio.Silverlight.Controls
         {
             Inicio = 0;
             Limite = NumeroRegistrosPorPagina;
-            ObtenerDatos(_filtro, _fields, _busy, false, orden);
+            ObtenerDatos(_filtro, _fields, _busy, false, _ordenBusqueda, _filtroTipo, _idEmpresa, _idSucursal);
         }
 
         private void AnteriorPagina()
@@ -314,7 +318,7 @@ namespace VelleLio.Silverlight.Controls
             {
                 Inicio -= NumeroRegistrosPorPagina;
                 Limite -= NumeroRegistrosPorPagina;
-                ObtenerDatos(_filtro, _fields, _busy, false, orden);
+                ObtenerDatos(_filtro, _fields, _busy, false, _ordenBusqueda, _filtroTipo, _idEmpresa, _idSucursal);
             }
         }
 
@@ -324,7 +328,7 @@ namespace VelleLio.Silverlight.Controls
             {
                 Inicio += NumeroRegistrosPorPagina;
                 Limite += NumeroRegistrosPorPagina;
-                ObtenerDatos(_filtro, _fields, _busy, false, orden);
+                ObtenerDatos(_filtro, _fields, _busy, false, _ordenBusqueda, _filtroTipo, _idEmpresa, _idSucursal);
             }
         }
 
@@ -334,7 +338,7 @@ namespace VelleLio.Silverlight.Controls
             // is 100 and Limite is 150, even when only 120 records exist.
             Inicio = (int)((NumeroRegistrosPorPagina * TotalPaginas) - NumeroRegistrosPorPagina);
             Limite = (int)(NumeroRegistrosPorPagina * TotalPaginas);
-            ObtenerDatos(_filtro, _fields, _busy, false, orden);
+            ObtenerDatos(_filtro, _fields, _busy, false, _ordenBusqueda, _filtroTipo, _idEmpresa, _idSucursal);
         }
 
         #endregion
@@ -482,6 +486,10 @@ namespace VelleLio.Silverlight.Controls
                 }
                 _filtro = filtro;
                 _fields = fields;
+                _ordenBusqueda = orden;
+                _filtroTipo = filtroTipo;
+                _idEmpresa = idEmpresa;
+                _idSucursal = idSucursal;
 
                 // With no Ap, the search is left to whoever handles BusquedaClic, and that handler
                 // must call AsignarRegistros with the results.
