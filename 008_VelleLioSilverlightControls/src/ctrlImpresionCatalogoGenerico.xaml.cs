@@ -208,6 +208,16 @@ namespace VelleLio.Silverlight.Controls
 
         #region "Procedimientos y funciones"
 
+        private static string ValorLiteral(string valor)
+        {
+            long numero;
+            if (long.TryParse(valor, out numero))
+            {
+                return valor.Trim();
+            }
+            return "'" + valor.Replace("'", "''") + "'";
+        }
+
         private void CargarOrdenado(EventHandler callback = null)
         {
             if (!ColocarOrdenadoNumerico)
@@ -272,11 +282,11 @@ namespace VelleLio.Silverlight.Controls
 
                     if (arrClaveRango.Length > 1)
                     {
-                        whereAuxiliar += " ent." + "Clave" + " " + "between" + " " + arrClaveRango[0] + " and " + arrClaveRango[1];
+                        whereAuxiliar += " ent." + "Clave" + " " + "between" + " " + ValorLiteral(arrClaveRango[0]) + " and " + ValorLiteral(arrClaveRango[1]);
                     }
                     else
                     {
-                        whereAuxiliar += " ent." + "Clave" + " = " + arrClaveRango[0];
+                        whereAuxiliar += " ent." + "Clave" + " = " + ValorLiteral(arrClaveRango[0]);
                     }
 
                     if (valoresBuscar.Length > 1 && indice < valoresBuscar.Length - 1)
