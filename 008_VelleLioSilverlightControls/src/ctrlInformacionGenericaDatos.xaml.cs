@@ -38,7 +38,7 @@ namespace VelleLio.Silverlight.Controls {
             // A new editor is created on every click with the values held at that moment, and this
             // control's Aceptar_Click subscribers are copied to it.
             ctrlInformacionGenerica ctrlInfoGenerica = new ctrlInformacionGenerica(EntidadInformacionGenerica, Barra, Ap);
-            ctrlInfoGenerica.Aceptar_Click += new EventHandler(Aceptar_Click);
+            ctrlInfoGenerica.Aceptar_Click += Aceptar_Click;
             ctrlInfoGenerica.Show();
         }
 
@@ -136,11 +136,11 @@ namespace VelleLio.Silverlight.Controls {
         }
 
         /// <summary>
-        /// When the value becomes null, NewValue is null and ToString throws.
+        /// When the value becomes null, NewValue is null and null is passed on to Text.
         /// </summary>
         private static void Texto_PropertyChangedCallback(DependencyObject d, DependencyPropertyChangedEventArgs e) {
             ctrlInformacionGenericaDatos com = (ctrlInformacionGenericaDatos)d;
-            com.Text = e.NewValue.ToString();
+            com.Text = e.NewValue as string;
         }
 
         private object _entidadInformacionGenerica;
