@@ -152,8 +152,11 @@ namespace VelleLio.Silverlight.Controls
                     e.Handled = true;
                     if (Items != null)
                     {
-                        // This runs even when the list is empty, setting index 0 on zero items.
-                        this.SelectedIndex = 0;
+                        // Like End, this runs only when the list has items.
+                        if (Items.Count > 0)
+                        {
+                            this.SelectedIndex = 0;
+                        }
                     }
                     break;
                 case Key.End:
