@@ -37,7 +37,7 @@ namespace VelleLio.Silverlight.Controls
         public static readonly DependencyProperty _texto =
         DependencyProperty.Register("Text", // Name
             typeof(string),                 // Data Type
-            typeof(CajaTexto),           // Owner
+            typeof(ctrlMensajeEspera),           // Owner
             new PropertyMetadata("",        // Initial Value
             new PropertyChangedCallback(Texto_PropertyChangedCallback)));
 
