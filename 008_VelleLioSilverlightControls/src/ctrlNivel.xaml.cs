@@ -266,7 +266,9 @@ namespace VelleLio.Silverlight.Controls {
                         //Si solamente trae un registro
                         cboRecargar.SelectedId = ((ListaConsultaGenerica)cboRecargar.ItemsSource)[0].Id;
                         //Ir al siguiente control
-                        ((dynamic)this.GridPadre.ObtenerControlColumna(NumeroEditorGrid + 1)).Foco(1);
+                        if (this.GridPadre != null) {
+                            ((dynamic)this.GridPadre.ObtenerControlColumna(NumeroEditorGrid + 1)).Foco(1);
+                        }
                         if (PerdioFocoUltimoNivel != null) {
                             PerdioFocoUltimoNivel(null, new EventArgs());
                         }
@@ -276,15 +278,16 @@ namespace VelleLio.Silverlight.Controls {
                     }
                 } else {
                     // An empty child list means this level is the end of the branch. Focus then
-                    // leaves the control through the parent grid, which requires GridPadre to be
-                    // set.
+                    // leaves the control through the parent grid, when GridPadre is set.
                     if (PerdioFocoUltimoNivel != null) {
                         PerdioFocoUltimoNivel(null, new EventArgs());
                     }
                     cboRecargar.IsEnabled = false;
-                    ((dynamic)this.GridPadre.ObtenerControlColumna(NumeroEditorGrid + 1)).Foco(1);
+                    if (this.GridPadre != null) {
+                        ((dynamic)this.GridPadre.ObtenerControlColumna(NumeroEditorGrid + 1)).Foco(1);
+                    }
                 }
-            } else {
+            } else if (this.GridPadre != null) {
                 ((dynamic)this.GridPadre.ObtenerControlColumna(NumeroEditorGrid + 1)).Foco(1);
             }
         }
@@ -676,8 +679,8 @@ namespace VelleLio.Silverlight.Controls {
             }
 
             for (int i = nivel; i <= _totalNiveles; i++) {
-                // Starting at level 1 disables nothing, so the top level always stays editable.
-                if (!(nivel == 1)) {
+                // Level 1 is never disabled, so the top level always stays editable.
+                if (!(i == 1)) {
                     ObtenerControlPorNivel(i).Habilitar = false;
                 }
             }
