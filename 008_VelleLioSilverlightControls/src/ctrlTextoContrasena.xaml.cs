@@ -106,7 +106,14 @@ namespace VelleLio.Silverlight.Controls
                     // caret.
                     if (_inicio < Password.Length)
                     {
-                        Password = Password.Remove(_inicio, (Anchoselecion>0) ? Anchoselecion : 1);
+                        if (e.Key == Key.Back && Anchoselecion == 0)
+                        {
+                            if (_inicio > 0) { Password = Password.Remove(_inicio - 1, 1); }
+                        }
+                        else
+                        {
+                            Password = Password.Remove(_inicio, (Anchoselecion>0) ? Anchoselecion : 1);
+                        }
                     }
                     else if (_inicio == Password.Length)//-------------------------------------
                     {
@@ -131,7 +138,10 @@ namespace VelleLio.Silverlight.Controls
                 // first. Navigation, Enter, Tab and Shift leave it.
                 if (!e.Key.Equals(Key.End) && !e.Key.Equals(Key.Home) && !e.Key.Equals(Key.Up) 
                     && !e.Key.Equals(Key.Down) && !e.Key.Equals(Key.Left) && !e.Key.Equals(Key.Right) 
-                    && !e.Key.Equals(Key.Enter) && !e.Key.Equals(Key.Tab) && !e.Key.Equals(Key.Shift))
+                    && !e.Key.Equals(Key.Enter) && !e.Key.Equals(Key.Tab) && !e.Key.Equals(Key.Shift)
+                    && !e.Key.Equals(Key.Ctrl) && !e.Key.Equals(Key.Alt) && !e.Key.Equals(Key.PageUp)
+                    && !e.Key.Equals(Key.PageDown) && !e.Key.Equals(Key.Escape) && !e.Key.Equals(Key.CapsLock)
+                    && !e.Key.Equals(Key.Insert))
                 {
                     Password = Password.Remove(SelectionStart, SelectionLength);
                 }
@@ -197,12 +207,21 @@ namespace VelleLio.Silverlight.Controls
         //------------------------------------------------------------------
         public void InicializarConversion(bool setear = true)
         {
-            // Only the part of Text beyond Password.Length is appended, so new characters always
-            // go to the end of Password. Example: Password "ab" and Text "**c" give "abc", shown
-            // as "***".
+            // New characters typed before the caret inside the text are inserted there; otherwise
+            // the part of Text beyond Password.Length is appended. Example: Password "ab" and
+            // Text "**c" give "abc", shown as "***".
             if (this.Text.Length >= Password.Length && setear)
             {
-                Password = Password + this.Text.Substring(Password.Length);
+                int nuevos = this.Text.Length - Password.Length;
+                int posicion = SelectionStart - nuevos;
+                if (posicion >= 0 && posicion < Password.Length)
+                {
+                    Password = Password.Insert(posicion, this.Text.Substring(posicion, nuevos));
+                }
+                else
+                {
+                    Password = Password + this.Text.Substring(Password.Length);
+                }
             }
             ConvertirCaracteres();
         }
