@@ -20,36 +20,36 @@ namespace VelleLio.Silverlight.Controls
     public partial class CtrlCalculadora : UserControl
     {
         /// <summary>
-        /// These are static, so every CtrlCalculadora instance shares one running total (a), second
-        /// operand (b) and pending Operator. State set by one instance is seen by all the others.
+        /// These are per instance, so every CtrlCalculadora keeps its own running total (a), second
+        /// operand (b) and pending Operator. State set by one instance is not seen by the others.
         /// </summary>
-        static double
+        double
             a = 0,
             b = 0;
 
-        static string
+        string
             Operator = "";
 
-        static double
+        double
             lastNum = 0,
 
             aTemp = 0,
             bTemp = 0;
 
-        static string
+        string
             OTemp = "";
 
-        static bool
+        bool
             IsOperatorClickedTemp = false;
 
-        static double
+        double
             aTempAux = 0,
             bTempAux = 0;
 
-        static string
+        string
             OTempAux = "";
 
-        static bool
+        bool
             IsOperatorClickedTempAux = false,
             IsFraction = false,
             IsOperatorClicked = false;
@@ -1167,14 +1167,14 @@ namespace VelleLio.Silverlight.Controls
             string resultado;
             // Only the integer part is regrouped; the fractional part is appended as typed, so
             // "1234567.50" becomes "1,234,567.50" and trailing zeros survive. The integer part may
-            // already hold ',' from an earlier pass. double.Parse(string) uses the current
-            // culture, so it reads that back only where ',' is the group separator.
+            // already hold ',' from an earlier pass. It is parsed with the invariant culture, so
+            // ',' is always read back as the group separator.
             string[] arrayAux = display.Text.Split('.');//Tomamos los digitos de la parte entera
 
             // A lone "-" or an empty integer part yields "", which ends up as "0". The closing "0"
             // in the format keeps a zero integer part, as in "0.5".
             if (arrayAux[0] != "" && arrayAux[0] != "-")
-                resultado = double.Parse(arrayAux[0]).ToString("###,###,###,###,###,##0", System.Globalization.CultureInfo.InvariantCulture);
+                resultado = double.Parse(arrayAux[0], System.Globalization.CultureInfo.InvariantCulture).ToString("###,###,###,###,###,##0", System.Globalization.CultureInfo.InvariantCulture);
             else
                 resultado = "";
             if (arrayAux.Length > 1) display.Text = resultado + "." + arrayAux[1];
