@@ -36,6 +36,20 @@ namespace VelleLio.ToolBar
         public readonly DependencyProperty SubMenuFocusBrushProperty;
         public readonly DependencyProperty BackgroundProperty;
 
+        private static readonly DependencyProperty menuItemPropertyShared = DependencyProperty.Register("MenuItem", typeof(MenuItem), typeof(Menu), new PropertyMetadata(null, (d, e) => ((Menu)d).OnMenuItemChanged(d, e)));
+        private static readonly DependencyProperty imagesPathPropertyShared = DependencyProperty.Register("ImagesPath", typeof(string), typeof(Menu), new PropertyMetadata(null, (d, e) => ((Menu)d).OnImagesPathChanged(d, e)));
+        private static readonly DependencyProperty commandPropertyShared = DependencyProperty.Register("Command", typeof(ICommand), typeof(Menu), new PropertyMetadata(null, (d, e) => ((Menu)d).OnCommandChanged(d, e)));
+        private static readonly DependencyProperty borderBrushPropertyShared = DependencyProperty.Register("BorderBrush", typeof(Brush), typeof(Menu), new PropertyMetadata(null, (d, e) => ((Menu)d).OnBorderBrushChanged(d, e)));
+        private static readonly DependencyProperty topPanelBrushPropertyShared = DependencyProperty.Register("TopPanelBrush", typeof(Brush), typeof(Menu), new PropertyMetadata(null, (d, e) => ((Menu)d).OnTopPanelBrushChanged(d, e)));
+        private static readonly DependencyProperty imageBackgroundBrushPropertyShared = DependencyProperty.Register("ImageBackgroundBrush", typeof(Brush), typeof(Menu), new PropertyMetadata(null, (d, e) => ((Menu)d).OnImageBackgroundBrushChanged(d, e)));
+        private static readonly DependencyProperty focusBrushPropertyShared = DependencyProperty.Register("FocusBrush", typeof(Brush), typeof(Menu), new PropertyMetadata(null, (d, e) => ((Menu)d).OnFocusBrushChanged(d, e)));
+        private static readonly DependencyProperty focusBorderBrushPropertyShared = DependencyProperty.Register("FocusBorderBrush", typeof(Brush), typeof(Menu), new PropertyMetadata(null, (d, e) => ((Menu)d).OnFocusBorderBrushChanged(d, e)));
+        private static readonly DependencyProperty foregroundPropertyShared = DependencyProperty.Register("Foreground", typeof(Brush), typeof(Menu), new PropertyMetadata(null, (d, e) => ((Menu)d).OnForegroundChanged(d, e)));
+        private static readonly DependencyProperty subMenuForegroundPropertyShared = DependencyProperty.Register("SubMenuForegroundProperty ", typeof(Brush), typeof(Menu), new PropertyMetadata(null, (d, e) => ((Menu)d).OnForegroundChanged(d, e)));
+        private static readonly DependencyProperty subMenuBrushPropertyShared = DependencyProperty.Register("SubMenuBrushProperty ", typeof(Brush), typeof(Menu), new PropertyMetadata(null, (d, e) => ((Menu)d).OnForegroundChanged(d, e)));
+        private static readonly DependencyProperty subMenuFocusBrushPropertyShared = DependencyProperty.Register("SubMenuFocusBrushProperty ", typeof(Brush), typeof(Menu), new PropertyMetadata(null, (d, e) => ((Menu)d).OnForegroundChanged(d, e)));
+        private static readonly DependencyProperty backgroundPropertyShared = DependencyProperty.Register("Background", typeof(Brush), typeof(Menu), new PropertyMetadata(null, (d, e) => ((Menu)d).OnBackgroundChanged(d, e)));
+
         public event EventHandler MouseOverMenu;
         public event EventHandler MenuItemClicked;
 
@@ -89,19 +103,19 @@ namespace VelleLio.ToolBar
             // content.
             SetValue(Canvas.ZIndexProperty, 1000);
 
-            MenuItemProperty = DependencyProperty.Register("MenuItem", typeof(MenuItem), typeof(Menu), new PropertyMetadata(null, OnMenuItemChanged));
-            ImagesPathProperty = DependencyProperty.Register("ImagesPath", typeof(string), typeof(Menu), new PropertyMetadata(null, OnImagesPathChanged));
-            CommandProperty = DependencyProperty.Register("Command", typeof(ICommand), typeof(Menu), new PropertyMetadata(null, OnCommandChanged));
-            BorderBrushProperty = DependencyProperty.Register("BorderBrush", typeof(Brush), typeof(Menu), new PropertyMetadata(null, OnBorderBrushChanged));
-            TopPanelBrushProperty = DependencyProperty.Register("TopPanelBrush", typeof(Brush), typeof(Menu), new PropertyMetadata(null, OnTopPanelBrushChanged));
-            ImageBackgroundBrushProperty = DependencyProperty.Register("ImageBackgroundBrush", typeof(Brush), typeof(Menu), new PropertyMetadata(null, OnImageBackgroundBrushChanged));
-            FocusBrushProperty = DependencyProperty.Register("FocusBrush", typeof(Brush), typeof(Menu), new PropertyMetadata(null, OnFocusBrushChanged));
-            FocusBorderBrushProperty = DependencyProperty.Register("FocusBorderBrush", typeof(Brush), typeof(Menu), new PropertyMetadata(null, OnFocusBorderBrushChanged));
-            ForegroundProperty = DependencyProperty.Register("Foreground", typeof(Brush), typeof(Menu), new PropertyMetadata(null, OnForegroundChanged));
-            SubMenuForegroundProperty = DependencyProperty.Register("SubMenuForegroundProperty ", typeof(Brush), typeof(Menu), new PropertyMetadata(null, OnForegroundChanged));
-            SubMenuBrushProperty = DependencyProperty.Register("SubMenuBrushProperty ", typeof(Brush), typeof(Menu), new PropertyMetadata(null, OnForegroundChanged));
-            SubMenuFocusBrushProperty = DependencyProperty.Register("SubMenuFocusBrushProperty ", typeof(Brush), typeof(Menu), new PropertyMetadata(null, OnForegroundChanged));
-            BackgroundProperty = DependencyProperty.Register("Background", typeof(Brush), typeof(Menu), new PropertyMetadata(null, OnBackgroundChanged));
+            MenuItemProperty = menuItemPropertyShared;
+            ImagesPathProperty = imagesPathPropertyShared;
+            CommandProperty = commandPropertyShared;
+            BorderBrushProperty = borderBrushPropertyShared;
+            TopPanelBrushProperty = topPanelBrushPropertyShared;
+            ImageBackgroundBrushProperty = imageBackgroundBrushPropertyShared;
+            FocusBrushProperty = focusBrushPropertyShared;
+            FocusBorderBrushProperty = focusBorderBrushPropertyShared;
+            ForegroundProperty = foregroundPropertyShared;
+            SubMenuForegroundProperty = subMenuForegroundPropertyShared;
+            SubMenuBrushProperty = subMenuBrushPropertyShared;
+            SubMenuFocusBrushProperty = subMenuFocusBrushPropertyShared;
+            BackgroundProperty = backgroundPropertyShared;
 
             topPanelBrush = new LinearGradientBrush()
             {
@@ -218,7 +232,7 @@ namespace VelleLio.ToolBar
                 subMenuItem.Level = menuItem.Level + 1;
                 double currentHeight = 0;
 
-                TextBlock txt = new TextBlock() { Text = subMenuItem.Text, Margin = new Thickness(22, 4, 4, 4), VerticalAlignment = System.Windows.VerticalAlignment.Center, Foreground = Foreground };
+                TextBlock txt = new TextBlock() { Text = subMenuItem.Text, Margin = new Thickness(22, 4, 4, 4), VerticalAlignment = System.Windows.VerticalAlignment.Center, Foreground = foreground };
 
                 LinearGradientBrush linearGradientBrushFocus = new LinearGradientBrush
                 {
