@@ -109,6 +109,7 @@ namespace QuasaRo.Fachadas
             {
                 // Every retention that is not ISR is re-added as IVA. The importe goes through the
                 // invariant culture so that P05 parses it back under the same rules.
+                ComprobanteImpuestosTraslado[] trasladosIn = Cfd.Impuestos.Traslados;
                 if ((Cfd.Impuestos.Retenciones != null) && (Cfd.Impuestos.Retenciones.Length > 0))
                 {
                     foreach (ComprobanteImpuestosRetencion ret in Cfd.Impuestos.Retenciones)
@@ -119,9 +120,9 @@ namespace QuasaRo.Fachadas
                             P05ImpuestosRetencionIva(ret.importe.ToString(CultureInfo.InvariantCulture));
                     }
                 }
-                if ((Cfd.Impuestos.Traslados != null) && (Cfd.Impuestos.Traslados.Length > 0))
+                if ((trasladosIn != null) && (trasladosIn.Length > 0))
                 {
-                    foreach (ComprobanteImpuestosTraslado tras in Cfd.Impuestos.Traslados)
+                    foreach (ComprobanteImpuestosTraslado tras in trasladosIn)
                     {
                         if (tras.impuesto == ComprobanteImpuestosTrasladoImpuesto.IVA)
                             P05ImpuestosTrasladoIva(tras.tasa.ToString(CultureInfo.InvariantCulture), tras.importe.ToString(CultureInfo.InvariantCulture));
@@ -2609,9 +2610,9 @@ namespace QuasaRo.Fachadas
             try
             {
                 var genCadena = new CadenaOriginal();
-                // When no P05 call has run, explicit zero totals are written, so the original
-                // string and the XML both carry the tax node.
-                if (_impuestos == null)
+                // When no P05 call has run and Cfd has no tax node, explicit zero totals are
+                // written, so the original string and the XML both carry the tax node.
+                if (_impuestos == null && Cfd.Impuestos == null)
                 {
                     _impuestos = new ComprobanteImpuestos
                         {
