@@ -636,10 +636,15 @@ namespace QuasaRoVB6
             {
                 GeneradorCbb generador = new GeneradorCbb();
 
-                // TryParse uses the current culture. Text that fails to parse leaves total at
-                // zero, and the QR is still generated with a zero total. For example, "1,234.50"
+                // TryParse uses the current culture. Text that fails to parse sets MensajeError
+                // and returns false without generating the QR. For example, "1,234.50"
                 // gives 1234.50 under a culture using "." for decimals.
-                decimal total; decimal.TryParse(totalFactura, out total);
+                decimal total;
+                if (!decimal.TryParse(totalFactura, out total))
+                {
+                    MensajeError = "El total de la factura no tiene un formato válido.";
+                    return false;
+                }
                 var cadenaCbb = generador.GenerarCadenaCbb(total, rfcEmisor, rfcReceptor, uuid);
                 // This is always saved as SVG.
                 if (!generador.GuardarCbb(cadenaCbb, rutaParaGuardar, FormatoCbb.Svg))
