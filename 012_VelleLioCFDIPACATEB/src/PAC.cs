@@ -12,6 +12,7 @@ namespace VelleLio.CFDI.PAC_ATEB
     {
         private int _numPeticiones = 0;
         private bool hayError = false;
+        private int _nivelPeticion = 0;
 
         /// <summary>
         /// This parses the string by re-encoding it as UTF-8 and loading it from a stream, so
@@ -46,6 +47,10 @@ namespace VelleLio.CFDI.PAC_ATEB
 
         public CFDIResultadoCertificacion Timbrar(CFDITimbrado cfdiTimbrado)
         {
+            if (_nivelPeticion++ == 0)
+            {
+                _numPeticiones = 0;
+            }
             try
             {
                 CFDIResultadoCertificacion resultado = new CFDIResultadoCertificacion();
@@ -99,10 +104,8 @@ namespace VelleLio.CFDI.PAC_ATEB
             {
                 hayError = true;
 
-                // The counter is shared by every call on this instance and is never reset, so a
-                // fresh call sees roughly three attempts in total (the first call plus retries
-                // while the count is 1, 2 or 3). After that, a single failure is rethrown straight
-                // away.
+                // The outermost Timbrar or Cancelar call resets the counter, so each call sees the
+                // first attempt plus retries while the count is 1, 2 or 3.
                 if (_numPeticiones <= 3)
                     return Timbrar(cfdiTimbrado);
                 else
@@ -130,10 +133,18 @@ namespace VelleLio.CFDI.PAC_ATEB
                 hayError = true;
                 throw new CFDIException(ex.Message);
             }
+            finally
+            {
+                _nivelPeticion--;
+            }
         }
 
         public CFDIResultadoCancelacion Cancelar(CFDITimbradoCancelar cfdiTimbradoCancelar)
         {
+            if (_nivelPeticion++ == 0)
+            {
+                _numPeticiones = 0;
+            }
             try
             {
                 CFDIResultadoCancelacion resultado = new CFDIResultadoCancelacion();
@@ -155,8 +166,6 @@ namespace VelleLio.CFDI.PAC_ATEB
             {
                 hayError = true;
 
-                // Cancelar and Timbrar increment the same counter, so retries used by one reduce
-                // the retries left for the other.
                 if (_numPeticiones <= 3)
                     return Cancelar(cfdiTimbradoCancelar);
                 else
@@ -181,6 +190,10 @@ namespace VelleLio.CFDI.PAC_ATEB
             {
                 hayError = true;
                 throw new CFDIException(ex.Message);
+            }
+            finally
+            {
+                _nivelPeticion--;
             }
         }
 
