@@ -11,8 +11,8 @@ namespace VelleLio.Silverlight.Controls
         private void edtr_LostFocus(object sender, RoutedEventArgs e)
         {
             UIElement ctrl = (UIElement)sender;
-            if (jc != null)
-                jc(new object[] { sender, ObtenerNumeroColumna(ctrl) }, new EventArgs());
+            if (_celdaLostFocus != null)
+                _celdaLostFocus(new object[] { sender, ObtenerNumeroColumna(ctrl) }, new EventArgs());
             // The flag skips validation for a single focus loss and is then turned back on, so
             // only the next loss of focus is ignored.
             if (_validarLostFocusControlEditor)
@@ -42,8 +42,8 @@ namespace VelleLio.Silverlight.Controls
                         ((CajaTexto)ctrl).Text = ((CajaTexto)ctrl).Text.TrimStart().TrimEnd();
                 }
 
-                if (ix != null)
-                    ix(new object[] { sender, ObtenerNumeroColumna(ctrl) }, new EventArgs());
+                if (_finEdicionCelda != null)
+                    _finEdicionCelda(new object[] { sender, ObtenerNumeroColumna(ctrl) }, new EventArgs());
 
                 if (!CancelarEdicion)
                 {

@@ -19,32 +19,32 @@ namespace VelleLio.Silverlight.Controls
     {
         #region Variables
 
-        public event EventHandler ElementoSeleccionadoCombo { add { ip += value; } remove { ip -= value; } }
-        public event EventHandler AntesDeOrdenar { add { iq += value; } remove { iq -= value; } }
-        public event EventHandler DespuesDeOrdenar { add { ir += value; } remove { ir -= value; } }
-        public event EventHandler RenglonClic { add { it += value; } remove { it -= value; } }
-        public event MouseButtonEventHandler RenglonDerechoClic { add { iu += value; } remove { iu -= value; } }
-        public event EventHandler GridKeydown { add { iv += value; } remove { iv -= value; } }
-        public event EventHandler CambioSeleccion { add { iw += value; } remove { iw -= value; } }
-        public event EventHandler FinEdicionCelda { add { ix += value; } remove { ix -= value; } }
-        public event EventHandler FinEdicionRenglon { add { iy += value; } remove { iy -= value; } }
-        public event EventHandler AntesEliminarRegistro { add { iz += value; } remove { iz -= value; } }
-        public event EventHandler DespuesEliminarRegistro { add { ja += value; } remove { ja -= value; } }
-        public event KeyEventHandler EditorKeyDown { add { jb += value; } remove { jb -= value; } }
-        public event EventHandler CeldaLostFocus { add { jc += value; } remove { jc -= value; } }
-        public event EventHandler CeldaGotFocus { add { jd += value; } remove { jd -= value; } }
-        public event EventHandler InicioEdicion { add { je += value; } remove { je -= value; } }
-        public event EventHandler HipervinculoCeldaClic { add { jf += value; } remove { jf -= value; } }
-        public event EventHandler ImagenCeldaClic { add { jg += value; } remove { jg -= value; } }
-        public event EventHandler HipervinculoColumnaClic { add { jh += value; } remove { jh -= value; } }
-        public event EventHandler CeldaCheckClic { add { ji += value; } remove { ji -= value; } }
-        public event EventHandler TerminoEdicionRenglon { add { jj += value; } remove { jj -= value; } }
+        public event EventHandler ElementoSeleccionadoCombo { add { _elementoSeleccionadoCombo += value; } remove { _elementoSeleccionadoCombo -= value; } }
+        public event EventHandler AntesDeOrdenar { add { _antesDeOrdenar += value; } remove { _antesDeOrdenar -= value; } }
+        public event EventHandler DespuesDeOrdenar { add { _despuesDeOrdenar += value; } remove { _despuesDeOrdenar -= value; } }
+        public event EventHandler RenglonClic { add { _renglonClic += value; } remove { _renglonClic -= value; } }
+        public event MouseButtonEventHandler RenglonDerechoClic { add { _renglonDerechoClic += value; } remove { _renglonDerechoClic -= value; } }
+        public event EventHandler GridKeydown { add { _gridKeydown += value; } remove { _gridKeydown -= value; } }
+        public event EventHandler CambioSeleccion { add { _cambioSeleccion += value; } remove { _cambioSeleccion -= value; } }
+        public event EventHandler FinEdicionCelda { add { _finEdicionCelda += value; } remove { _finEdicionCelda -= value; } }
+        public event EventHandler FinEdicionRenglon { add { _finEdicionRenglon += value; } remove { _finEdicionRenglon -= value; } }
+        public event EventHandler AntesEliminarRegistro { add { _antesEliminarRegistro += value; } remove { _antesEliminarRegistro -= value; } }
+        public event EventHandler DespuesEliminarRegistro { add { _despuesEliminarRegistro += value; } remove { _despuesEliminarRegistro -= value; } }
+        public event KeyEventHandler EditorKeyDown { add { _editorKeyDown += value; } remove { _editorKeyDown -= value; } }
+        public event EventHandler CeldaLostFocus { add { _celdaLostFocus += value; } remove { _celdaLostFocus -= value; } }
+        public event EventHandler CeldaGotFocus { add { _celdaGotFocus += value; } remove { _celdaGotFocus -= value; } }
+        public event EventHandler InicioEdicion { add { _inicioEdicion += value; } remove { _inicioEdicion -= value; } }
+        public event EventHandler HipervinculoCeldaClic { add { _hipervinculoCeldaClic += value; } remove { _hipervinculoCeldaClic -= value; } }
+        public event EventHandler ImagenCeldaClic { add { _imagenCeldaClic += value; } remove { _imagenCeldaClic -= value; } }
+        public event EventHandler HipervinculoColumnaClic { add { _hipervinculoColumnaClic += value; } remove { _hipervinculoColumnaClic -= value; } }
+        public event EventHandler CeldaCheckClic { add { _celdaCheckClic += value; } remove { _celdaCheckClic -= value; } }
+        public event EventHandler TerminoEdicionRenglon { add { _terminoEdicionRenglon += value; } remove { _terminoEdicionRenglon -= value; } }
 
-        public event EventHandler OnControlAtras { add { jk += value; } remove { jk -= value; } }
-        public event EventHandler AntesDibujarCelda { add { jl += value; } remove { jl -= value; } }
+        public event EventHandler OnControlAtras { add { _onControlAtras += value; } remove { _onControlAtras -= value; } }
+        public event EventHandler AntesDibujarCelda { add { _antesDibujarCelda += value; } remove { _antesDibujarCelda -= value; } }
 
-        public event EventHandler MouseOverRow { add { jm += value; } remove { jm -= value; } }
-        public event EventHandler MouseLeaveRow { add { jn += value; } remove { jn -= value; } }
+        public event EventHandler MouseOverRow { add { _mouseOverRow += value; } remove { _mouseOverRow -= value; } }
+        public event EventHandler MouseLeaveRow { add { _mouseLeaveRow += value; } remove { _mouseLeaveRow -= value; } }
 
         #endregion
     
@@ -138,9 +138,9 @@ namespace VelleLio.Silverlight.Controls
                 IndiceRenglonInsertado = -1;
                 // Handlers of FinEdicionRenglon can set CancelarEdicion to keep the editor row
                 // open; the flag is reset afterwards for the next edit.
-                if (iy != null && lanzarEvento)
+                if (_finEdicionRenglon != null && lanzarEvento)
                 {
-                    iy(IndiceSeleccionado, new EventArgs());
+                    _finEdicionRenglon(IndiceSeleccionado, new EventArgs());
                 }
                 if (!CancelarEdicion)
                 {
@@ -274,9 +274,9 @@ namespace VelleLio.Silverlight.Controls
                     FuenteDatos.Cast<Object>().ToList()[indiceRegistro].GetType().GetProperty(Columnas[indiceColumna].PropiedadMapeo).SetValue(FuenteDatos.Cast<Object>().ToList()[indiceRegistro], control.IsChecked, null);
                 }
             }
-            if (ji != null)
+            if (_celdaCheckClic != null)
             {
-                ji(new Object[] { indiceRegistro, indiceColumna }, new EventArgs());
+                _celdaCheckClic(new Object[] { indiceRegistro, indiceColumna }, new EventArgs());
             }
         }
 
@@ -288,9 +288,9 @@ namespace VelleLio.Silverlight.Controls
             // of HipervinculoCeldaClic receive the 1-based value.
             int indiceRegistro = Int32.Parse(nombreControl.Split('_')[1]);
             int indiceColumna = Int32.Parse(control.Name.Split('_')[2]);
-            if (jf != null)
+            if (_hipervinculoCeldaClic != null)
             {
-                jf(new Object[] { indiceRegistro, indiceColumna }, new EventArgs());
+                _hipervinculoCeldaClic(new Object[] { indiceRegistro, indiceColumna }, new EventArgs());
             }
         }
 
@@ -302,9 +302,9 @@ namespace VelleLio.Silverlight.Controls
             // it 0-based.
             int indiceRegistro = Int32.Parse(nombreControl.Split('_')[1]);
             int indiceColumna = Int32.Parse(control.Name.Split('_')[2]);
-            if (jg != null)
+            if (_imagenCeldaClic != null)
             {
-                jg(new Object[] { indiceRegistro, indiceColumna }, new EventArgs());
+                _imagenCeldaClic(new Object[] { indiceRegistro, indiceColumna }, new EventArgs());
             }
         }
 
@@ -312,9 +312,9 @@ namespace VelleLio.Silverlight.Controls
         {
             FrameworkElement control = sender as FrameworkElement;
             scroll.ScrollIntoView(control);
-            if (jd != null)
+            if (_celdaGotFocus != null)
             {
-                jd(ObtenerNumeroColumna(control), new EventArgs());
+                _celdaGotFocus(ObtenerNumeroColumna(control), new EventArgs());
             }
         }
 

@@ -537,9 +537,9 @@ namespace VelleLio.Silverlight.Controls
 
             if (MouseButtonHelper.IsDoubleClick(sender, e))
             {
-                if (it != null)
+                if (_renglonClic != null)
                 {
-                    it(2, new EventArgs());
+                    _renglonClic(2, new EventArgs());
                 }
 
                 // Enter navigation is turned off only while the edit opens, and turned back on
@@ -550,9 +550,9 @@ namespace VelleLio.Silverlight.Controls
             }
             else
             {
-                if (it != null)
+                if (_renglonClic != null)
                 {
-                    it(1, new EventArgs());
+                    _renglonClic(1, new EventArgs());
                 }
             }
         }
@@ -569,9 +569,9 @@ namespace VelleLio.Silverlight.Controls
 
             MostrarMenu(e);
 
-            if (iu != null)
+            if (_renglonDerechoClic != null)
             {
-                iu(numRenglon, e);
+                _renglonDerechoClic(numRenglon, e);
             }
         }
 
@@ -644,9 +644,9 @@ namespace VelleLio.Silverlight.Controls
 
             if (numRenglon != this.IndiceSeleccionado)
             {
-                if (iw != null)
+                if (_cambioSeleccion != null)
                 {
-                    iw(new object[] { numRenglon, IndiceSeleccionado }, new EventArgs());
+                    _cambioSeleccion(new object[] { numRenglon, IndiceSeleccionado }, new EventArgs());
                 }
             }
 
@@ -714,9 +714,9 @@ namespace VelleLio.Silverlight.Controls
                     }
                 }
 
-                if (jk != null)
+                if (_onControlAtras != null)
                 {
-                    jk(this, new EventArgs());
+                    _onControlAtras(this, new EventArgs());
                 }
             }
 

@@ -15,10 +15,10 @@ namespace VelleLio.Silverlight.Controls {
 
         #region Eventos
 
-        // Respaldo de los eventos de ctrlGrid.3.xaml.cs, en su orden (is es palabra reservada y se salta).
-        private EventHandler ip, iq, ir, it, iv, iw, ix, iy, iz, ja, jc, jd, je, jf, jg, jh, ji, jj, jk, jl, jm, jn;
-        private MouseButtonEventHandler iu;
-        private KeyEventHandler jb;
+        // Respaldo de los eventos de ctrlGrid.3.xaml.cs, en su orden.
+        private EventHandler _elementoSeleccionadoCombo, _antesDeOrdenar, _despuesDeOrdenar, _renglonClic, _gridKeydown, _cambioSeleccion, _finEdicionCelda, _finEdicionRenglon, _antesEliminarRegistro, _despuesEliminarRegistro, _celdaLostFocus, _celdaGotFocus, _inicioEdicion, _hipervinculoCeldaClic, _imagenCeldaClic, _hipervinculoColumnaClic, _celdaCheckClic, _terminoEdicionRenglon, _onControlAtras, _antesDibujarCelda, _mouseOverRow, _mouseLeaveRow;
+        private MouseButtonEventHandler _renglonDerechoClic;
+        private KeyEventHandler _editorKeyDown;
 
         #endregion
 
@@ -159,10 +159,10 @@ namespace VelleLio.Silverlight.Controls {
         {
             celda.SetValue(Grid.RowProperty, renglon);
             celda.SetValue(Grid.ColumnProperty, numeroColumna);
-            if (columna != null && jl != null)
+            if (columna != null && _antesDibujarCelda != null)
             {
                 CumpleCondicionCombinarCelda = false;
-                jl(new object[] { registro, renglon, numeroColumna }, new EventArgs());
+                _antesDibujarCelda(new object[] { registro, renglon, numeroColumna }, new EventArgs());
                 if (columna.Combinar && CumpleCondicionCombinarCelda && NumeroColumnasCombinar > 1)
                 {
                     celda.SetValue(Grid.ColumnSpanProperty, NumeroColumnasCombinar);
@@ -249,9 +249,9 @@ namespace VelleLio.Silverlight.Controls {
                 return;
             }
             TerminarEdicion(true);
-            if (lanzarEventos && iz != null)
+            if (lanzarEventos && _antesEliminarRegistro != null)
             {
-                iz(indice, new EventArgs());
+                _antesEliminarRegistro(indice, new EventArgs());
             }
             lista.RemoveAt(indice);
             if (IndiceSeleccionado > lista.Count)
@@ -262,9 +262,9 @@ namespace VelleLio.Silverlight.Controls {
             {
                 IniciarGrid(false, false);
             }
-            if (lanzarEventos && ja != null)
+            if (lanzarEventos && _despuesEliminarRegistro != null)
             {
-                ja(indice, new EventArgs());
+                _despuesEliminarRegistro(indice, new EventArgs());
             }
         }
 
@@ -297,9 +297,9 @@ namespace VelleLio.Silverlight.Controls {
             {
                 AsignarValoresEditor();
             }
-            if (je != null)
+            if (_inicioEdicion != null)
             {
-                je(numRenglon, new EventArgs());
+                _inicioEdicion(numRenglon, new EventArgs());
             }
             UIElement primero = ObtenerControlColumna(IndiceColumnaPrimerEditor);
             if (primero == null || primero is Etiqueta)
@@ -327,9 +327,9 @@ namespace VelleLio.Silverlight.Controls {
             {
                 grdBase.Children.Remove(_editor);
             }
-            if (!Cancelar && jj != null)
+            if (!Cancelar && _terminoEdicionRenglon != null)
             {
-                jj(IndiceSeleccionado, new EventArgs());
+                _terminoEdicionRenglon(IndiceSeleccionado, new EventArgs());
             }
         }
 

@@ -33,9 +33,9 @@ namespace VelleLio.Silverlight.Controls
                     this.EliminarRenglon(this.ObtenerTotalRegistros() - 1, false, false, false);
                 }
 
-                if (iq != null)
+                if (_antesDeOrdenar != null)
                 {
-                    iq(this, new EventArgs());
+                    _antesDeOrdenar(this, new EventArgs());
                 }
 
                 // The sort key is the mapped property unless the column has a Render property and
@@ -80,9 +80,9 @@ namespace VelleLio.Silverlight.Controls
                 // the orden argument of this call.
                 CambiarImagenOrdenColumna(numeroColumna, _direccionOrdenado);
 
-                if (ir != null)
+                if (_despuesDeOrdenar != null)
                 {
-                    ir(this, new EventArgs());
+                    _despuesDeOrdenar(this, new EventArgs());
                 }
             }
         }
@@ -124,9 +124,9 @@ namespace VelleLio.Silverlight.Controls
 
                     // iq is raised before the source changes and ir after, so handlers can work
                     // with the data both before and after the sort.
-                    if (iq != null)
+                    if (_antesDeOrdenar != null)
                     {
-                        iq(this, new EventArgs());
+                        _antesDeOrdenar(this, new EventArgs());
                     }
 
                     string ordenarPor = this.Columnas[numColumna].PropiedadMapeo;
@@ -207,9 +207,9 @@ namespace VelleLio.Silverlight.Controls
                     // click, so the column shows no direction.
                     CambiarImagenOrdenColumna(numColumna, _ultimoOrdenado);
 
-                    if (ir != null)
+                    if (_despuesDeOrdenar != null)
                     {
-                        ir(this, new EventArgs());
+                        _despuesDeOrdenar(this, new EventArgs());
                     }
                 }
             }

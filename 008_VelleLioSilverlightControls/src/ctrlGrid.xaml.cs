@@ -698,9 +698,9 @@ namespace VelleLio.Silverlight.Controls
             {
                 // GridKeydown is raised before base handling and only while enabled.
                 // Subscribers receive the Key itself as the sender.
-                if (iv != null)
+                if (_gridKeydown != null)
                 {
-                    iv(e.Key, new EventArgs());
+                    _gridKeydown(e.Key, new EventArgs());
                 }
                 base.OnKeyDown(e);
             }
@@ -743,8 +743,8 @@ namespace VelleLio.Silverlight.Controls
                 // The link's index is taken from the Etiqueta name after '_' and passed as the
                 // sender of HipervinculoColumnaClic.
                 int i = int.Parse(((Etiqueta)sender).Name.Split('_')[1]);
-                if (jh != null)
-                    jh(i, new EventArgs());
+                if (_hipervinculoColumnaClic != null)
+                    _hipervinculoColumnaClic(i, new EventArgs());
             }
         }
 
@@ -785,9 +785,9 @@ namespace VelleLio.Silverlight.Controls
 
                 // MouseLeaveRow is raised for every row left, selected or not, with a null
                 // sender.
-                if (jn != null)
+                if (_mouseLeaveRow != null)
                 {
-                    jn(null, new EventArgs());
+                    _mouseLeaveRow(null, new EventArgs());
                 }
             }
         }
@@ -815,7 +815,7 @@ namespace VelleLio.Silverlight.Controls
                     degradado.GradientStops.Add(degradado2);
                     ((Border)grdBase.FindName(string.Format("renglon_{0}", i))).Background = degradado;
 
-                    if (jm != null)
+                    if (_mouseOverRow != null)
                     {
                         // Only rows below the record count are reported to MouseOverRow, so the
                         // row whose number equals the count never raises it. Any error while
@@ -825,7 +825,7 @@ namespace VelleLio.Silverlight.Controls
                             try
                             {
                                 var registro = ((IList)ObtenerListaDatos())[ i - 1];
-                                jm(registro, new EventArgs());
+                                _mouseOverRow(registro, new EventArgs());
                             }
                             catch
                             {
@@ -859,11 +859,11 @@ namespace VelleLio.Silverlight.Controls
                 objeto2 = (UIElement)AdministradorPersistencia.ObtenerPadre(typeof(CajaCheck), objeto1, "");
             }
 
-            if (jb != null)
+            if (_editorKeyDown != null)
             {
                 // Subscribers receive the column number of the editor as the sender, and the
                 // original key arguments.
-                jb(ObtenerNumeroColumna(objeto2), e);
+                _editorKeyDown(ObtenerNumeroColumna(objeto2), e);
             }
         }
 
