@@ -15,7 +15,7 @@ namespace VelleLio.Silverlight.Controls {
 
         #region Eventos
 
-        // Respaldo de los eventos de ctrlGrid.3.xaml.cs, en su orden.
+        // Respaldo de los eventos de ctrlGrid.Eventos.cs, en su orden.
         private EventHandler _elementoSeleccionadoCombo, _antesDeOrdenar, _despuesDeOrdenar, _renglonClic, _gridKeydown, _cambioSeleccion, _finEdicionCelda, _finEdicionRenglon, _antesEliminarRegistro, _despuesEliminarRegistro, _celdaLostFocus, _celdaGotFocus, _inicioEdicion, _hipervinculoCeldaClic, _imagenCeldaClic, _hipervinculoColumnaClic, _celdaCheckClic, _terminoEdicionRenglon, _onControlAtras, _antesDibujarCelda, _mouseOverRow, _mouseLeaveRow;
         private MouseButtonEventHandler _renglonDerechoClic;
         private KeyEventHandler _editorKeyDown;
