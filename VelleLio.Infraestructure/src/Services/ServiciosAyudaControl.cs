@@ -121,6 +121,7 @@ namespace VelleLio.Infraestructure.Services
             {
                 // Returns an empty list when the screen exists without controls, and null when the
                 // screen is not in the file.
+                pantalla = NombrePantallaGuardado(ayuda, pantalla);
                 XmlNodeList controles = ayuda.SelectNodes("//Pantalla[NombrePantalla=" + LiteralXPath(pantalla) + "]/Controles/Control");
                 return controles;
             }
@@ -161,15 +162,7 @@ namespace VelleLio.Infraestructure.Services
             // This method reads the file on its own and does not create it, so callers must run
             // CrearAyudaControlesXml first.
             ayuda.Load(pathActual);
-            XmlNodeList pantallas = ayuda.SelectNodes("//Pantalla/NombrePantalla");
-            foreach (XmlNode item in pantallas)
-            {
-                // The match ignores case, so "Clientes" and "clientes" count as the same screen.
-                if (pantalla.ToLower() == item.InnerText.ToLower())
-                    return true;
-            }
-
-            return false;
+            return NombrePantallaGuardado(ayuda, pantalla) != null;
         }
 
         /// <summary>
@@ -217,16 +210,17 @@ namespace VelleLio.Infraestructure.Services
         /// </summary>
         /// <param name="ayuda">Documento de ayuda</param>
         /// <param name="pantalla">Nombre de la pantalla</param>
-        /// <returns>Nombre guardado, o el recibido si no existe</returns>
+        /// <returns>Nombre guardado, o null si no existe</returns>
         private static string NombrePantallaGuardado(XmlDocument ayuda, string pantalla)
         {
             foreach (XmlNode item in ayuda.SelectNodes("//Pantalla/NombrePantalla"))
             {
+                // The match ignores case, so "Clientes" and "clientes" count as the same screen.
                 if (pantalla.ToLower() == item.InnerText.ToLower())
                     return item.InnerText;
             }
 
-            return pantalla;
+            return null;
         }
 
         private void CrearAyudaControlesXml(string path)
