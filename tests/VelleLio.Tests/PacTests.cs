@@ -22,7 +22,6 @@ namespace VelleLio.Tests
             Servidor = new Servidor(45190);
             Servidor.AgregarCuenta(Usuario, Password);
             Servidor.AgregarCuenta("testing@solucionfactible.com", "<TEST_PASSWORD>");
-            Servidor.AgregarCuenta("usuario@cliente.example", "<PASSWORD>");
             // The accounts ServiciosCFD's validations log in with (ValidarComprobante, CFDValidarPapel).
             Servidor.AgregarCuenta("usuario@validador.example", "<CONTRASENA>");
             Servidor.AgregarCuenta("auditor@validacion.example", "<CONTRASENA_AUDITOR>");

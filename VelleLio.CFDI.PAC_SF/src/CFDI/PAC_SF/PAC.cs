@@ -349,9 +349,8 @@ namespace VelleLio.CFDI.PAC_SF
 
             var webServiceTest = new WSSFT_UTILS_TEST.UtileriasPortTypeClient(basicHttpBinding, new EndpointAddress(url));
 
-            // The search runs under the fixed account written here, not under any credentials
-            // carried by parametros.
-            return ConvertirResponseBuscar(webServiceTest.buscar("usuario@cliente.example", "<PASSWORD>", convertirParametros(parametros)));
+            // The search runs under the account parametros carries, as PAC_FD's does.
+            return ConvertirResponseBuscar(webServiceTest.buscar(parametros.Usuario, parametros.Password, convertirParametros(parametros)));
         }
         /// <summary>
         /// Copies each filter field and its Specified flag one to one. A flag left false means the
