@@ -22,9 +22,6 @@ namespace VelleLio.Tests
             Servidor = new Servidor(45190);
             Servidor.AgregarCuenta(Usuario, Password);
             Servidor.AgregarCuenta("testing@solucionfactible.com", "<TEST_PASSWORD>");
-            // The accounts ServiciosCFD's validations log in with (ValidarComprobante, CFDValidarPapel).
-            Servidor.AgregarCuenta("usuario@validador.example", "<CONTRASENA>");
-            Servidor.AgregarCuenta("auditor@validacion.example", "<CONTRASENA_AUDITOR>");
             Servidor.AgregarRfc("AAA010101AAA");
             Servidor.Validacion.AgregarCertificado(Apoyo.Datos("csd/pruebas.cer"));
             Servidor.Validacion.AgregarFolios("AAA010101AAA", "A", 1, 100, 12345, 2021);

@@ -51,7 +51,10 @@ namespace VelleLio.Tests
                 "<property name=\"current_session_context_class\">web</property></session-factory></hibernate-configuration>"));
             var configuracion = Path.Combine(raiz, "web-pruebas.config");
             File.WriteAllText(configuracion, File.ReadAllText(Path.Combine(raiz, "web.config"))
-                .Replace("127.0.0.1:8090", "127.0.0.1:45190").Replace("key=\"SMTP.Puerto\" value=\"25\"", "key=\"SMTP.Puerto\" value=\"" + PuertoSmtp + "\""));
+                .Replace("127.0.0.1:8090", "127.0.0.1:45190").Replace("key=\"SMTP.Puerto\" value=\"25\"", "key=\"SMTP.Puerto\" value=\"" + PuertoSmtp + "\"")
+                // The validations log in with the tests' account of the PAC stand-in.
+                .Replace("usuario@validador.example", ServidorPacFixture.Usuario).Replace("auditor@validacion.example", ServidorPacFixture.Usuario)
+                .Replace("&lt;CONTRASENA&gt;", ServidorPacFixture.Password).Replace("&lt;CONTRASENA_AUDITOR&gt;", ServidorPacFixture.Password));
             Directory.CreateDirectory(Path.Combine(raiz, "SesionesActivas"));
             Web = Apoyo.DominioWeb(configuracion);
         }

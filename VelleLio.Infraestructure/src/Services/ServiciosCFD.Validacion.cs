@@ -118,8 +118,8 @@ namespace VelleLio.Infraestructure.Services
                     DatosExternos datosExternos = new DatosExternos();
 
                     datosExternos.Add("Zip", bytesFile);
-                    datosExternos.Add("Usuario","usuario@validador.example");
-                    datosExternos.Add("Contrasena", "<CONTRASENA>");
+                    datosExternos.Add("Usuario", ConfigurationManager.AppSettings["CFD.Validacion.Usuario"]);
+                    datosExternos.Add("Contrasena", ConfigurationManager.AppSettings["CFD.Validacion.Contrasena"]);
                     IList<CFDResultadoValidacion> resultadoValidador;
                     doc.ValidarComprobante(datosExternos,out resultadoValidador);
                     foreach (CFDResultadoValidacion resVal in resultadoValidador)

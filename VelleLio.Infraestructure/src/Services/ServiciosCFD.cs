@@ -696,8 +696,8 @@ namespace VelleLio.Infraestructure.Services
             decimal lCertificado = Convert.ToDecimal(noCertificado);
             DatosExternos datosExternos = new DatosExternos();
 
-            datosExternos.Add("Usuario", "auditor@validacion.example");
-            datosExternos.Add("Contrasena", "<CONTRASENA_AUDITOR>");
+            datosExternos.Add("Usuario", System.Configuration.ConfigurationManager.AppSettings["CFD.ValidacionPapel.Usuario"]);
+            datosExternos.Add("Contrasena", System.Configuration.ConfigurationManager.AppSettings["CFD.ValidacionPapel.Contrasena"]);
 
             datosExternos.Add("RfcEmisor", rfcEmisor);
             datosExternos.Add("Serie", serie);
