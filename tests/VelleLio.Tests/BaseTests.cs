@@ -69,6 +69,16 @@ namespace VelleLio.Tests
         }
 
         [Fact]
+        public void EncryptionHelper_CifraConLaClaveDeLaConfiguracion()
+        {
+            // TripleDES with the MD5 of the appSetting cryptoKey ("ClaveDePruebas" in App.config).
+            Assert.Equal("ICvTsi9qH1TfoMBjW9ggeg==", EncryptionHelper.Encrypt("VelleLio"));
+            Assert.Equal("VelleLio", EncryptionHelper.Decrypt("ICvTsi9qH1TfoMBjW9ggeg=="));
+            Assert.Equal("ICvTsi9qH1TfoMBjW9ggeg==", VelleLio.CFD.Security.EncryptionHelper.Encrypt("VelleLio"));
+            Assert.Equal("VelleLio", VelleLio.CFD.Security.EncryptionHelper.Decrypt("ICvTsi9qH1TfoMBjW9ggeg=="));
+        }
+
+        [Fact]
         public void Tools_EmpaquetarZipGuardaCadaArchivoUnaVez()
         {
             var carpeta = Apoyo.CarpetaTemporal();

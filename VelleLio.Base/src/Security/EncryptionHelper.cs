@@ -1,4 +1,5 @@
 using System;
+using System.Configuration;
 using System.Security.Cryptography;
 using System.Text;
 
@@ -6,7 +7,8 @@ namespace VelleLio.Base.Security
 {
     public static class EncryptionHelper
     {
-        private const string cryptoKey = "cryptoKey";
+        // The key is the appSetting "cryptoKey", not written in the code.
+        private static string cryptoKey { get { return ConfigurationManager.AppSettings["cryptoKey"]; } }
         private static readonly byte[] IV = new byte[] { 240, 3, 45, 29, 0, 76, 173, 59 };
 
         /// <summary>

@@ -1,4 +1,5 @@
 using System;
+using System.Configuration;
 using System.Text;
 using System.Security.Cryptography;
 
@@ -6,8 +7,8 @@ namespace VelleLio.CFD.Security
 {
 	public static class EncryptionHelper
 	{
-		//Point of Encryption references
-		private const string cryptoKey = "cryptoKey";
+		//Point of Encryption references: the key is the appSetting "cryptoKey", not written in the code
+		private static string cryptoKey { get { return ConfigurationManager.AppSettings["cryptoKey"]; } }
 		static readonly byte[] IV = { 240, 3, 45, 29, 0, 76, 173, 59 };
 
 		/// <summary>
