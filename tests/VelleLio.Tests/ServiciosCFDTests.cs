@@ -460,6 +460,11 @@ namespace VelleLio.Tests
 
                 Assert.Equal(Exito, PedirCfd(c => c.EliminarComprobantesReporteMensualCFD("AAA010101AAA", 2021, 3, 1)));
                 Assert.Equal("{success: true, message: '',existen: false}", PedirCfd(c => c.ExistenComprobantesInsertadosCFD("AAA010101AAA", 2021, 3, 1)));
+
+                // A document in another currency: its total and its tax in pesos.
+                Consultar("update tblCFD set tipoCambio = 20 where idDocumento = @p0", 1000 + vigente);
+                HttpContext.Current.Session["file_anexar"] = null;
+                Assert.Contains("\"totales\":\"1|116.00|16.00|1|2320.00|320.00\"", PedirCfd(c => c.ObtenerTotalesReporteMensualCFD("AAA010101AAA", 2021, 3, 1)));
             }
         }
 

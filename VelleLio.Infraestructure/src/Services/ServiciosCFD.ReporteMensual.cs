@@ -218,9 +218,9 @@ namespace VelleLio.Infraestructure.Services
                         // zero, and rounded to 2 decimals per document. For example, a total of
                         // -50 with a rate of 20 adds 1000.00.
                         totalImpuestosAcanceladosMes += Math.Round(((movCanc.Total < 0) ? movCanc.Total * -1 : movCanc.Total) * movCanc.TipoCambio, 2);
-                        // The tax feeds totalImporteRespaldo without currency conversion, and the
-                        // backup file is later reconciled against this total.
-                        totalImporteRespaldo += Math.Round((movCanc.TotalImporteIva < 0) ? movCanc.TotalImporteIva * -1 : movCanc.TotalImporteIva, 2);
+                        // The tax feeds totalImporteRespaldo converted the same way, and the backup
+                        // file is later reconciled against this total.
+                        totalImporteRespaldo += Math.Round(((movCanc.TotalImporteIva < 0) ? movCanc.TotalImporteIva * -1 : movCanc.TotalImporteIva) * movCanc.TipoCambio, 2);
                     }
                     else
                     {
