@@ -74,6 +74,7 @@ create table dbo.tblProveedores (
     id int identity(1,1) primary key, Clave varchar(50) not null, Nombre varchar(250) not null, rfc varchar(13) null, curp varchar(18) null,
     idDireccion int not null, idTiposPersonasSAT int not null, idFormaPago int not null, idMetodoPago int not null, idMoneda int not null,
     limiteCredito decimal(18,2) null, idTipoProveedor int not null, idGrupo int not null);
+create table dbo.tblContactosProveedores (id int identity(1,1) primary key, idContacto int not null, idProveedor int not null);
 create table dbo.tblCuentasContables (
     id int identity(1,1) primary key, idEmpresa int not null, idSucursal int not null, idNivel int not null, idNaturalezaSaldo int not null);
 

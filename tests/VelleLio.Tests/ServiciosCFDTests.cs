@@ -621,6 +621,20 @@ namespace VelleLio.Tests
                     Assert.StartsWith("A2,\"Tuerca, 1/2\",,", lineas[2]);
                 }
 
+                // A supplier's e-mail comes from its own contacts, not from those of the customer of its id.
+                Consultar("insert into tblDirecciones (genePais) values ('52'); insert into tblTiposPersonasSAT (clave) values ('M'); insert into tblFormasPago (clave) values ('CONTADO');" +
+                    " insert into tblMetodosPago (clave) values ('01'); insert into tblMonedas (clave) values ('MXN'); insert into tblTiposProveedores (clave) values ('NAC'); insert into tblGrupos (clave) values ('G1');" +
+                    " insert into tblProveedores (Clave, Nombre, idDireccion, idTiposPersonasSAT, idFormaPago, idMetodoPago, idMoneda, idTipoProveedor, idGrupo) values ('P1', 'Proveedor Uno'," +
+                    " (select max(Id) from tblDirecciones), (select max(Id) from tblTiposPersonasSAT), (select max(id) from tblFormasPago), (select max(id) from tblMetodosPago), (select max(id) from tblMonedas)," +
+                    " (select max(id) from tblTiposProveedores), (select max(id) from tblGrupos)); insert into tblContactos (correo) values ('cliente@pruebas.example');" +
+                    " insert into tblContactosClientes (idContacto, idCliente) values ((select max(id) from tblContactos), (select max(id) from tblProveedores));" +
+                    " insert into tblContactos (correo) values ('proveedor@pruebas.example');" +
+                    " insert into tblContactosProveedores (idContacto, idProveedor) values ((select max(id) from tblContactos), (select max(id) from tblProveedores));");
+                var proveedores = Pedir<TablaSistemaController>(tablas => tablas.ObtenerArchivoTabla("tblProveedores", "1", 3));
+                using (var zip = ZipFile.Read(Raiz + Regex.Match(proveedores, "CFD/Temp/[^']+").Value))
+                using (var lector = new StreamReader(zip["tblProveedores.csv"].OpenReader()))
+                    Assert.Contains("P1,M,,,Proveedor Uno,,,52,,,,,,,,,,,,proveedor@pruebas.example,CONTADO,01,,MXN,NAC,G1", lector.ReadToEnd());
+
                 // A CSV with a column the table lacks, and a catalogue there is none of.
                 File.WriteAllText(csv, "clave,color\nA3,rojo\n");
                 var error = Assert.Throws<InvalidDataException>(() => new ServiciosTablaSistema(new TablaSistemaDAO(BaseDatosFixture.Cadena)).ImportarCatalogo(1, csv, null, "", true));
