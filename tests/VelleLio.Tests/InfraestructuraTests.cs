@@ -67,6 +67,12 @@ namespace VelleLio.Tests
                 Assert.Equal("[]", cp.ObtenerEstados(999).Json);
                 Assert.Equal("[]", cp.ObtenerEstados(1).Json);
                 Assert.DoesNotContain("Monterrey", cp.ObtenerMunicipioPorCP(52, 44100).Json);
+
+                // A code in the third range of another state's municipality is not this state's.
+                File.WriteAllText(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Config", "MunicipiosDosRangos.config"), "<municipios><registro><estado>19</estado>" +
+                    "<municipio>39</municipio><nombre>Monterrey</nombre><rango1>64000</rango1><rango2>64999</rango2><rango3>44000</rango3><rango4>44999</rango4></registro></municipios>");
+                var jalisco = new VelleLio.Infraestructure.Core.Estado { Clave = 14, Pais = new VelleLio.Infraestructure.Core.Pais { MunicipiosNombreArchivo = "MunicipiosDosRangos" } };
+                Assert.Equal(0, new VelleLio.Infraestructure.Data.MunicipioDAO().ObtenerMunicipioPorCP(44100, jalisco).Id);
             }
         }
 

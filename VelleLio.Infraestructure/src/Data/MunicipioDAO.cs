@@ -63,7 +63,7 @@ namespace VelleLio.Infraestructure.Data
                     rangoMenor = "rango1<=" + codigoPostal + " and rango2>=" + codigoPostal;
                     rangoMayor = "rango3<=" + codigoPostal + " and rango4>=" + codigoPostal;
                     XmlDocument xdoc = CargarXML(entityEstado.Pais.MunicipiosNombreArchivo);
-                    nodoMunicipio = xdoc.SelectSingleNode("municipios/registro[estado=" + entityEstado.Clave.ToString() + " and (" + rangoMenor + ") or (" + rangoMayor + ") or (rango5<=" + codigoPostal + " and rango6>=" + codigoPostal + ") or (rango7<=" + codigoPostal + " and rango8>=" + codigoPostal + ")]");
+                    nodoMunicipio = xdoc.SelectSingleNode("municipios/registro[estado=" + entityEstado.Clave.ToString() + " and ((" + rangoMenor + ") or (" + rangoMayor + ") or (rango5<=" + codigoPostal + " and rango6>=" + codigoPostal + ") or (rango7<=" + codigoPostal + " and rango8>=" + codigoPostal + "))]");
                 }                
 
             if (nodoMunicipio != null)
