@@ -1,6 +1,8 @@
 using System;
 using System.IO;
+using System.Linq;
 using SuperADMINISTRADOR.Web.Controllers;
+using VelleLio.Infraestructure.Services;
 using Xunit;
 
 namespace VelleLio.Tests
@@ -91,6 +93,10 @@ namespace VelleLio.Tests
             mensajes.EliminarMensajesUsuario(70);
             Assert.Equal("[]", mensajes.LeerMensaje(70).Json);
             Assert.Contains("Para alguien más", mensajes.LeerMensaje(73).Json);
+
+            // Messages sent at once by several requests each get an id of their own.
+            System.Threading.Tasks.Parallel.For(0, 2000, i => new MensajeController().EnviarMensaje("Aviso " + i, 74, 71, "Ana"));
+            Assert.Equal(2000, ServiciosMensaje.listaMensajes.Where(m => m.UsuarioRecive == 74).Select(m => m.Id).Distinct().Count());
         }
 
         [Fact]

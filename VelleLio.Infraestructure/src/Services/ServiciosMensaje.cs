@@ -8,7 +8,7 @@ namespace VelleLio.Infraestructure.Services
 {
     /// <summary>
     /// Messages between users, held only in memory in a static list shared by every instance and
-    /// lost when the process ends. Nothing here locks the list across threads.
+    /// lost when the process ends. Each method locks the list, as requests run on several threads.
     /// </summary>
     public class ServiciosMensaje : VelleLio.Infraestructure.Core.BusinessInterfaces.IServiciosMensaje
     {
@@ -26,22 +26,28 @@ namespace VelleLio.Infraestructure.Services
         {
             int contadorMensajes = 0;
             
-            if (listaMensajes.Count > 0)
+            lock (listaMensajes)
             {
-                // The next id is one above the largest present, so the first message gets 0, and
-                // ids can be reused once the highest one has been deleted.
-                contadorMensajes = listaMensajes.Max(p => p.Id) + 1;
+                if (listaMensajes.Count > 0)
+                {
+                    // The next id is one above the largest present, so the first message gets 0, and
+                    // ids can be reused once the highest one has been deleted.
+                    contadorMensajes = listaMensajes.Max(p => p.Id) + 1;
+                }
+
+                listaMensajes.Add(new Mensaje(contadorMensajes, mensaje, usuarioEnvia, idUsuario, nombreUsuarioEnvia));
             }
-            
-            listaMensajes.Add(new Mensaje(contadorMensajes, mensaje, usuarioEnvia, idUsuario, nombreUsuarioEnvia));
         }
 
         public IList<Mensaje> LeerMensaje(int idUsuario)
         {
             // Reading does not remove messages; callers delete them with EliminarMensajesUsuario.
-            IEnumerable<Mensaje> mensajesUsuario = (from listam in listaMensajes where listam.UsuarioRecive == idUsuario select listam);
-            
-            return mensajesUsuario.Cast<Mensaje>().ToList();
+            lock (listaMensajes)
+            {
+                IEnumerable<Mensaje> mensajesUsuario = (from listam in listaMensajes where listam.UsuarioRecive == idUsuario select listam);
+
+                return mensajesUsuario.Cast<Mensaje>().ToList();
+            }
         }
 
         public void EliminarMensajesUsuario(IList<Mensaje> mensajesEnviar)
@@ -52,16 +58,19 @@ namespace VelleLio.Infraestructure.Services
                 listaIdsMensajesEliminar.Add(mensaje.Id);
             }
             
-            foreach (int idMensaje in listaIdsMensajesEliminar)
+            lock (listaMensajes)
             {
-                // Breaking right after Remove is needed, since continuing the foreach over a
-                // changed list would throw; ids not found are ignored.
-                foreach (Mensaje mensaje in listaMensajes)
+                foreach (int idMensaje in listaIdsMensajesEliminar)
                 {
-                    if (mensaje.Id == idMensaje)
+                    // Breaking right after Remove is needed, since continuing the foreach over a
+                    // changed list would throw; ids not found are ignored.
+                    foreach (Mensaje mensaje in listaMensajes)
                     {
-                        listaMensajes.Remove(mensaje);
-                        break;
+                        if (mensaje.Id == idMensaje)
+                        {
+                            listaMensajes.Remove(mensaje);
+                            break;
+                        }
                     }
                 }
             }
