@@ -721,8 +721,8 @@ namespace VelleLio.Silverlight.Controls
                     {
                         // A handler is added once per persistence manager. When the save finishes, it
                         // re-enables the bar, raises btnDespuesGrabar_onClick and takes the save
-                        // button out of save mode.
-                        if (_pManagerDespuesGrabar != PManager)
+                        // button out of save mode. A page without a manager has nothing to save.
+                        if (PManager != null && _pManagerDespuesGrabar != PManager)
                         {
                             _pManagerDespuesGrabar = PManager;
                             PManager.DespuesGrabarEntidad += ((s, a) =>
@@ -736,7 +736,7 @@ namespace VelleLio.Silverlight.Controls
                             });
                         }
 
-                        PManager.Grabar();
+                        if (PManager != null) PManager.Grabar();
                     }
                     else
                     {
