@@ -824,8 +824,8 @@ namespace VelleLio.ToolBar
                 else
                     image.Source = null;
             }
-            // The event fires only for enabled leaf items. The command below runs for every click,
-            // whether the item is disabled or has a submenu.
+            // The event fires only for enabled leaf items. The command below runs for every click
+            // on an enabled item, whether or not it has a submenu.
             if (MenuItemClicked != null)
                 if (menuItem.MenuItems.Count == 0)
                 {
@@ -835,7 +835,7 @@ namespace VelleLio.ToolBar
                     }
                 }
 
-            if (command != null) command.Execute(menuItem);
+            if (command != null && menuItem.IsEnabled) command.Execute(menuItem);
         }
 
         private void gridLevel2_MouseLeave(object sender, MouseEventArgs e)
