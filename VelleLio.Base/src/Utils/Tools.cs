@@ -550,9 +550,8 @@ namespace VelleLio.Base.Utils
             {                
                 foreach (var parameter in param)
                 {                    
-                    // Every parameter is registered under the same name "direccion", so only the
-                    // last parameter's value is kept.
-                    report.AddNamedItem("direccion", parameter.Value);
+                    // Each parameter is registered under its own key.
+                    report.AddNamedItem(parameter.Key, parameter.Value);
                 }
             }
             report.AddNamedItem("mostrarControles", mostrarControles);
