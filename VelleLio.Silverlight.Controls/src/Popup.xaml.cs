@@ -206,7 +206,11 @@ namespace VelleLio.Silverlight.Controls
 
 
             }
-            catch { }
+            catch (Exception ex)
+            {
+                // A pop-up left half built is reported instead of shown as if whole.
+                CajaAlerta.Mostrar("No se pudo cargar la ventana: " + ex.Message, enumTipoAlerta.error);
+            }
         }
 
         //Evento al imprimir
