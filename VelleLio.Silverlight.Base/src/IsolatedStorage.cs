@@ -100,7 +100,8 @@ namespace VelleLio.Silverlight.Base
             }
             catch
             {
-
+                // The caller learns of an IO or quota error instead of finding the file missing or partial.
+                throw;
             }
         }
 
