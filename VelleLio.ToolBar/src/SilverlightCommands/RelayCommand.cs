@@ -57,6 +57,15 @@ namespace SilverlightCommands
         }
 
         public event EventHandler CanExecuteChanged;
+
+        /// <summary>Raises CanExecuteChanged, so that bound controls ask CanExecute again once what the predicate reads has changed.</summary>
+        public void RaiseCanExecuteChanged()
+        {
+            EventHandler handler = CanExecuteChanged;
+            if (handler != null)
+                handler(this, EventArgs.Empty);
+        }
+
         /// <summary>Defines the method to be called when the command is invoked.</summary>
         /// <param name="parameter">Data used by the command.  If the command does not require data to be passed, this object can be set to null.</param>
         public void Execute(Object parameter)
